@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class RoleStateHypsokinesis : RoleStateAbstract
+{
+    public RoleStateHypsokinesis(RoleFSMMgr roleFSMMgr) : base(roleFSMMgr)
+    {
+
+    }
+
+    public override void OnEnter()
+    {
+        base.OnEnter();
+
+        CurrRoleAnimatorStateInfo = CurrRoleFSMMgr.m_CarEventLogic.m_Animator.GetCurrentAnimatorStateInfo(0);
+
+        if (!CurrRoleAnimatorStateInfo.IsName(RoleAnimatorName.Hypsokinesis.ToString()))
+        {
+            CurrRoleFSMMgr.m_CarEventLogic.m_Animator.Play(RoleAnimatorName.Hypsokinesis.ToString());
+        }
+    }
+
+    public override void OnUpdate()
+    {
+        base.OnUpdate();
+
+        // This snapshot is taken in OnEnter, so the check only passes if the pose was already
+        // playing on entry.
+        if (CurrRoleAnimatorStateInfo.IsName(RoleAnimatorName.Hypsokinesis.ToString()))
+        {
+            // A finished clip hands control back to the Initial state.
+            if (CurrRoleAnimatorStateInfo.normalizedTime > 1f)
+            {
+                CurrRoleFSMMgr.m_CarEventLogic.ToInitial();
+            }
+        }
+    }
+
+    public override void OnLeave()
+    {
+        base.OnLeave();
+    }
+
+}

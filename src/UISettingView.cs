@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Window with no behaviour beyond the base class.
+/// </summary>
+public class UISettingView : UIWindowViewBase
+{
+	protected override void OnStart()
+	{
+		base.OnStart();
+	}
+
+	protected override void OnGetBtnClick(GameObject go)
+	{
+		base.OnGetBtnClick(go);
+	}
+
+	protected override void OnOpen()
+	{
+		
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace ZalviTix
+{
+    /// <summary>
+    /// 消息对象类
+    /// </summary>
+    internal class PackageObject
+    {
+        public int msgid;
+        public Object obj;
+    }
+}
