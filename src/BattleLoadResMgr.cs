@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using ZalviTix;
 
 /// <summary>
 /// 加载资源、实例化游戏里需要的对象

@@ -207,7 +207,7 @@ public class BulletDetection : MonoBehaviour
             {
                 continue;
             }
-            if (CoreGame.Instance.GameMode != GameMode.eSingleMode)
+            if (CoreGame.Instance.GameMode != GameDefine_Globe.GAME_MODE.GAME_MODE_SINGLE)
             {
                 if (_castPlayer.CarData.team == _cars[i].CarData.team)
                     continue;
@@ -240,7 +240,7 @@ public class BulletDetection : MonoBehaviour
             {
                 continue;
             }
-            if (CoreGame.Instance.GameMode != GameMode.eSingleMode)
+            if (CoreGame.Instance.GameMode != GameDefine_Globe.GAME_MODE.GAME_MODE_SINGLE)
             {
                 if (_castPlayer.CarData.team == _cars[i].CarData.team)
                 {

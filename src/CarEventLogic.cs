@@ -762,9 +762,8 @@ public class CarEventLogic
 
     private void LoadProEfect()
     {
-        // Loads the first eight LoadEffectType values by name; the loop count must match the
-        // number of entries in that enum.
-        for (int i = 0; i < 8; ++i)
+        // Loads every LoadEffectType value by name.
+        for (int i = 0; i < System.Enum.GetValues(typeof(LoadEffectType)).Length; ++i)
         {
             // Loads are asynchronous, so a key is added only in the callback; a second call before
             // that can request the same asset twice, and the Add in the callback would then throw

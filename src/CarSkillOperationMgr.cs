@@ -258,7 +258,7 @@ public class CarSkillOperationMgr
             EffectData effectData = SingletonTable<EffectDataManager>.Instance.GetItem(skillConfig.effect3);
             if (effectData != null && obj != null)
             {
-                EffectMgr.Instance().PlayBattleEffect(effectData.ResourceName, obj.transform.position);
+                EffectMgr.Instance().PlayBattleEffect(effectData.ResourceName, obj.transform.position, 1f);
             }
         }
         if (obj != null)

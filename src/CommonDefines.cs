@@ -50,6 +50,7 @@ public class CommonDefines
     public static float _carposition_y = 0f;
     public static bool bGuidance = true; //引导教学
     public static float GameOverResurgenceTime = 20f;  //死亡后等待复活时间
+    public static float CaneBallSpeed = 2f;   // pushed bomb slides like the cane ball (SepaTakraw): from 30x this (60), stopping at 1x (2)
 
 
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ZalviTix;
 
 /// <summary>
 /// Process-wide game state that survives scene changes, reached through the static Instance.

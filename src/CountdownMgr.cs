@@ -1,3 +1,4 @@
+using ZalviTix;
 public class CountdownMgr
 {
     public const float time = 180;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ClientLog;
+using ZalviTix;
 
 /// <summary>
 /// 游戏结束

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ZalviTix;
 
 /// <summary>
 /// End-of-match row. Type 0 uses the personal layout; types 1 and 2 use the team layout. Any other

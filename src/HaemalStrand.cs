@@ -1,4 +1,5 @@
 using UnityEngine;
+using ZalviTix;
 
 /// <summary>
 /// 血条

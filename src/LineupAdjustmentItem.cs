@@ -173,7 +173,7 @@ public class LineupAdjustmentItem : MonoBehaviour {
 
             // Reads the player's latest slot ids to show this car's one-based slot number and
             // in-battle mark. If the lineup is missing, this throws.
-            s2c_copylevel_cars cars = CoreGame.Instance.ClientPlayerInstance.GetcCopylevelCars();
+            ZalviTix.s2c_copylevel_cars cars = CoreGame.Instance.ClientPlayerInstance.GetcCopylevelCars();
             if(cars.car1 == cardata.carid)
             {
                 lb_index.text = "1";

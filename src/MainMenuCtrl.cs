@@ -1,4 +1,5 @@
 using UnityEngine;
+using ZalviTix;
 
 /// <summary>
 /// Controller for the main menu screen; it binds button events once at construction and fills the

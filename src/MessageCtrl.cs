@@ -5,6 +5,8 @@ public enum UIMessageType{
 	none,
 	OpenRank,
 	WaitGiveGirl,
+	OKBtn,
+	Ok_CanelBtn,
 }
 
 /// <summary>

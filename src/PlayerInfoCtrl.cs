@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using ZalviTix;
-using Data;
 
 /// <summary>
 /// 玩家信息Ctrl

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalviTix;
-using Data;
 
 /// <summary>
 /// 提示框Ctrl

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ZalviTix;
 
 /// <summary>
 /// Keeps an edge-of-screen arrow pointing at one car while that car is off screen, and hides it

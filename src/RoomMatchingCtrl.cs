@@ -138,7 +138,7 @@ public class RoomMatchingCtrl : UISingleton<RoomMatchingCtrl>, ISystemCtrl
         ZalviTix.NetRequest.Send_get_friendlist(ZalviTix.eFriendsTag.FriendList);
         
 
-        GlobalDataMgr.Instance.m_eFriendsUIType = eFriendsUIType.Entertainment;
+        GlobalDataMgr.Instance.m_eFriendsUIType = eFriendsUIType.RoomMatching;
         if (_s2CRoominfo != null)
         {
             RefreshRoom(_s2CRoominfo);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ZalviTix;
 using UnityEngine.SceneManagement;
 using System.Collections;
 

@@ -26,7 +26,7 @@ public enum BUFFTYPE
 };
 
 
-public enum BuyMaterialType
+public enum MaterialType
 {
     Material =0,
     Component=1,

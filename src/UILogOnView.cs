@@ -41,9 +41,9 @@ public class UILogOnView : UIWindowViewBase
 	protected override void OnStart()
 	{
 		base.OnStart();
-		// An invalid channel type shows the no-account panel; any other channel shows the account
+		// With no channel (None) the no-account panel shows; any other channel shows the account
 		// panel.
-		if (CommonDefines._EchannelType == EchannelType.ECHANNELTYPE_INVALID)
+		if (CommonDefines._EchannelType == CommonDefines.EchannelType.None)
 		{
 			this.Acc.SetActive(false);
 			this.noacc.SetActive(true);

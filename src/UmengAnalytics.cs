@@ -6,8 +6,8 @@ using Umeng;
 public class UmengeventId
 {
 	public static string guideEvent = "battleguide_";
-	public static string startguide;
-	public static string finishguide;
+	public static string startguide = "startguide";
+	public static string finishguide = "finishguide";
 	public static string systemstep;
 	public static string login = "login";
 	public static string logout = "logout";

@@ -46,6 +46,7 @@ namespace ZalviTix
 
         // 自定义变量
         private RC4 m_rc4 = new RC4();		//rc4值
+        private bool m_keyed;   // set with Key: from then on every packet body goes through m_rc4
         public delegate void OnRecvCallback(uint protokind, uint id, uint err, uint len, byte[] obj);
         private OnRecvCallback mOnRecvProc;	//收到消息后的回调
 
@@ -149,6 +150,7 @@ namespace ZalviTix
             set
             { 
                 m_rc4.initkey(Encoding.UTF8.GetBytes(value)); 
+                m_keyed = true;
             } 
         }
 
@@ -261,6 +263,7 @@ namespace ZalviTix
             bb.PushUint32(dwSynIndex);
             bb.PushUint32(PlayerId);
 
+            if (m_keyed && buffbuffObj != null) m_rc4.encryption(buffbuffObj, bodylen);
             bb.PushBytes(buffbuffObj);
 
             byte[] buff = bb.GetBuff();
@@ -474,7 +477,7 @@ namespace ZalviTix
                 if (IsLastPackageBuff(buf))
                 {
                     byte[] packageBuff = m_package.GetPackage();
-                    m_recvPackages.Add(packageBuff);
+                    lock (recvLocker) m_recvPackages.Add(packageBuff);  // UpdateRecv takes them on the main thread
                 }
             }
         }
@@ -510,6 +513,7 @@ namespace ZalviTix
             msghead.dwErrCode = parser.PopUint32();
             int protoLen = packageBuff.Length - 22;
             packageBuff = parser.PopBytes(protoLen);
+            if (m_keyed) m_rc4.decryption(packageBuff, protoLen);
 
             OnRecvOK(packageBuff, msghead.wProto, msghead.dwMsgId, msghead.dwErrCode, (uint)protoLen);
         }

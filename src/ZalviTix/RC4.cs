@@ -5,7 +5,7 @@ namespace ZalviTix
     /// <summary>
     /// RC4加密/解密器。
     /// </summary>
-    class RC4
+    public class RC4
     {
         private int keylen;
         private List<byte> K = new List<byte>();
@@ -66,6 +66,7 @@ namespace ZalviTix
 
         private void keyStream(int len)
         {
+            k.Clear();  // each call's stream starts at k[0]; old bytes left here would be reused
             initial();
             rangeS();
 

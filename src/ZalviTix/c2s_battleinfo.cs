@@ -276,11 +276,11 @@ namespace ZalviTix
     {
         public int roleid;
         public int carid;
-        public string name;
         /// <summary>
         /// Defaults to 32, a fixed length sent with name whatever the actual name length is.
         /// </summary>
         public uint namelen = 32;
+        public string name;
 
         public c2s_choose_car ()
         {
