@@ -1,5 +1,8 @@
 // Stand-in only: builds objects from view files (prefabs in Assets/Resources, scenes in Assets/Scenes).
 // One object a line, two spaces of indent a child level: `Name Component Component field=N ...`; `!Name` is inactive.
+// `field=N` sizes a serialized list of the component before it; on any other field `field=value` sets a number, enum,
+// bool or string (a public property too), and `field=@Name` points it at the object so named in the file (`@` alone: the object itself).
+// Before any component, `tag=T` and `layer=N` set the object's tag and layer.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,7 +37,7 @@ namespace UnityEngine
         {
             var roots = new List<GameObject>();
             var path = new List<GameObject>();
-            var sizes = new Dictionary<Component, Dictionary<string, int>>();
+            var sets = new Dictionary<Component, Dictionary<string, string>>();
             int lineNo = 0;
             foreach (string line in File.ReadAllLines(file))
             {
@@ -51,15 +54,32 @@ namespace UnityEngine
                 {
                     int eq = t.IndexOf('=');
                     Type type = eq < 0 ? FindType(t) : null;
-                    if (eq > 0 && last != null && int.TryParse(t.Substring(eq + 1), out int n))
+                    if (eq > 0 && last == null)
                     {
-                        if (!sizes.TryGetValue(last, out var d)) sizes[last] = d = new Dictionary<string, int>();
-                        d[t.Substring(0, eq)] = n;
+                        if (t.StartsWith("tag=")) go.tag = t.Substring(4); else go.layer = int.Parse(t.Substring(6));
+                    }
+                    else if (eq > 0)
+                    {
+                        if (!sets.TryGetValue(last, out var d)) sets[last] = d = new Dictionary<string, string>();
+                        d[t.Substring(0, eq)] = t.Substring(eq + 1);
                     }
                     else if (type != null) last = go.GetComponent(type) is Component c && c.GetType() == type ? c : go.AddComponent(type);
                     else Debug.LogError(file + ":" + lineNo + ": unknown component or size " + t);
                 }
                 if (tok[0].StartsWith("!")) go.SetActive(false);
+            }
+            var sizes = new Dictionary<Component, Dictionary<string, int>>();
+            foreach (var cs in sets)
+            {
+                sizes[cs.Key] = new Dictionary<string, int>();
+                foreach (var kv in cs.Value)
+                {
+                    FieldInfo f = Serialized(cs.Key.GetType()).FirstOrDefault(x => x.Name == kv.Key) ?? cs.Key.GetType().GetField(kv.Key);
+                    PropertyInfo p = f == null ? cs.Key.GetType().GetProperty(kv.Key) : null;
+                    if (p != null) p.SetValue(cs.Key, Value(kv.Value, p.PropertyType, cs.Key.gameObject, roots));
+                    else if (f == null || Element(f.FieldType) != null) sizes[cs.Key][kv.Key] = int.Parse(kv.Value);
+                    else f.SetValue(cs.Key, Value(kv.Value, f.FieldType, cs.Key.gameObject, roots));
+                }
             }
             var made = new Dictionary<GameObject, int>();
             var queue = new Queue<GameObject>(roots);
@@ -77,12 +97,20 @@ namespace UnityEngine
             return roots;
         }
 
+        static object Value(string text, Type type, GameObject self, List<GameObject> roots)
+        {
+            if (!text.StartsWith("@")) return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+            GameObject go = text == "@" ? self : roots.SelectMany(r => r.transform.Tree()).FirstOrDefault(t => t.name == text.Substring(1))?.gameObject;
+            return type == typeof(GameObject) ? go : go?.GetComponent(type);
+        }
+
         static Type FindType(string name)
         {
             if (types.TryGetValue(name, out Type t)) return t;
             t = Assemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
                 .FirstOrDefault(x => (x.Name == name || x.FullName == name) && x.IsSubclassOf(typeof(Component)) && !x.IsAbstract);
-            return types[name] = t;
+            if (t != null) types[name] = t;
+            return t;
         }
 
         // The loaded assemblies and those the game's assemblies reference (NGUI may not be loaded before its first use).
@@ -109,7 +137,7 @@ namespace UnityEngine
                     if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized && Storable(f.FieldType)) yield return f;
         }
         internal static bool IsUnity(Type t) => typeof(Object).IsAssignableFrom(t);
-        internal static bool IsClass(Type t) => t.IsClass && t.IsSerializable && !IsUnity(t) && t.Assembly != typeof(object).Assembly && !t.IsGenericType;
+        internal static bool IsClass(Type t) => t.IsClass && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !IsUnity(t) && t.Assembly != typeof(object).Assembly && !t.IsGenericType;
         internal static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         static bool Plain(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || IsUnity(t) || IsClass(t) || t.IsValueType && (t.IsSerializable || t.Assembly == typeof(Object).Assembly);
         static bool Storable(Type t) => Plain(t) || Element(t) is Type e && Plain(e);
@@ -132,7 +160,7 @@ namespace UnityEngine
                     for (int i = 0; i < n; i++)
                     {
                         object e = IsUnity(et) ? Entry(owner, f.Name + i, et, gen, made) : et == typeof(string) ? "" : et.IsValueType || !et.IsAbstract ? New(et) : null;
-                        if (e != null && IsClass(et) && depth < 7) Fill(e, owner, null, gen, made, depth + 1);
+                        if (e != null && IsClass(et) && depth < 7) Fill(e, owner.transform.Tree().FirstOrDefault(t => t.name == f.Name + i) ?? (Component)owner, null, gen, made, depth + 1);
                         if (ft.IsArray) list[i] = e; else list.Add(e);
                     }
                     f.SetValue(target, list);
