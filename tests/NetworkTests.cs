@@ -155,10 +155,46 @@ public class NetworkTests
         listener.Stop();
     }
 
+    [Fact]
+    public void LoginReplyTakesTheClientToTheGameServerWithItsKey()
+    {
+        TcpListener login = new TcpListener(IPAddress.Loopback, 0), game = new TcpListener(IPAddress.Loopback, 0);
+        login.Start();
+        game.Start();
+        // Init registers the handlers once a process; a login scene's ApplicationEntry may have run it
+        try { MyNetWork.Init(); } catch (ArgumentException) { }
+        MyNetWork.ConnectServer("127.0.0.1", ((IPEndPoint)login.LocalEndpoint).Port);
+        using (Socket server = login.AcceptSocket())
+        {
+            l2c_user_login reply = new l2c_user_login() { len = 9, ip = "127.0.0.1", port = ((IPEndPoint)game.LocalEndpoint).Port, userid = 77, sessionKey = 4321 };
+            server.Send(Frame(null, 1008, (uint)PACKID.S2C_LOGIN, GenericBuilder.GenericsEncode(reply)));
+            for (DateTime until = DateTime.Now.AddSeconds(5); !game.Pending() && DateTime.Now < until; Thread.Sleep(5))
+                MyNetWork.Update();
+        }
+        using (Socket server = game.AcceptSocket())
+        {
+            MyNetWork.Update();
+            BuffParser head = new BuffParser(Receive(server, 22 + 8));
+            head.PopBytes(10);
+            Assert.Equal((uint)PACKID.C2S_REAL_LOGIN, head.PopUint32());
+            head.PopBytes(4);
+            Assert.Equal(77u, head.PopUint32());
+            byte[] body = head.PopBytes(8);
+            RC4 rc4 = new RC4();
+            rc4.initkey(Encoding.UTF8.GetBytes("4321"));
+            rc4.decryption(body, body.Length);
+            c2s_real_login real = GenericParser.GenericsDecode<c2s_real_login>(body);
+            Assert.Equal(new[] { 77, 4321 }, new[] { real.userid, real.sessionKey });
+        }
+        MyNetWork.Close();
+        login.Stop();
+        game.Stop();
+    }
+
     private static byte[] Frame(RC4 rc4, ushort proto, uint msgid, byte[] plain)
     {
         byte[] body = (byte[])plain.Clone();
-        rc4.encryption(body, body.Length);
+        rc4?.encryption(body, body.Length);
         ushort dataLen = (ushort)(16 + body.Length);
         BuffBuilder bb = new BuffBuilder(22 + body.Length);
         bb.PushUint16((ushort)((dataLen ^ 0xBBCC) & 0x88AA));

@@ -1,5 +1,22 @@
 // Stand-in for the game's server: a console program on 127.0.0.1 speaking the game's own protocol.
+using System;
+using System.Threading;
+
 class Program
 {
-    static void Main(string[] args) { }
+    /// <summary>--login-port N --game-port N --udp-port N (defaults 18000/18001/18002); runs until killed.</summary>
+    static void Main(string[] args)
+    {
+        int[] ports = { 18000, 18001, 18002 };
+        string[] names = { "--login-port", "--game-port", "--udp-port" };
+        for (int i = 0; i + 1 < args.Length; i++)
+        {
+            int k = Array.IndexOf(names, args[i]);
+            if (k >= 0) ports[k] = int.Parse(args[++i]);
+        }
+        GameServer server = new GameServer(ports[0], ports[1], ports[2]);
+        server.Start();
+        Console.WriteLine("GameServer (stand-in) listening on 127.0.0.1: login " + server.LoginPort + ", game " + server.GamePort + ", udp " + server.UdpPort);
+        Thread.Sleep(Timeout.Infinite);
+    }
 }

@@ -1,7 +1,7 @@
 // Stand-in only: builds objects from view files (prefabs in Assets/Resources, scenes in Assets/Scenes).
 // One object a line, two spaces of indent a child level: `Name Component Component field=N ...`; `!Name` is inactive.
 // `field=N` sizes a serialized list of the component before it; on any other field `field=value` sets a number, enum,
-// bool or string (a public property too), and `field=@Name` points it at the object so named in the file (`@` alone: the object itself).
+// bool, string or vector `x,y[,z]` (a public property too), and `field=@Name` points it at the object so named in the file (`@` alone: the object itself).
 // Before any component, `tag=T` and `layer=N` set the object's tag and layer.
 using System;
 using System.Collections;
@@ -99,6 +99,8 @@ namespace UnityEngine
 
         static object Value(string text, Type type, GameObject self, List<GameObject> roots)
         {
+            float[] v = type == typeof(Vector3) || type == typeof(Vector2) ? text.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
+            if (v != null) return type == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v[2]);
             if (!text.StartsWith("@")) return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
             GameObject go = text == "@" ? self : roots.SelectMany(r => r.transform.Tree()).FirstOrDefault(t => t.name == text.Substring(1))?.gameObject;
             return type == typeof(GameObject) ? go : go?.GetComponent(type);
