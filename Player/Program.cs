@@ -44,11 +44,15 @@ public static class Player
         switch (words[0])
         {
             case "click":
+            case "press":
+            case "release":
                 GameObject target = Find(words[1]);
                 if (target == null)
                     output.WriteLine("no active object " + words[1]);
-                else
+                else if (words[0] == "click")
                     Click(target);
+                else
+                    target.SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
                 break;
             case "type":
                 GameObject field = Find(words[1]);
@@ -77,14 +81,9 @@ public static class Player
         return true;
     }
 
-    /// <summary>A click as NGUI delivers it: the listener's and buttons' handlers and OnClick.</summary>
+    /// <summary>A click as NGUI delivers it: OnClick to the object's components (its listener and buttons run their handlers once).</summary>
     public static void Click(GameObject go)
     {
-        UIEventListener listener = go.GetComponent<UIEventListener>();
-        if (listener != null && listener.onClick != null)
-            listener.onClick(go);
-        foreach (UIButton button in go.GetComponents<UIButton>())
-            EventDelegate.Execute(button.onClick);
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
     }
 

@@ -55,9 +55,8 @@ public class BulletDetection : MonoBehaviour
     }
     private void UpdateTranslateMove()
     {
-        // Translate is in local space, and the object is already rotated to face _dir in Init, so
-        // the forward motion is applied through the object's rotation.
-        transform.Translate(Time.deltaTime * _dir * m_Speed);
+        // _dir is a world direction (Init also turns the object to face it), so it moves in world space.
+        transform.Translate(Time.deltaTime * _dir * m_Speed, Space.World);
         if (Vector3.Distance(birthPosition, transform.position) >= m_AttackDistance)
         {
             bMove = false;

@@ -67,9 +67,9 @@ public class SetupCtrl : UISingleton<SetupCtrl>, ISystemCtrl
 
     private void OnPatternSwitchover(object[] p)
     {
-        // The stored mode is toggled. While in Touch, OnJoystickBtn runs, and despite its name it
-        // sets Touch again and saves 0. Only OnTouchBtn moves the player to Joystick (saved as 1).
-        if (CoreGame.Instance.ClientPlayerInstance.gOperationType == OperationType.Touch)
+        // The stored mode is toggled. The names are crossed: OnJoystickBtn sets Touch (saved 0) and
+        // OnTouchBtn sets Joystick (saved 1), so Joystick goes to OnJoystickBtn.
+        if (CoreGame.Instance.ClientPlayerInstance.gOperationType == OperationType.Joystick)
         {
             OnJoystickBtn();
         }

@@ -335,7 +335,7 @@ public class UIGuidanceMgr
     {
         // Scripted cars get a three-space name; usernamelength is 3.
         string text = "   ";
-        battledata result = default(battledata);
+        battledata result = new battledata();
         result.playerid = playerId;
         result.carid = carId;
         result.team = team;

@@ -97,6 +97,10 @@ public class UIRanklistView : UIWindowViewBase
         {
             DispatcherBase<UIDispatcher, object[], string>.Instance.Dispatch("UIRanklistView_ranktipbtn");
         }
+        else if (receiveawardbtn != null && go.name.Equals(receiveawardbtn.name, System.StringComparison.CurrentCultureIgnoreCase))
+        {
+            DispatcherBase<UIDispatcher, object[], string>.Instance.Dispatch("UIRanklistView_receiveawardbtnbtn");
+        }
     }
 
     protected override void OnUpdate()

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -13,7 +14,7 @@ public class GameServerFixture : IDisposable
 
     public GameServerFixture()
     {
-        Engine.Reset();
+        Setup.FreshGame();
         Server.Start();
         CommonDefines._loginIp = "127.0.0.1";
         CommonDefines._loginPort = Server.LoginPort;
@@ -88,5 +89,46 @@ public class GameServerTests : IClassFixture<GameServerFixture>
         Assert.False(Me.GetAllCars().ContainsKey(dear.carid));
         Assert.False(Record("poor-player").Cars.ContainsKey(dear.carid));
         Assert.Equal(gold - cheap.price, Record("poor-player").Gold);
+    }
+
+    void LogInAgain(string name)
+    {
+        MyNetWork.Close();
+        Me.SetbLogin(false);
+        MyNetWork.ConnectServer(CommonDefines._loginIp, CommonDefines._loginPort);
+        NetRequest.Send_Login_Msg(name, string.Empty, CommonDefines._Server);
+        Frames(() => Me.bLogin && Me.name == name && !Me.bFirst);
+    }
+
+    // A battle through the client's own requests: an entertainment 1v1 room, the host starts it, the client
+    // enters the battle with the other seat an AI car it plays itself
+    [Fact]
+    public void EntertainmentRoomStartsABattleWithAnAiSeat()
+    {
+        // a player who has chosen his car already (a first login goes into the guided battle)
+        lock (server.Sync)
+        {
+            Account acc = new Account { Name = "battler", Nick = "battler", UserId = 90001, First = false, CarId = 1001 };
+            server.AddCar(acc, 1001);
+            server.Accounts[acc.Name] = acc;
+            server.ById[acc.UserId] = acc;
+        }
+        if (CoreGame.Instance.InBattle()) CoreGame.Instance.ExitBattle(Me.playerID);   // a guided battle left by another test
+        LogInAgain("battler");
+        Assert.False(Me.bFirst);
+
+        NetRequest.Send_CreateRoom(1);
+        Frames(() => UISingleton<EntertainmentModeCtrl>.Instance.m_UIEntertainmentModeView != null);
+        NetRequest.Send_EnterBattle_Msg(2);
+        Frames(() => CoreGame.Instance.InBattle() && CoreGame.Instance.GameMode == battletype.BATTLETYPE_ENTERTAINMENT);
+
+        Assert.Equal(battletype.BATTLETYPE_ENTERTAINMENT, CoreGame.Instance.GameMode);
+        var cars = CoreGame.Instance.GameLogicInstance.GetCars();
+        Assert.Equal(2, cars.Count);
+        Assert.Equal(Me.playerID, CoreGame.Instance.GameLogicInstance.CarOwner.CarData.playerid);
+        CarEventLogic ai = cars.Single(c => c.CarData.playerid != Me.playerID);
+        Assert.Equal(1, ai.CarData.ai);
+        Assert.Equal(Me.playerID, ai.CarData.ownerid);
+        Assert.NotEqual(ai.CarData.team, CoreGame.Instance.GameLogicInstance.CarOwner.CarData.team);
     }
 }

@@ -10,7 +10,7 @@ public class ViewTests
     [Fact]
     public void LoginSceneOpensTheLoginWindowWhoseButtonLogsIn()
     {
-        Engine.Reset();
+        Setup.FreshGame();
         UISingleton<UIViewUtil>.Instance.SwitchScene();
         Player.Start();
         for (int i = 0; i < 400 && Player.Find("UILoginUI(Clone)") == null; i++)

@@ -48,6 +48,20 @@ namespace ZalviTix
 
         #region Battle
 
+        // In the guide there is no server: the requests its battle sends are answered here through
+        // GuideMessage, as the server would (damage from GuideMessage.SkillHurtValue, gems from map_stone).
+        // The player's own car is hit but never dies there: nothing in the guide revives it.
+        private static bool Guide { get { return !UIGuidanceMgr.StopGuidance; } }
+
+        private static ClientPlayer Player { get { return CoreGame.Instance.ClientPlayerInstance; } }
+
+        private static CarEventLogic Car(int userid) { return CoreGame.Instance.GameLogicInstance.GetCar(userid); }
+
+        private static void GuideBlood(CarEventLogic car, int hp, int mp)
+        {
+            GuideMessage.Instance.DealBlood(new s2c_updateblood() { taget_userid = car.CarData.playerid, vauleHp = System.Math.Min(hp, car.CarData.maxhp), valueMp = System.Math.Min(mp, car.CarData.maxmp) });
+        }
+
         public static void Send_Syn_Pos_Msg(int lastK, List<syndata> data)
         {
             MyNetWork.UdpSend(new c2s_syn_pos() { lastK = lastK, length = (uint)data.Count, data = data.ToArray() });
@@ -75,22 +89,82 @@ namespace ZalviTix
 
         public static void Send_Attack_Msg(int userid, int skillid, int[] targets, bool bloading)
         {
+            if (Guide)
+            {
+                foreach (int id in targets)
+                {
+                    CarEventLogic car = Car(id);
+                    if (car == null || id == userid || car.m_CarDeath) continue;
+                    GuideMessage.Instance.BeAttack(new s2c_syn_beattack() { userid = id, skillid = skillid });
+                    if (Player.bSelfPlayer(id)) continue;
+                    GuideBlood(car, System.Math.Max(0, car.GetCurrHP() - GuideMessage.Instance.SkillHurtValue()), car.GetCurrMP());
+                    if (car.GetCurrHP() == 0) GuideMessage.Instance.Die(id);
+                }
+                return;
+            }
             MyNetWork.Send(new c2s_attack() { userid = userid, skillid = skillid, cnt = (uint)targets.Length, target = targets }, bloading);
         }
 
         public static void Send_Release_Skill_Msg(int userid, int skillid)
         {
+            if (Guide)
+            {
+                CarEventLogic car = Car(userid);
+                SkillConfig skill = SingletonTable<SkillConfigManager>.Instance.GetItem(skillid);
+                if (car == null || skill == null || car.GetCurrMP() < skill.costmp) return;
+                GuideMessage.Instance.UseSkill(new s2c_syn_release_skill() { userid = userid, skillid = skillid });
+                GuideBlood(car, car.GetCurrHP(), car.GetCurrMP() - skill.costmp);
+                GuideMessage.Instance.OnReleaseSkillsFinish();
+                return;
+            }
             MyNetWork.Send(new c2s_release_skill() { userid = userid, skillid = skillid });
         }
 
         public static void Send_SelectSkill(int skillid)
         {
+            if (Guide)
+            {
+                SynCallBack.callback_syn_skills(new s2c_updateskill() { userid = Player.playerID, skill = skillid });
+                GuideMessage.Instance.OnSkillUpgrade();
+                return;
+            }
             MyNetWork.Send(new c2s_selectskill() { selectskillID = skillid });
         }
 
         public static void Send_Cardie_Msg(int userid, int attackerid)
         {
+            if (Guide)
+            {
+                if (Car(userid) != null && !Car(userid).m_CarDeath && !Player.bSelfPlayer(userid)) GuideMessage.Instance.Die(userid);
+                return;
+            }
             MyNetWork.Send(new c2s_cardie() { userid = userid, attackerid = attackerid });
+        }
+
+        /// <summary>
+        /// A car ate a gem (Gemstone's trigger). In the guide the gem's map_stone row gives blood,
+        /// mana and experience (Fraction); a level's exp (level table) levels the car up.
+        /// </summary>
+        public static void Send_EatGemstone_Msg(int userid, int gemstoneid)
+        {
+            if (Guide)
+            {
+                CarEventLogic car = Car(userid);
+                GemstoneData gem = SingletonTable<GemstoneDataManager>.Instance.GetItem((int)GemstoneManager.Instance().m_GemstoneLst[gemstoneid].GetComponent<Gemstone>().m_GemstoneType);
+                GuideMessage.Instance.DeleteStone(gemstoneid);
+                GuideBlood(car, car.GetCurrHP() + gem.Blood, car.GetCurrMP() + gem.Mp);
+                GuideMessage.Instance.OnEatBlueGemstone(car.CarData.skills[0], car.GetCurrMP());
+                int level = System.Math.Max(1, car.CarData.level);
+                LevelData next = SingletonTable<LevelDataManager>.Instance.GetItem(level);
+                car.SetExp(car.CarData.exp + gem.Fraction);
+                if (next == null || car.CarData.exp < next.exp || SingletonTable<LevelDataManager>.Instance.GetItem(level + 1) == null) return;
+                car.SetExp(car.CarData.exp - next.exp);
+                car.SetLevel(level + 1);
+                UISingleton<BattleCtrl>.Instance.RefreshLV();
+                GuideMessage.Instance.OnEatGemstoneExp(car.CarData.level);
+                return;
+            }
+            MyNetWork.Send(new c2s_eatgemstone() { userid = userid, gemstoneid = gemstoneid });
         }
 
         public static void Send_Resurrection(int type)

@@ -34,6 +34,7 @@ namespace ZalviTix
             Player.SetPlayerID((int)msg.userid);
             Player.SetFirst((int)msg.isnew);
             Player.SetbLogin(true);
+            UISingleton<NoticeDataCtrl>.Instance.LoadNoTiceData(msg.timetick);
             CoreGame.Instance.EnterGame();
         }
 
@@ -142,6 +143,8 @@ namespace ZalviTix
             GlobalFunc._redState = msg.reddotcount;
             UISingleton<MainMenuCtrl>.Instance.ShowReddot(msg.reddotcount);
             UISingleton<FriendsCtrl>.Instance.ShowReddot(msg.reddotcount);
+            UISingleton<AchievementCtrl>.Instance.SetAchieRedDot((msg.reddotcount & 1) != 0);
+            UISingleton<AchievementCtrl>.Instance.SetTaskRedDot((msg.reddotcount & 2) != 0);
         }
 
         public static void callback_activity_info(object obj)
@@ -562,6 +565,7 @@ namespace ZalviTix
         {
             s2c_syn_starttime msg = (s2c_syn_starttime)obj;
             Random.InitState((int)msg.randseed);
+            UISingleton<BattleCtrl>.Instance.GameLimit = (int)msg.second;   // the countdown (limit and career modes) runs from go
             if (Logic != null)
             {
                 Logic.StartGame();
@@ -763,6 +767,16 @@ namespace ZalviTix
             if (car != null)
             {
                 car.SetAddSkills(msg.skill);
+            }
+            // Our own choice closes the upgrade panel (BattleSkillItem noted its grade); a grade queued
+            // while it was open opens next.
+            if (Player.bSelfPlayer(msg.userid))
+            {
+                int grade = SkillUpgradequeue.Instance.currgrade + 1;
+                int[] next = SkillUpgradequeue.Instance.GetNextSkill(grade);
+                SkillUpgradequeue.Instance.RemoveOpenUpgrade(grade);
+                if (next == null) UISingleton<BattleCtrl>.Instance.CloseUpgrade();
+                else UISingleton<BattleCtrl>.Instance.OpenUpgrade(grade, next);
             }
         }
 

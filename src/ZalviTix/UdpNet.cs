@@ -115,10 +115,12 @@ namespace ZalviTix
                     }
                 }
             }
-            finally
+            catch (ObjectDisposedException)
             {
-                udpclient.BeginReceive(OnRecv, null);
+                // UnInit closed the client under this receive: the receive loop ends here
+                return;
             }
+            udpclient?.BeginReceive(OnRecv, null);
         }
 
         public void UpdateRecv()

@@ -42,7 +42,7 @@ public partial class GameServer
     Account NewAccount(string name)
     {
         Account a = new Account { Name = name, UserId = nextUserId++, Nick = name };
-        AddMail(a, "Welcome", "Welcome to the arena! Here is some gold to start with.", 1, 500);
+        AddMail(a, "Welcome", "Welcome to the arena!", 0, 0);   // a notice: read, then deleted
         AddMail(a, "Starter gift", "A few diamonds for your first purchases.", 2, 10);
         return a;
     }
@@ -57,9 +57,12 @@ public partial class GameServer
         Send(a, PACKID.S2C_SYN_MY_CARS, MyCars(a));
         Send(a, PACKID.S2C_SYN_MY_FITTING, MyFittings(a));
         Send(a, PACKID.S2C_SYN_MY_MATERIAL, MyMaterials(a));
-        Send(a, PACKID.S2C_SYN_MAILS, new s2c_syn_mails { length = (uint)a.Mails.Count, items = a.Mails.ToArray() });
+        Send(a, PACKID.S2C_COPYCAT_INFO, new s2c_copylevel_cars { car1 = a.Car1, car2 = a.Car2, car3 = a.Car3 });   // the career lineup the lineup window edits
+        Send(a, PACKID.S2C_SYN_MAILS, new s2c_syn_mails { length = (uint)a.Mails.Count, items = a.Mails.Select(Aged).ToArray() });
         Send(a, PACKID.S2C_SYN_7DAYS, Activity(a));
         SendReddot(a);
+        foreach (GroundMsgConfigData n in Tables.Announce.GetAllItem().Where(n => n.paramcount == 0).OrderByDescending(n => n.priority))   // the announcements without parameters, on login
+            Send(a, PACKID.S2C_ANNOUNCE, new s2c_announce { type = n.type, len = Len(n.info), info = n.info });
         Send(a, PACKID.S2C_SYN_PLAYERINFO, new s2c_playerinfo { userid = (uint)a.UserId, isnew = a.First ? 1u : 0u, timetick = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
         return true;
     }
@@ -90,6 +93,7 @@ public partial class GameServer
         string name = (m.name ?? "").Trim();
         if (name.Length == 0) { Refuse(a, PACKID.S2C_RENAME, 30); return; }
         if (Accounts.Values.Any(o => o != a && o.Nick == name)) { Refuse(a, PACKID.S2C_RENAME, 4); return; }
+        if (a.ChangeNameCount > 0 && !Pay(a, 1, 200, PACKID.S2C_RENAME)) return;   // the first rename is free, later ones cost 200 diamonds
         a.Nick = name;
         a.ChangeNameCount++;
         Send(a, PACKID.S2C_RENAME, new s2c_rename { namelen = Len(name), name = name, changenamecount = a.ChangeNameCount });
@@ -139,16 +143,17 @@ public partial class GameServer
         if (a.Applies.Count > 0) bits |= 0x8;
         if (a.Mails.Any(x => x.state == 0 || x.rewardid != 0)) bits |= 0x10;
         if (!a.Recharged) bits |= 0x80;
-        if (a.SignDate != DateTime.Today && Tables.Sign.GetItem(a.SignDays + 1) != null) bits |= 0x100;
+        if (a.Level >= 3 && a.Guide >= 3 && a.SignDate != DateTime.Today && Tables.Sign.GetItem(a.SignDays + 1) != null) bits |= 0x100;   // the menu shows sign-in from level 3, guide step 3
         RouletteDay(a);
         if (!a.RouletteFreeUsed) bits |= 0x40;
         Send(a, PACKID.S2C_REDDOT, new s2c_reddot { reddotcount = bits });
     }
 
-    /// <summary>Test/GM commands from the main menu's command box: "gold N", "diamond N", "exp N".</summary>
+    /// <summary>Test/GM commands from the main menu's command box: "gold N", "diamond N", "exp N", "season" (ends the season).</summary>
     void Command(Account a, c2s_gm_commond m)
     {
         string[] w = (m.cmd ?? "").Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 1 && w[0] == "season") { EndSeason(); return; }
         if (w.Length != 2 || !int.TryParse(w[1], out int n)) { Refuse(a, PACKID.S2C_PLAYERTOKEN, 30); return; }
         int type = w[0] == "gold" ? 1 : w[0] == "diamond" ? 2 : w[0] == "exp" ? 7 : 0;
         if (type == 0) { Refuse(a, PACKID.S2C_PLAYERTOKEN, 30); return; }

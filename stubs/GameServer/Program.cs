@@ -4,7 +4,8 @@ using System.Threading;
 
 class Program
 {
-    /// <summary>--login-port N --game-port N --udp-port N (defaults 18000/18001/18002); runs until killed.</summary>
+    /// <summary>--login-port N --game-port N --udp-port N (defaults 18000/18001/18002), --code CODE=REWARD (an exchange
+    /// code and its reward "type,itemid,num;..."; repeatable); runs until killed.</summary>
     static void Main(string[] args)
     {
         int[] ports = { 18000, 18001, 18002 };
@@ -13,6 +14,7 @@ class Program
         {
             int k = Array.IndexOf(names, args[i]);
             if (k >= 0) ports[k] = int.Parse(args[++i]);
+            else if (args[i] == "--code") { string[] kv = args[++i].Split('=', 2); GameServer.ExchangeCodes[kv[0]] = kv[1]; }
         }
         GameServer server = new GameServer(ports[0], ports[1], ports[2]);
         server.Start();

@@ -82,19 +82,19 @@ public partial class GameServer
         if (cars) Send(a, PACKID.S2C_SYN_MY_CARS, MyCars(a));
     }
 
-    /// <summary>Adds experience; each level reached (userlevel table) gives that row's gold, diamonds and one material.</summary>
+    /// <summary>Adds experience; a level's row holds the exp to leave it, and each level reached gives its own row's gold, diamonds and one material (what UIUserLevelUp shows).</summary>
     public void AddExp(Account a, int exp)
     {
         a.Exp += exp;
         bool up = false;
-        UserLevelData row;
-        while ((row = Tables.UserLevel.GetItem(a.Level)) != null && a.Exp >= row.exp && Tables.UserLevel.GetItem(a.Level + 1) != null)
+        UserLevelData row, next;
+        while ((row = Tables.UserLevel.GetItem(a.Level)) != null && a.Exp >= row.exp && (next = Tables.UserLevel.GetItem(a.Level + 1)) != null)
         {
             a.Exp -= row.exp;
             a.Level++;
-            a.Gold += row.gold;
-            a.Diamond += row.diamond;
-            if (row.material != 0) a.Materials[row.material] = a.Material(row.material) + 1;
+            a.Gold += next.gold;
+            a.Diamond += next.diamond;
+            if (next.material != 0) a.Materials[next.material] = a.Material(next.material) + 1;
             up = true;
         }
         if (up)

@@ -5,8 +5,9 @@ using ZalviTix;
 
 public partial class GameServer
 {
-    // Slots of stMyCar.fittings by fitting type: driver first, hat last (as the car model views read them).
-    static readonly int[] SlotTypes = { 1, 3, 4, 5, 6, 2 };
+    // Slots of stMyCar.fittings by fitting type (FittingDataType): driver first, hat last as the car model views read them,
+    // in battledata's order role, engine, ballon, accelerate, decorate, headdress (Battle.PlayerCar).
+    static readonly int[] SlotTypes = { 1, 2, 3, 4, 5, 6 };
 
     void RegisterShops()
     {
@@ -19,6 +20,7 @@ public partial class GameServer
             if (row == null || a.Cars.ContainsKey(m.carid)) { Refuse(a, PACKID.S2C_BUYCAR, 30); return; }
             if (!Pay(a, row.tokenType, row.price, PACKID.S2C_BUYCAR)) return;
             AddCar(a, m.carid);
+            Send(a, PACKID.S2C_BUYCAR, null, 1001);   // NetBuySucceed first: the shop then takes the next car list as the purchase
             Send(a, PACKID.S2C_SYN_MY_CARS, MyCars(a));
             Send(a, PACKID.S2C_SYN_MY_FITTING, MyFittings(a));
             Send(a, PACKID.S2C_BUYCAR, new s2c_buycar { shop = Shop(a, row) });
@@ -79,11 +81,13 @@ public partial class GameServer
         return new shopdata { carid = c.carid, have = a.Cars.ContainsKey(c.carid) ? 1 : 0, buytype = c.tokenType, num = c.price, second = int.MaxValue };
     }
 
-    /// <summary>A new car at level 1 with its table skills and its driver (car_attribute.role) loaded.</summary>
+    /// <summary>A new car at level 1 with its table skills and its driver (car_attribute.role) loaded.
+    /// skill1Level/skill2Level hold the car's current skill rows (ids), as the garage and skill views look them up.</summary>
     public stMyCar AddCar(Account a, int carid)
     {
         BumperCarAttribute attr = Tables.CarAttr.GetItem(carid);
-        stMyCar car = new stMyCar { carid = carid, level = 1, skill1Level = 1, skill2Level = 1, count = (uint)SlotTypes.Length, fittings = new int[SlotTypes.Length], buytime = Now() };
+        int[] skills = Tables.Ints(attr.skills);
+        stMyCar car = new stMyCar { carid = carid, level = 1, skill1Level = skills.ElementAtOrDefault(0), skill2Level = skills.ElementAtOrDefault(1), count = (uint)SlotTypes.Length, fittings = new int[SlotTypes.Length], buytime = Now() };
         a.Cars[carid] = car;
         CarStats(car);
         if (Tables.Fitting.GetItem(attr.role) != null)
@@ -130,7 +134,8 @@ public partial class GameServer
     }
     public s2c_syn_my_material MyMaterials(Account a)
     {
-        stMaterial[] l = a.Materials.Where(x => x.Value > 0).Select(x => new stMaterial { id = x.Key, num = x.Value }).ToArray();
+        // Used-up materials go as 0: the client keeps its old counts when the list is empty.
+        stMaterial[] l = a.Materials.Select(x => new stMaterial { id = x.Key, num = x.Value }).ToArray();
         return new s2c_syn_my_material { cnt = (uint)l.Length, materials = l };
     }
 
@@ -163,27 +168,30 @@ public partial class GameServer
         }
     }
 
-    /// <summary>Costs the materials and gold of the carlevel row of the car's current level.</summary>
+    /// <summary>Costs the materials and gold of the next level's carlevel row and adds the gains UICarLevelUpView shows (hp and power +2% + the level step, energy and speed + the step); the garage gets the car list again.</summary>
     void CarLevelUp(Account a, c2s_car_levelup m)
     {
-        if (!a.Cars.TryGetValue(m.carid, out stMyCar car) || Tables.CarLevel.GetItem(car.level + 1) == null) { Refuse(a, PACKID.S2C_SYN_CAR_LEVELUP, 30); return; }
-        CarlevelConfig row = Tables.CarLevel.GetItem(car.level);
+        CarlevelConfig row = a.Cars.TryGetValue(m.carid, out stMyCar car) ? Tables.CarLevel.GetItem(car.level + 1) : null;
+        if (row == null) { Refuse(a, PACKID.S2C_SYN_CAR_LEVELUP, 30); return; }
         if (!PayMaterials(a, row.gold, PACKID.S2C_SYN_CAR_LEVELUP, row.materialA, row.materialB, row.materialC)) return;
+        BumperCarAttribute t = Tables.CarAttr.GetItem(car.carid);
+        int hp = (int)car.baseHP, power = (int)car.baseHurt;
         car.level++;
-        CarStats(car);
+        car.baseHP = (int)(hp + hp * 0.02) + (int)t.levelHP;
+        car.baseHurt = power + (int)(power * 0.02f) + (int)t.levelHurt;
+        car.baseMP = (int)car.baseMP + (int)t.levelMP;
+        car.baseSpeed = (int)car.baseSpeed + (int)t.levelVel;
         Send(a, PACKID.S2C_SYN_CAR_LEVELUP, new s2c_syn_car_levelup { car = car });
+        Send(a, PACKID.S2C_SYN_MY_CARS, MyCars(a));
     }
 
     /// <summary>skillid is the car's current skill row; it costs that row's materials and gold and becomes its nextlevel.</summary>
     void SkillLevelUp(Account a, c2s_car_skill_levelup m)
     {
         SkillConfig row = Tables.Skill.GetItem(m.skillid);
-        if (!a.Cars.TryGetValue(m.carid, out stMyCar car) || row == null || row.nextlevel == 0) { Refuse(a, PACKID.S2C_SYN_CAR_SKILL_LEVELUP, 30); return; }
-        int[] skills = Tables.Ints(Tables.CarAttr.GetItem(m.carid).skills);
-        int slot = Array.FindIndex(skills, s => s / 10 == m.skillid / 10);
-        if (slot < 0 || slot > 1 || (slot == 0 ? car.skill1Level : car.skill2Level) != row.level) { Refuse(a, PACKID.S2C_SYN_CAR_SKILL_LEVELUP, 30); return; }
+        if (!a.Cars.TryGetValue(m.carid, out stMyCar car) || row == null || row.nextlevel == 0 || (car.skill1Level != m.skillid && car.skill2Level != m.skillid)) { Refuse(a, PACKID.S2C_SYN_CAR_SKILL_LEVELUP, 30); return; }
         if (!PayMaterials(a, row.gold, PACKID.S2C_SYN_CAR_SKILL_LEVELUP, row.materialA, row.materialB, row.materialC)) return;
-        if (slot == 0) car.skill1Level++; else car.skill2Level++;
+        if (car.skill1Level == m.skillid) car.skill1Level = row.nextlevel; else car.skill2Level = row.nextlevel;
         Send(a, PACKID.S2C_SYN_MY_CARS, MyCars(a));
         Send(a, PACKID.S2C_SYN_CAR_SKILL_LEVELUP, new s2c_syn_car_skill_up { skillid = row.nextlevel });
     }

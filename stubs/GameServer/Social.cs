@@ -60,8 +60,14 @@ public partial class GameServer
     public void Mail(Account a, string title, string content, int rewardid, int count)
     {
         maildata m = AddMail(a, title, content, rewardid, count);
-        Send(a, PACKID.S2C_SYN_NEW_MAIL, new s2c_syn_new_mail { item = m });
+        Send(a, PACKID.S2C_SYN_NEW_MAIL, new s2c_syn_new_mail { item = Aged(m) });
         SendReddot(a);
+    }
+
+    /// <summary>A copy to send: the client reads a mail's time as the seconds since it was sent (mailItem.GetTime).</summary>
+    static maildata Aged(maildata m)
+    {
+        return new maildata { id = m.id, time = Now() - m.time, titlelen = m.titlelen, title = m.title, contentlen = m.contentlen, content = m.content, rewardid = m.rewardid, count = m.count, state = m.state };
     }
 
     /// <summary>tag 0 friends, 1 recommended (other accounts, not friends), 2 applications to me.</summary>
@@ -77,7 +83,8 @@ public partial class GameServer
     {
         stFrindInfo[] infos = l.Select(o => new stFrindInfo
         {
-            userid = o.UserId, len = Len(o.Nick), name = o.Nick, headid = o.Head, duan = o.Duan, lastOnline = o.LastOnline, onlineState = o.Online ? 1 : 0,
+            userid = o.UserId, len = Len(o.Nick), name = o.Nick, headid = o.Head, duan = o.Duan, lastOnline = Now() - o.LastOnline,
+            onlineState = !o.Online ? 0 : RoomOf(o) == null ? 3 : RoomOf(o).Playing ? 1 : 2,   // FriendItem: 3 idle, 2 in a room, 1 in a battle
             isFriends = a.Friends.Contains(o.UserId) ? 1 : o.Applies.Contains(a.UserId) ? 2 : 0
         }).ToArray();
         Send(a, PACKID.S2C_SYN_FRIENDS, new s2c_syn_friends { tag = tag, cnt = (uint)infos.Length, infoss = infos });
@@ -128,6 +135,18 @@ public partial class GameServer
     Account[] Ranked(int type)
     {
         return Accounts.Values.Where(o => RankScore(o, type) > 0).OrderByDescending(o => RankScore(o, type)).ThenBy(o => o.UserId).Take(100).ToArray();
+    }
+
+    /// <summary>The season's end: this season's scores become last season's and its first 100 may claim their award once.</summary>
+    public void EndSeason()
+    {
+        Account[] ranked = Ranked(1);
+        foreach (Account o in Accounts.Values)
+        {
+            o.LastSeasonScore = o.Score;
+            o.LastSeasonRankAward = Array.IndexOf(ranked, o) >= 0 ? 1 : 0;
+            if (o.Online) SendReddot(o);
+        }
     }
 
     /// <summary>1-based place among the accounts with a score on that board (0 last season, 1 this season, 2 endless), 0 if none.</summary>

@@ -23,6 +23,7 @@ public static class Tables
     public static GoldShopDataManager GoldShop { get { return SingletonTable<GoldShopDataManager>.Instance; } }
     public static SkillConfigManager Skill { get { return SingletonTable<SkillConfigManager>.Instance; } }
     public static HeadIconManager Head { get { return SingletonTable<HeadIconManager>.Instance; } }
+    public static GroundMsgDataManager Announce { get { return SingletonTable<GroundMsgDataManager>.Instance; } }
 
     /// <summary>Reads every table now, so no handler thread loads one while the client (same process in tests) does.</summary>
     public static void Load()
@@ -30,7 +31,7 @@ public static class Tables
         CarShop.GetAllItem(); CarAttr.GetAllItem(); CarLevel.GetAllItem(); Convert.GetAllItem(); Fitting.GetAllItem();
         Material.GetAllItem(); Roulette.GetAllItem(); RouletteCost.GetAllItem(); RefreshCost.GetAllItem(); RoleCar.GetAllItem();
         Sign.GetAllItem(); Achi.GetAllItem(); Task.GetAllItem(); UserLevel.GetAllItem(); StarReward.GetAllItem();
-        Chapter.GetAllItem(); CopyLevel.GetAllItem(); GoldShop.GetAllItem(); Skill.GetAllItem(); Head.GetAllItem();
+        Chapter.GetAllItem(); CopyLevel.GetAllItem(); GoldShop.GetAllItem(); Skill.GetAllItem(); Head.GetAllItem(); Announce.GetAllItem();
         SingletonTable<FirstChargeManager>.Instance.GetAllItem();
     }
 

@@ -80,7 +80,10 @@ public class EventDelegate
 
 public class UIInput : MonoBehaviour
 {
-    public string value = "";
+    string mValue = "";
+
+    /// <summary>The typed text; the label on or under the input shows it.</summary>
+    public string value { get { return mValue; } set { mValue = value ?? ""; UILabel label = GetComponentInChildren<UILabel>(); if (label != null) label.text = mValue; } }
 }
 
 public class UISlider : MonoBehaviour

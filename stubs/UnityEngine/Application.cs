@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         public static string dataPath => Engine.DataPath;
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string persistentDataPath => Path.Combine(Path.GetTempPath(), "UnityPersistentData");
+        public static string persistentDataPath => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "UnityPersistentData")).FullName;
         public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void Quit() => Engine.QuitRequested = true;

@@ -24,7 +24,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material sharedMaterial;
+        public Material sharedMaterial = new Material();   // as a model's renderer comes: with its material (view files give none)
         bool instanced;
         // Unity hands each renderer its own copy of the shared material on first use.
         public Material material

@@ -2,7 +2,7 @@
 // One object a line, two spaces of indent a child level: `Name Component Component field=N ...`; `!Name` is inactive.
 // `field=N` sizes a serialized list of the component before it; on any other field `field=value` sets a number, enum,
 // bool, string or vector `x,y[,z]` (a public property too), and `field=@Name` points it at the object so named in the file (`@` alone: the object itself).
-// Before any component, `tag=T` and `layer=N` set the object's tag and layer.
+// `field=none` leaves a reference empty (None in the inspector). Before any component, `tag=T` and `layer=N` set the object's tag and layer.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -78,6 +78,7 @@ namespace UnityEngine
                     PropertyInfo p = f == null ? cs.Key.GetType().GetProperty(kv.Key) : null;
                     if (p != null) p.SetValue(cs.Key, Value(kv.Value, p.PropertyType, cs.Key.gameObject, roots));
                     else if (f == null || Element(f.FieldType) != null) sizes[cs.Key][kv.Key] = int.Parse(kv.Value);
+                    else if (kv.Value == "none" && IsUnity(f.FieldType)) sizes[cs.Key][kv.Key] = -1;   // Fill leaves it null
                     else f.SetValue(cs.Key, Value(kv.Value, f.FieldType, cs.Key.gameObject, roots));
                 }
             }
@@ -154,7 +155,7 @@ namespace UnityEngine
                 object v = f.GetValue(target);
                 int n = -1;
                 if (et != null && sizes != null && sizes.TryGetValue(f.Name, out int size)) { n = size; sizes.Remove(f.Name); }
-                if (IsUnity(ft)) { if (!(v is Object o && o)) f.SetValue(target, Entry(owner, f.Name, ft, gen, made)); }
+                if (IsUnity(ft)) { if (!(v is Object o && o) && !(sizes != null && sizes.Remove(f.Name))) f.SetValue(target, Entry(owner, f.Name, ft, gen, made)); }
                 else if (ft == typeof(string)) { if (v == null) f.SetValue(target, ""); }
                 else if (et != null && (v == null || n >= 0))
                 {

@@ -1,0 +1,104 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using ZalviTix;
+
+// A battle against the in-process server: an entertainment 1v1 from the main menu with the other seat an
+// AI car this client drives; the bump, HP and deaths, the resurrection window, the result and rewards
+[Collection("MyNetWork")]
+public class BattleTests : IClassFixture<GameServerFixture>, IDisposable
+{
+    readonly GameServer server;
+    static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
+    static GameLogic Logic => CoreGame.Instance.GameLogicInstance;
+
+    public BattleTests(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
+
+    public void Dispose() { CommonDefines.bGuidance = true; }
+
+    static void Frames(Func<bool> until)
+    {
+        Stopwatch sw = Stopwatch.StartNew();
+        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
+    }
+
+    static void Do(string command) { Player.Command(command, Console.Out); }
+    static void Click(string name) { Assert.NotNull(Player.Find(name)); Do("click " + name); }
+    static bool Shown(string name) => Player.Find(name) != null;
+
+    Account Record() { lock (server.Sync) return server.ById[Me.playerID]; }
+
+    [Fact]
+    public void EntertainmentBattleFromTheMenuToTheRewards()
+    {
+        Engine.Run(7);
+        Click("Btn_Loginnoacc");
+        Frames(() => Shown("m_uiInput"));
+        Do("type m_uiInput Battler");
+        Click("confirmbtn");
+        Frames(() => Shown("lblplayername"));
+        Do("wait 1");
+        Click("entertainmentbtn");
+        Frames(() => Shown("mode1v1Btn"));
+        Click("mode1v1Btn");
+        Frames(() => Player.Find("lblPlayerName")?.GetComponent<UILabel>().text == Me.name);
+        Click("beganBtn");
+        // loaded, ready sent, the server's start time and countdown: the cars drive
+        Frames(() => Logic != null && Logic.bGameBegin);
+        Assert.True(Logic.bGameBegin);
+        CarEventLogic me = Logic.CarOwner, ai = Logic.GetCars().Single(c => c != me);
+        Assert.Equal(Me.playerID, ai.CarData.ownerid);
+        Assert.Equal(25f, (me.CarData.entity.transform.position + ai.CarData.entity.transform.position).x / 2, 1);
+
+        // they start facing each other: the bump throws both back, away from each other, and the server takes HP
+        Frames(() => me.m_CarBehaviour.m_CarOperationMgr.IsImpactEnd && ai.m_CarBehaviour.m_CarOperationMgr.IsImpactEnd);
+        float apart = Vector3.Distance(me.CarData.entity.transform.position, ai.CarData.entity.transform.position);
+        Vector3 mine = me.CarData.entity.transform.position;
+        Do("wait 0.3");
+        Assert.True(Vector3.Distance(me.CarData.entity.transform.position, ai.CarData.entity.transform.position) > apart);
+        Assert.True(Vector3.Dot(me.CarData.entity.transform.position - mine, mine - ai.CarData.entity.transform.position) > 0);
+        Frames(() => me.GetCurrHP() < me.CarData.maxhp || ai.GetCurrHP() < ai.CarData.maxhp);
+        Assert.True(me.GetCurrHP() < me.CarData.maxhp || ai.GetCurrHP() < ai.CarData.maxhp);
+
+        // the AI car's attacks take my HP to 0: a death, and the revive button only once the window is over
+        while (me.GetCurrHP() > 0 && !me.m_CarDeath)
+        {
+            int hp = me.GetCurrHP();
+            NetRequest.Send_Attack_Msg(ai.CarData.playerid, 0, new[] { me.CarData.playerid }, false);
+            Frames(() => me.GetCurrHP() < hp);
+            Assert.True(me.GetCurrHP() < hp);
+        }
+        int gold = Record().Gold;
+        for (int death = 1; death <= 3; death++)
+        {
+            if (death > 1) me.OnSendCarDie(ai.CarData.playerid);
+            Frames(() => me.m_CarDeath && Shown("Btn_resurgenceno"));
+            Assert.False(Shown("Btn_resurgence"));
+            Do("wait 3");
+            Assert.False(Shown("Btn_resurgence"));
+            Do("wait 2.1");
+            Click("Btn_resurgence");
+            Frames(() => !me.m_CarDeath && me.GetCurrHP() == me.CarData.maxhp);
+            Assert.False(me.m_CarDeath);
+            Assert.Equal(me.CarData.maxhp, me.GetCurrHP());
+        }
+
+        // the fourth death is for good: the AI side has won, the rewards reach the record, continue brings the menu back
+        me.OnSendCarDie(ai.CarData.playerid);
+        Frames(() => Shown("Btn_confirm"));
+        Frames(() => Me.gold > gold);
+        Assert.True(Record().Gold > gold);
+        Assert.Equal(Record().Gold, Me.gold);
+        Click("Btn_confirm");
+        Frames(() => Shown("lblnum"));
+        Assert.Equal("X" + (Record().Gold - gold), Player.Find("lblnum").GetComponent<UILabel>().text);
+        Click("Btn_exit");
+        Frames(() => Shown("UIGameOverpanel(Clone)/Btn_exit"));
+        Click("UIGameOverpanel(Clone)/Btn_exit");
+        Frames(() => Shown("entertainmentbtn"));
+        Assert.False(CoreGame.Instance.InBattle());
+    }
+}

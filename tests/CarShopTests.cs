@@ -1,0 +1,126 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using ZalviTix;
+
+// Car shop, car exchange and garage (UICarsShopView, UICarExchangeView, UIMyPersonalCarView) against the in-process server stand-in
+[Collection("MyNetWork")]
+public class CarShopTests : IClassFixture<GameServerFixture>, IDisposable
+{
+    readonly GameServer server;
+    static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
+
+    public CarShopTests(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
+
+    public void Dispose() { CommonDefines.bGuidance = true; }
+
+    static void Frames(Func<bool> until)
+    {
+        Stopwatch sw = Stopwatch.StartNew();
+        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
+    }
+
+    static void Click(string name) { Assert.NotNull(Player.Find(name)); Player.Command("click " + name, Console.Out); }
+    static bool Shown(string name) => Player.Find(name) != null;
+    static string Text(string name) => Player.Find(name).GetComponent<UILabel>().text;
+    Account Acc { get { lock (server.Sync) return server.ById[Me.playerID]; } }
+
+    static bool started;
+
+    // a new player's way to the car shop (from the main menu's carparkbton)
+    static void Shop()
+    {
+        if (!started)
+        {
+            started = true;
+            Engine.Run(7);
+            Click("Btn_Loginnoacc");
+            Frames(() => Shown("m_uiInput"));
+            Player.Command("type m_uiInput Shopper", Console.Out);
+            Click("confirmbtn");
+            Frames(() => Shown("myCarbtn"));
+            Engine.Run(1);
+        }
+        foreach (string w in new[] { "UINoticeView(Clone)/Btn_Close", "UICarExchangeView(Clone)/btnBack", "UIMyPersonalCarView(Clone)/btnBack", "UICarsShopView(Clone)/btnBack" })
+            if (Shown(w)) { Click(w); Engine.Run(1); }
+        Click("carparkbton");
+        Frames(() => Shown("UICarsShopView(Clone)/lblCarName") && Text("lblCarName") != "");
+    }
+
+    [Fact]
+    public void APurchaseReachesTheGarageAndCanGoOut()
+    {
+        Shop();
+        Click("rightArrowbtn");                          // balance tab: Car 1 (owned), Car 4 for 20 diamonds
+        Frames(() => Text("lblCarName") == "Car 4");
+        Click("purchasebtn");
+        Frames(() => Shown("Btn_Surebuy"));
+        Click("Btn_Surebuy");
+        Frames(() => Me.GetAllCars().ContainsKey(1004) && Me.diamond == 0 && Shown("effect_carshop(Clone)"));
+        Assert.Equal(0, Me.diamond);
+        Assert.True(Acc.Cars.ContainsKey(1004));
+        Assert.True(Shown("carmanagebtn") && !Shown("purchasebtn"));
+
+        Click("carmanagebtn");
+        Frames(() => Shown("punchingbtn") || Player.Find("ItemGrid/MyCarItem(Clone)/NormalItem") != null);
+        Assert.Equal("Dash Lv1", Text("lblSkillName1"));   // skill rows come from the car's stMyCar
+        Engine.Run(1);
+        Transform grid = Player.Find("UIMyPersonalCarView(Clone)/ScrollView/ItemGrid").transform;
+        for (int i = 1; Player.Find("CarModelRoot").transform.GetChild(0).name != "car_4(Clone)"; i++) { Player.Click(grid.GetChild(i).gameObject); Engine.Run(0.5f); }
+        Click("punchingbtn");
+        Frames(() => Me.carID == 1004);
+        Assert.Equal(1004, Acc.CarId);
+        Assert.Equal("car_4(Clone)", Player.Find("CarModelRoot").transform.GetChild(0).name);
+    }
+
+    [Fact]
+    public void ACarBeyondTheGoldIsRefusedWithoutARequest()
+    {
+        Shop();
+        Click("powerbtn");
+        Frames(() => Text("lblCarName") == "Car 2");
+        Assert.True(int.Parse(Text("lblcurrency")) > Me.gold);
+        Click("purchasebtn");
+        Frames(() => Shown("goldNoEnough"));
+        Assert.True(Shown("goldNoEnough") && !Shown("Btn_Surebuy"));
+        Click("Btn_PromPtBoxExit");
+        Engine.Run(1);
+        Assert.False(Acc.Cars.ContainsKey(1002));
+    }
+
+    [Fact]
+    public void ExchangeTakesOneOfEachPartAndTheGoldAndIsRefusedShortOfAPart()
+    {
+        Shop();
+        Click("bloodbtn");
+        Frames(() => Text("lblCarName") == "Car 3");
+        Click("assemblebtn");
+        Frames(() => Shown("exchangebtn"));
+        CarConvert row = SingletonTable<CarConvertManager>.Instance.GetItem(1003);
+        int[] parts = { row.convertHead, row.convertBody, row.convertTail, row.convertChair, row.convertTire, row.convertLamp };
+        Click("exchangebtn");                            // no parts: refused on the client
+        Engine.Run(1);
+        Assert.False(Shown("m_CarExchangePopupbox"));
+
+        lock (server.Sync) { foreach (int p in parts) Acc.Materials[p] = p == parts[0] ? 2 : 1; Acc.Gold += row.convertGold; }
+        server.Send(Acc, PACKID.S2C_SYN_MY_MATERIAL, server.MyMaterials(Acc));
+        server.SendToken(Acc);
+        Frames(() => Me.GetSingleMaterialCount(parts[5]) == 1);
+        int gold = Acc.Gold;
+        Click("UICarExchangeView(Clone)/btnBack");      // reopened, it draws the slots with the new counts
+        Engine.Run(1);
+        Click("assemblebtn");
+        Frames(() => Shown("exchangebtn"));
+        Click("exchangebtn");
+        Frames(() => Shown("m_CarExchangePopupbox"));
+        Click("m_CarExchangePopupbox/confirmbtn");
+        Frames(() => Me.GetAllCars().ContainsKey(1003));
+        Assert.True(Acc.Cars.ContainsKey(1003));
+        Assert.Equal(gold - row.convertGold, Acc.Gold);
+        Assert.Equal(1, Acc.Material(parts[0]));
+        Assert.All(parts.Skip(1), p => Assert.Equal(0, Acc.Material(p)));
+    }
+}

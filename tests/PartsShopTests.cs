@@ -1,0 +1,122 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using ZalviTix;
+
+// Parts shop (UIPartsShopView, PartsShopCtrl, PartsShopCarModeCtrl) against the in-process server stand-in
+[Collection("MyNetWork")]
+public class PartsShopTests : IClassFixture<GameServerFixture>, IDisposable
+{
+    readonly GameServer server;
+    static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
+
+    public PartsShopTests(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
+
+    public void Dispose() { CommonDefines.bGuidance = true; }
+
+    static void Frames(Func<bool> until)
+    {
+        Stopwatch sw = Stopwatch.StartNew();
+        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
+    }
+
+    static void Click(string name) { Assert.NotNull(Player.Find(name)); Player.Command("click " + name, Console.Out); }
+    static bool Shown(string name) => Player.Find(name) != null;
+    static string[] Listed()
+    {
+        Transform list = Player.Find("m_UIWrapContent").transform;
+        return Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
+    }
+    Account Acc { get { lock (server.Sync) return server.ById[Me.playerID]; } }
+
+    static bool started;
+
+    // a new player's way to the parts shop (main menu's partsshopbtn), on the shop's list
+    static void Shop()
+    {
+        if (!started)
+        {
+            started = true;
+            Engine.Run(7);
+            Click("Btn_Loginnoacc");
+            Frames(() => Shown("m_uiInput"));
+            Player.Command("type m_uiInput Fitter", Console.Out);
+            Click("confirmbtn");
+            Frames(() => Shown("partsshopbtn"));
+            Engine.Run(1);
+        }
+        foreach (string w in new[] { "UINoticeView(Clone)/Btn_Close", "Btn_PromPtBoxExit", "UIPartsShopView(Clone)/btnBack" })
+            if (Shown(w)) { Click(w); Engine.Run(1); }
+        Click("partsshopbtn");
+        Frames(() => Shown("m_UIWrapContent") && Listed().Length > 0);
+    }
+
+    [Fact]
+    public void EachTabListsThePartsOfItsName()
+    {
+        Shop();
+        foreach (var (tab, type, name) in new[] { ("Btn_Character", PartsType.Character, "Driver"), ("Btn_Engine", PartsType.Engine, "Engine"),
+            ("Btn_Balloon", PartsType.Balloon, "Balloon"), ("Btn_Accelerate", PartsType.Accelerate, "Booster"),
+            ("Btn_Decorate", PartsType.Decorate, "Decoration"), ("Btn_Headdress", PartsType.Headdress, "Hat") })
+        {
+            Click(tab);
+            Engine.Run(0.5f);
+            int[] rows = SingletonTable<FittingDataManager>.Instance.GetAllItem().Where(f => f.type == (int)type && f.insale == 1).Select(f => f.id).ToArray();
+            Assert.Equal(rows.OrderBy(i => i), Listed().Select(int.Parse).OrderBy(i => i));
+            Assert.All(Listed(), id => Assert.StartsWith(name, SingletonTable<FittingDataManager>.Instance.GetItem(int.Parse(id)).name));
+        }
+    }
+
+    [Fact]
+    public void APartBeyondTheDiamondsIsRefused()
+    {
+        Shop();
+        Click("Btn_Headdress");
+        Engine.Run(0.5f);
+        FittingData dear = SingletonTable<FittingDataManager>.Instance.GetItem(3102);
+        Assert.True(dear.token != 0 && dear.price > Me.diamond);
+        Click("3102/nome/Btn_buy");
+        Frames(() => Shown("diamondNoEnough"));
+        Assert.False(Shown("Btn_Surebuy"));
+        int diamond = Me.diamond;
+        NetRequest.Send_Buy_Car_Fitting(Me.carID, 3102);   // the server refuses it too
+        Engine.Run(1);
+        Assert.False(Acc.Fittings.ContainsKey(3102));
+        Assert.Equal(diamond, Acc.Diamond);
+    }
+
+    [Fact]
+    public void ABoughtHatIsLoadedOntoTheCarAndUnloaded()
+    {
+        Shop();
+        Click("Btn_Headdress");
+        Engine.Run(0.5f);
+        int gold = Me.gold;
+        Click("3101/nome/Btn_buy");
+        Frames(() => Shown("Btn_Surebuy"));
+        Click("Btn_Surebuy");
+        Frames(() => Shown("3101/nome/Btn_unbuy"));
+        Assert.Equal(gold - 800, Me.gold);
+        Assert.Equal(gold - 800, Acc.Gold);
+
+        Click("Btn_meCatpark");
+        Engine.Run(0.5f);
+        Click("Btn_Headdress");
+        Engine.Run(0.5f);
+        Click("3101/me/Btn_unequipment");
+        Frames(() => Shown("hat_1(Clone)"));
+        int[] slots = Acc.Cars[Me.carID].fittings;
+        Assert.Equal(3101, slots[slots.Length - 1]);   // the hat slot is the last, read by the car views after the driver
+        Assert.Equal(3101, Me.GetSingleCar(Me.carID).fittings[slots.Length - 1]);
+        Assert.True(Shown("3101/me/Btn_Unload"));
+
+        Click("3101/me/Btn_Unload");
+        Frames(() => !Shown("hat_1(Clone)"));
+        Assert.DoesNotContain(3101, Acc.Cars[Me.carID].fittings);
+        Assert.Equal(0, Acc.Fittings[3101].carid);
+        Assert.True(Shown("3101/me/Btn_unequipment"));
+    }
+}
