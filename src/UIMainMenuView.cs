@@ -86,6 +86,7 @@ public class UIMainMenuView : UIWindowViewBase
     public GameObject badgetipbtn;
     public GameObject shouchongbtn;
     public GameObject daysigninbtn;
+    public GameObject welfarebtn;
 
     public Animation _Animation;
 
@@ -137,6 +138,10 @@ public class UIMainMenuView : UIWindowViewBase
         else if ((null != shouchongbtn) && go.name.Equals(shouchongbtn.name, StringComparison.CurrentCultureIgnoreCase))
         {
             UIDispatcher.Instance.Dispatch("UIMainMenuView_shouchongbtn");
+        }
+        else if ((null != welfarebtn) && go.name.Equals(welfarebtn.name, StringComparison.CurrentCultureIgnoreCase))
+        {
+            UIDispatcher.Instance.Dispatch("UIMainMenuView_welfarebtn");
         }
         else if ((null != daysigninbtn) && go.name.Equals(daysigninbtn.name, StringComparison.CurrentCultureIgnoreCase))
         {

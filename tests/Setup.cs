@@ -18,7 +18,7 @@ static class Setup
     internal static void Init()
     {
         Engine.DataPath = Path.Combine(Path.GetDirectoryName(Here()), "..", "Assets");
-        string prefs = Path.Combine(Path.GetTempPath(), "game-tests-prefs.txt");
+        string prefs = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".txt");
         File.Delete(prefs);
         System.Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
         Engine.Paced = false;

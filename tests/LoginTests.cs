@@ -1,0 +1,97 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using ZalviTix;
+
+// Start, log in and a first-time player's way in (AccountCtrl, CoreGame.EnterGame) against the in-process server stand-in
+[Collection("MyNetWork")]
+public class LoginTests : IClassFixture<GameServerFixture>
+{
+    readonly GameServer server;
+
+    public LoginTests(GameServerFixture fixture) { server = fixture.Server; }
+
+    static void Frames(Func<bool> until)
+    {
+        Stopwatch sw = Stopwatch.StartNew();
+        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
+    }
+
+    static bool Shown(string name) => Player.Find(name) != null;
+    static void Click(string name) { Assert.True(Shown(name), name + "\n" + Player.Show()); Player.Command("click " + name, Console.Out); }
+
+    // the game started anew (as a new process) up to its login window, with the account panel
+    // (YYB channel) so each test logs in with its own account
+    void Start(bool guidance)
+    {
+        Setup.FreshGame();
+        CommonDefines._loginIp = "127.0.0.1";
+        CommonDefines._loginPort = server.LoginPort;
+        CommonDefines._EchannelType = CommonDefines.EchannelType.YYB;
+        CommonDefines.bGuidance = guidance;
+        Player.Start();
+        Frames(() => Shown("LoginBtn"));
+        Player.Command("type Password pw", Console.Out);
+    }
+
+    [Fact]
+    public void ReturningAccountGoesStraightToTheMainMenu()
+    {
+        Start(false);
+        Player.Command("type Accountnumber returner", Console.Out);
+        Click("LoginBtn");
+        Frames(() => Shown("m_uiInput"));
+        Engine.Run(2);
+        Player.Command("type m_uiInput Ret", Console.Out);
+        Click("confirmbtn");
+        Frames(() => Shown("lblplayername"));
+
+        Start(false);
+        Player.Command("type Accountnumber returner", Console.Out);
+        Click("LoginBtn");
+        Frames(() => Shown("lblplayername") || Shown("m_uiInput"));
+        Assert.False(Shown("m_uiInput"));
+        Assert.Equal("Ret", Player.Find("lblplayername").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void ALoginClickWithinASecondOfTheLastIsIgnored()
+    {
+        Start(false);
+        Player.Command("type Accountnumber twice", Console.Out);
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Click("LoginBtn");
+            Engine.Run(0.5f);
+            Click("LoginBtn");
+            Engine.Run(0.6f);
+            Click("LoginBtn");
+        }
+        finally { Console.SetOut(console); }
+        Assert.Equal(2, log.ToString().Split("ProfileSignIn twice").Length - 1);
+    }
+
+    [Fact]
+    public void FirstTimePlayerGoesToTheGuideOrWithoutGuidanceToRoleSelection()
+    {
+        Start(true);
+        Player.Command("type Accountnumber newcomer", Console.Out);
+        Click("LoginBtn");
+        Frames(() => UIGuidanceMgr.Instance.step == 1 && Shown("ConfirmBtn"));
+        Assert.Equal(battletype.BATTLETYPE_GUIDEMODE, CoreGame.Instance.GameMode);
+        Assert.Equal(1, UIGuidanceMgr.Instance.step);
+
+        Start(false);
+        Player.Command("type Accountnumber newcomer2", Console.Out);
+        Click("LoginBtn");
+        Frames(() => Shown("m_uiInput") || Shown("lblplayername"));
+        Assert.True(Shown("m_uiInput"), Player.Show());
+        Assert.NotEqual(battletype.BATTLETYPE_GUIDEMODE, CoreGame.Instance.GameMode);
+    }
+}
