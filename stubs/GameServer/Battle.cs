@@ -30,6 +30,7 @@ public partial class GameServer
         public readonly HashSet<int> Destroyed = new HashSet<int>(), Melting = new HashSet<int>();
         public readonly Queue<int> Lineup = new Queue<int>();   // career: the player's cars still to come
         public bool Playing, Over, Matching;
+        public int Boss;                   // career: the level's boss monster still to come (at its bosstime)
     }
 
     readonly Dictionary<int, Room> rooms = new Dictionary<int, Room>();
@@ -315,7 +316,8 @@ public partial class GameServer
         {
             r.Cars.Add(PlayerCar(host, r.Lineup.Dequeue(), 0));
             CopylevelInfo lv = Tables.CopyLevel.GetItem(r.Level);
-            foreach (int e in Tables.Ints(lv.enemys).Concat(lv.boss != 0 ? new[] { lv.boss } : new int[0])) r.Cars.Add(MonsterCar(e, host.UserId));
+            foreach (int e in Tables.Ints(lv.enemys)) r.Cars.Add(MonsterCar(e, host.UserId));
+            r.Boss = lv.boss;
         }
         else
         {
@@ -404,6 +406,7 @@ public partial class GameServer
         Ranking(r);
         foreach (Car c in r.Cars.Where(c => c.Acc != null)) Send(c.Acc, PACKID.S2C_SYN_BATTLE_INFO, new s2c_selfbattleinfo());
         if (r.Type == 3) Career(r, false);
+        if (r.Boss != 0) Later(3 + Tables.CopyLevel.GetItem(r.Level).bosstime, () => { if (!r.Over) Boss(r); });
         Later(3 + seconds, () => { if (!r.Over) Finish(r); });
     }
 
@@ -473,7 +476,19 @@ public partial class GameServer
             }
             Career(r, false);
         }
-        if (r.Cars.Where(x => !x.Out).Select(x => x.Team).Distinct().Count() <= 1 || !r.Cars.Any(x => x.Acc != null && !x.Out)) Later(2, () => { if (!r.Over) Finish(r); });
+        if (r.Boss == 0 && r.Cars.Where(x => !x.Out).Select(x => x.Team).Distinct().Count() <= 1 || !r.Cars.Any(x => x.Acc != null && !x.Out)) Later(2, () => { if (!r.Over) Finish(r); });
+    }
+
+    /// <summary>Career: the boss comes in at the map's start point; the client loads it as the boss (s2c_add_car bossid).</summary>
+    void Boss(Room r)
+    {
+        Car b = MonsterCar(r.Boss, r.Host);
+        int[] mid = Tables.Ints(Maps.GetItem(r.Map)?.playerInitialPosition);
+        b.Data.pos_x = mid[0]; b.Data.pos_z = mid[2];
+        r.Boss = 0;
+        r.Cars.Add(b);
+        ToRoom(r, PACKID.S2C_ADD_CAR, new s2c_add_car { curwave = 1, titlewave = Tables.CopyLevel.GetItem(r.Level).wave, bossid = b.Id, cnt = 1, data = new[] { b.Data } });
+        Career(r, false);
     }
 
     void Revive(Room r, Car c)
