@@ -1,32 +1,13 @@
 using System;
-using System.Diagnostics;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using ZalviTix;
 
 // Achievements, tasks and levelling up (AchievementCtrl, achive/task/userlevel tables) against the in-process server stand-in
 [Collection("MyNetWork")]
-public class AchievementTests : IClassFixture<GameServerFixture>, IDisposable
+public class AchievementTests : GameTest
 {
-    readonly GameServer server;
-    static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
-
-    public AchievementTests(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
-
-    public void Dispose() { CommonDefines.bGuidance = true; }
-
-    static void Frames(Func<bool> until)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
-    }
-
-    static void Click(string name) { Assert.NotNull(Player.Find(name)); Player.Command("click " + name, Console.Out); }
-    static bool Shown(string name) => Player.Find(name) != null;
-    static string Text(string name) => Player.Find(name).GetComponent<UILabel>().text;
-
-    Account Record() { lock (server.Sync) return server.ById[Me.playerID]; }
+    public AchievementTests(GameServerFixture fixture) : base(fixture) { }
 
     // a new player's way to the main menu, once per fixture
     static void MainMenu()
@@ -66,7 +47,7 @@ public class AchievementTests : IClassFixture<GameServerFixture>, IDisposable
         Click("_gridAchie/0/_btnReceiveBtn");
         TakeReward();
         Frames(() => Me.gold == gold + 1000);
-        Account acc = Record();
+        Account acc = Acc;
         Assert.Equal(gold + 1000, Me.gold);
         Assert.Equal(diamond + 10, Me.diamond);
         Assert.Equal(Me.gold, acc.Gold);
@@ -80,7 +61,7 @@ public class AchievementTests : IClassFixture<GameServerFixture>, IDisposable
         NetRequest.Send_ReciveAchi_Msg(6);
         NetRequest.Send_UpdateAchievement();
         Engine.Run(1);
-        Assert.Equal(gold + 1000, Record().Gold);
+        Assert.Equal(gold + 1000, Acc.Gold);
         Click("UIAchievementView(Clone)/btnBack");
         Frames(() => Shown("achievementbtn"));
     }
@@ -92,23 +73,23 @@ public class AchievementTests : IClassFixture<GameServerFixture>, IDisposable
         UserLevelData one = SingletonTable<UserLevelConfigManager>.Instance.GetItem(1), two = SingletonTable<UserLevelConfigManager>.Instance.GetItem(2);
         NetRequest.Send_Command("exp " + (one.exp - 30 - Me.exp));
         NetRequest.Send_Buy_Car_Fitting(Me.carID, 3101);
-        Frames(() => Me.level == 1 && Me.exp == one.exp - 30 && Record().TaskCounts.ContainsKey(5));
+        Frames(() => Me.level == 1 && Me.exp == one.exp - 30 && Acc.TaskCounts.ContainsKey(5));
         Click("achievementbtn");
         Frames(() => Player.Find("_btnTask")?.GetComponent<UIEventListener>() != null);
         Click("_btnTask");
         Frames(() => Player.Find("_gridTask/0/_btnReceiveBtn")?.GetComponent<UIEventListener>() != null);
         Assert.Equal("Buy a part", Text("_gridTask/0/_lblTitleText"));
         Assert.Equal("30", Text("_gridTask/0/lblexpcount"));
-        int gold = Record().Gold;
+        int gold = Acc.Gold;
 
         Click("_gridTask/0/_btnReceiveBtn");
         TakeReward();
         Frames(() => Me.level == 2);
         Assert.Equal(0, Me.exp);
-        Assert.Equal(2, Record().Level);
+        Assert.Equal(2, Acc.Level);
         // the task's gold, then the reached level's own row
-        Assert.Equal(gold + 200 + two.gold, Record().Gold);
-        Assert.Equal(1, Record().Material(two.material));
+        Assert.Equal(gold + 200 + two.gold, Acc.Gold);
+        Assert.Equal(1, Acc.Material(two.material));
 
         Click("UIAchievementView(Clone)/btnBack");
         Frames(() => Shown("UIUserLevelUp(Clone)"));

@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using ZalviTix;
@@ -9,27 +7,11 @@ using ZalviTix;
 // A battle against the in-process server: an entertainment 1v1 from the main menu with the other seat an
 // AI car this client drives; the bump, HP and deaths, the resurrection window, the result and rewards
 [Collection("MyNetWork")]
-public class BattleTests : IClassFixture<GameServerFixture>, IDisposable
+public class BattleTests : GameTest
 {
-    readonly GameServer server;
-    static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
-    static GameLogic Logic => CoreGame.Instance.GameLogicInstance;
-
-    public BattleTests(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
-
-    public void Dispose() { CommonDefines.bGuidance = true; }
-
-    static void Frames(Func<bool> until)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
-    }
+    public BattleTests(GameServerFixture fixture) : base(fixture) { }
 
     static void Do(string command) { Player.Command(command, Console.Out); }
-    static void Click(string name) { Assert.NotNull(Player.Find(name)); Do("click " + name); }
-    static bool Shown(string name) => Player.Find(name) != null;
-
-    Account Record() { lock (server.Sync) return server.ById[Me.playerID]; }
 
     [Fact]
     public void EntertainmentBattleFromTheMenuToTheRewards()
@@ -71,7 +53,7 @@ public class BattleTests : IClassFixture<GameServerFixture>, IDisposable
             Frames(() => me.GetCurrHP() < hp);
             Assert.True(me.GetCurrHP() < hp);
         }
-        int gold = Record().Gold;
+        int gold = Acc.Gold;
         for (int death = 1; death <= 3; death++)
         {
             if (death > 1) me.OnSendCarDie(ai.CarData.playerid);
@@ -90,11 +72,11 @@ public class BattleTests : IClassFixture<GameServerFixture>, IDisposable
         me.OnSendCarDie(ai.CarData.playerid);
         Frames(() => Shown("Btn_confirm"));
         Frames(() => Me.gold > gold);
-        Assert.True(Record().Gold > gold);
-        Assert.Equal(Record().Gold, Me.gold);
+        Assert.True(Acc.Gold > gold);
+        Assert.Equal(Acc.Gold, Me.gold);
         Click("Btn_confirm");
         Frames(() => Shown("lblnum"));
-        Assert.Equal("X" + (Record().Gold - gold), Player.Find("lblnum").GetComponent<UILabel>().text);
+        Assert.Equal("X" + (Acc.Gold - gold), Player.Find("lblnum").GetComponent<UILabel>().text);
         Click("Btn_exit");
         Frames(() => Shown("UIGameOverpanel(Clone)/Btn_exit"));
         Click("UIGameOverpanel(Clone)/Btn_exit");

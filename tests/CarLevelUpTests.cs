@@ -1,32 +1,15 @@
 using System;
-using System.Diagnostics;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using ZalviTix;
 
 // Car and skill level-up from the garage (UICarLevelUpView, UICarSkillLevelUpView) against the in-process server stand-in
 [Collection("MyNetWork")]
-public class CarLevelUpTests : IClassFixture<GameServerFixture>, IDisposable
+public class CarLevelUpTests : GameTest
 {
-    readonly GameServer server;
-    static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
+    public CarLevelUpTests(GameServerFixture fixture) : base(fixture) { }
 
-    public CarLevelUpTests(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
-
-    public void Dispose() { CommonDefines.bGuidance = true; }
-
-    static void Frames(Func<bool> until)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
-    }
-
-    static void Click(string name) { Assert.NotNull(Player.Find(name)); Player.Command("click " + name, Console.Out); }
-    static bool Shown(string name) => Player.Find(name) != null;
-    static string Text(string name) => Player.Find(name).GetComponent<UILabel>().text;
     static int Num(string name) => int.Parse(Text(name).TrimStart('+'));
-    Account Acc { get { lock (server.Sync) return server.ById[Me.playerID]; } }
     stMyCar Car { get { lock (server.Sync) return Acc.Cars[1001]; } }
 
     static bool started;

@@ -1,32 +1,14 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using ZalviTix;
 
 // Car shop, car exchange and garage (UICarsShopView, UICarExchangeView, UIMyPersonalCarView) against the in-process server stand-in
 [Collection("MyNetWork")]
-public class CarShopTests : IClassFixture<GameServerFixture>, IDisposable
+public class CarShopTests : GameTest
 {
-    readonly GameServer server;
-    static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
-
-    public CarShopTests(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
-
-    public void Dispose() { CommonDefines.bGuidance = true; }
-
-    static void Frames(Func<bool> until)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
-    }
-
-    static void Click(string name) { Assert.NotNull(Player.Find(name)); Player.Command("click " + name, Console.Out); }
-    static bool Shown(string name) => Player.Find(name) != null;
-    static string Text(string name) => Player.Find(name).GetComponent<UILabel>().text;
-    Account Acc { get { lock (server.Sync) return server.ById[Me.playerID]; } }
+    public CarShopTests(GameServerFixture fixture) : base(fixture) { }
 
     static bool started;
 

@@ -28,6 +28,30 @@ public class GameServerFixture : IDisposable
     }
 }
 
+// What the job test classes share: new players without the guide battle (and the main menu without guidance
+// locks), frames until a condition, the views' buttons and labels, and the server's record of the player
+public abstract class GameTest : IClassFixture<GameServerFixture>, IDisposable
+{
+    protected readonly GameServer server;
+    protected static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
+    protected static GameLogic Logic => CoreGame.Instance.GameLogicInstance;
+
+    protected GameTest(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
+
+    public void Dispose() { CommonDefines.bGuidance = true; }
+
+    protected static void Frames(Func<bool> until)
+    {
+        Stopwatch sw = Stopwatch.StartNew();
+        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
+    }
+
+    protected static void Click(string name) { Assert.NotNull(Player.Find(name)); Player.Command("click " + name, Console.Out); }
+    protected static bool Shown(string name) => Player.Find(name) != null;
+    protected static string Text(string name) => Player.Find(name).GetComponent<UILabel>().text;
+    protected Account Acc { get { lock (server.Sync) return server.ById[Me.playerID]; } }
+}
+
 [Collection("MyNetWork")]
 public class GameServerTests : IClassFixture<GameServerFixture>
 {

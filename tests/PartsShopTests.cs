@@ -1,36 +1,20 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using ZalviTix;
 
 // Parts shop (UIPartsShopView, PartsShopCtrl, PartsShopCarModeCtrl) against the in-process server stand-in
 [Collection("MyNetWork")]
-public class PartsShopTests : IClassFixture<GameServerFixture>, IDisposable
+public class PartsShopTests : GameTest
 {
-    readonly GameServer server;
-    static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
+    public PartsShopTests(GameServerFixture fixture) : base(fixture) { }
 
-    public PartsShopTests(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
-
-    public void Dispose() { CommonDefines.bGuidance = true; }
-
-    static void Frames(Func<bool> until)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
-    }
-
-    static void Click(string name) { Assert.NotNull(Player.Find(name)); Player.Command("click " + name, Console.Out); }
-    static bool Shown(string name) => Player.Find(name) != null;
     static string[] Listed()
     {
         Transform list = Player.Find("m_UIWrapContent").transform;
         return Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
     }
-    Account Acc { get { lock (server.Sync) return server.ById[Me.playerID]; } }
 
     static bool started;
 

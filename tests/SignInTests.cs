@@ -1,31 +1,13 @@
 using System;
-using System.Diagnostics;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using ZalviTix;
 
 // Daily sign-in (UISignVIew, 7day table) against the in-process server stand-in
 [Collection("MyNetWork")]
-public class SignInTests : IClassFixture<GameServerFixture>, IDisposable
+public class SignInTests : GameTest
 {
-    readonly GameServer server;
-    static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
-
-    // a new player without the guide battle, and the main menu without guidance locks
-    public SignInTests(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
-
-    public void Dispose() { CommonDefines.bGuidance = true; }
-
-    static void Frames(Func<bool> until)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
-    }
-
-    static void Click(string name) { Assert.NotNull(Player.Find(name)); Player.Command("click " + name, Console.Out); }
-    static bool Shown(string name) => Player.Find(name) != null;
-    static string Text(string name) => Player.Find(name).GetComponent<UILabel>().text;
+    public SignInTests(GameServerFixture fixture) : base(fixture) { }
 
     // a new player's way to the main menu, once per fixture
     static void MainMenu()

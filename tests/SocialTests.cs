@@ -1,28 +1,14 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using ZalviTix;
 
 // Mail, friends and rankings against the in-process server stand-in, two accounts logged in in turn
 [Collection("MyNetWork")]
-public class SocialTests : IClassFixture<GameServerFixture>, IDisposable
+public class SocialTests : GameTest
 {
-    readonly GameServer server;
-    static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
-
-    // new players without the guide battle
-    public SocialTests(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
-
-    public void Dispose() { CommonDefines.bGuidance = true; }
-
-    static void Frames(Func<bool> until)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
-    }
+    public SocialTests(GameServerFixture fixture) : base(fixture) { }
 
     T Locked<T>(Func<T> read) { lock (server.Sync) return read(); }
     Account Record(string name) => Locked(() => server.Accounts.TryGetValue(name, out Account a) ? a : null);
@@ -37,7 +23,7 @@ public class SocialTests : IClassFixture<GameServerFixture>, IDisposable
         return Record(name);
     }
 
-    static void Click(string path) { Assert.NotNull(Player.Find(path)); Player.Click(Player.Find(path)); }
+    static new void Click(string path) { Assert.NotNull(Player.Find(path)); Player.Click(Player.Find(path)); }
 
     [Fact]
     public void FriendRequestIsAcceptedByTheOtherAccountInItsAuditList()

@@ -298,6 +298,7 @@ namespace ZalviTix
 
                 if (recvLen == 0)
                 {
+                    OnRecvErorr("closed by the server");  // Socket.Connected stays true after the peer's close, so IsConnect never saw it
                     return;
                 }
 

@@ -112,6 +112,7 @@ public partial class GameServer
         a.Role = car.fittings[0];
         a.First = false;
         Send(a, PACKID.S2C_CHOOSE_CAR, new s2c_choose_car { car = car });
+        Send(a, PACKID.S2C_SYN_MY_CARS, MyCars(a));
         SendPlayer(a);
         Send(a, PACKID.S2C_SYN_MY_FITTING, MyFittings(a));
     }
