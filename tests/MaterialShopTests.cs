@@ -69,9 +69,10 @@ public class MaterialShopTests : GameTest
         Frames(() => Shown("goldNoEnough"));
         Assert.True(Shown("goldNoEnough"));
         Click("Btn_PromPtBoxExit");
-        BuyMaterial(2, 2);                              // 2 x 20 diamonds: the client checks the count before typing, the server refuses
-        Frames(() => Shown("lblMessageEmptybtn"));
-        Assert.Equal(SingletonTable<MessageInfoManager>.Instance.GetItem(1003).Message, Text("lblMessageEmptybtn"));
+        BuyMaterial(2, 2);                              // 2 x 20 diamonds: the typed count reaches the client's check, which refuses
+        Frames(() => Shown("diamondNoEnough"));
+        Assert.True(Shown("diamondNoEnough"));
+        Click("Btn_PromPtBoxExit");
         Assert.Equal(0, Acc.Material(2002) + Acc.Material(2003));
         Assert.Equal(300, Acc.Gold);
         Assert.Equal(30, Acc.Diamond);

@@ -120,6 +120,7 @@ namespace ZalviTix
                 // UnInit closed the client under this receive: the receive loop ends here
                 return;
             }
+            catch (System.Net.Sockets.SocketException) { }  // the server's port is gone (ICMP refused): keep receiving, TCP reports the loss
             udpclient?.BeginReceive(OnRecv, null);
         }
 

@@ -47,17 +47,23 @@ public class UIButton : MonoBehaviour
     void OnClick() { if (enabled) EventDelegate.Execute(onClick); }
 }
 
-/// <summary>A callback kept in a list, as NGUI's buttons and tweens hold them.</summary>
+/// <summary>A callback kept in a list, as NGUI's buttons and tweens hold them; one set in a view names its target and method.</summary>
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
-    readonly Callback mCallback;
+    [SerializeField] MonoBehaviour mTarget;
+    [SerializeField] string mMethodName;
+    Callback mCallback;
 
     public EventDelegate(Callback call) { mCallback = call; }
 
+    public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
+
     public bool Execute()
     {
+        if (mCallback == null && mTarget != null) mCallback = (Callback)System.Delegate.CreateDelegate(typeof(Callback), mTarget, mMethodName);
         if (mCallback == null) return false;
         mCallback();
         return true;
@@ -81,9 +87,21 @@ public class EventDelegate
 public class UIInput : MonoBehaviour
 {
     string mValue = "";
+    public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    /// <summary>The typed text; the label on or under the input shows it.</summary>
-    public string value { get { return mValue; } set { mValue = value ?? ""; UILabel label = GetComponentInChildren<UILabel>(); if (label != null) label.text = mValue; } }
+    /// <summary>The typed text; the label on or under the input shows it, and a change runs onChange.</summary>
+    public string value
+    {
+        get { return mValue; }
+        set
+        {
+            string old = mValue;
+            mValue = value ?? "";
+            UILabel label = GetComponentInChildren<UILabel>();
+            if (label != null) label.text = mValue;
+            if (old != mValue) EventDelegate.Execute(onChange);
+        }
+    }
 }
 
 public class UISlider : MonoBehaviour

@@ -2,7 +2,8 @@
 // One object a line, two spaces of indent a child level: `Name Component Component field=N ...`; `!Name` is inactive.
 // `field=N` sizes a serialized list of the component before it; on any other field `field=value` sets a number, enum,
 // bool, string or vector `x,y[,z]` (a public property too), and `field=@Name` points it at the object so named in the file (`@` alone: the object itself).
-// `field=none` leaves a reference empty (None in the inspector). Before any component, `tag=T` and `layer=N` set the object's tag and layer.
+// `field=none` leaves a reference empty (None in the inspector). `list=@Name.Method` adds to a list of serialized
+// events (NGUI's onChange) one calling Method on the object so named. Before any component, `tag=T` and `layer=N` set the object's tag and layer.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,6 +78,13 @@ namespace UnityEngine
                     FieldInfo f = Serialized(cs.Key.GetType()).FirstOrDefault(x => x.Name == kv.Key) ?? cs.Key.GetType().GetField(kv.Key);
                     PropertyInfo p = f == null ? cs.Key.GetType().GetProperty(kv.Key) : null;
                     if (p != null) p.SetValue(cs.Key, Value(kv.Value, p.PropertyType, cs.Key.gameObject, roots));
+                    else if (f != null && kv.Value.StartsWith("@") && Element(f.FieldType) is Type et && !IsUnity(et))
+                    {
+                        int dot = kv.Value.LastIndexOf('.');
+                        var go = (GameObject)Value(kv.Value.Substring(0, dot), typeof(GameObject), cs.Key.gameObject, roots);
+                        string method = kv.Value.Substring(dot + 1);
+                        ((IList)f.GetValue(cs.Key)).Add(Activator.CreateInstance(et, go.components.First(c => c.GetType().GetMethod(method) != null), method));
+                    }
                     else if (f == null || Element(f.FieldType) != null) sizes[cs.Key][kv.Key] = int.Parse(kv.Value);
                     else if (kv.Value == "none" && IsUnity(f.FieldType)) sizes[cs.Key][kv.Key] = -1;   // Fill leaves it null
                     else f.SetValue(cs.Key, Value(kv.Value, f.FieldType, cs.Key.gameObject, roots));
