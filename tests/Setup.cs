@@ -18,9 +18,11 @@ static class Setup
     internal static void Init()
     {
         Engine.DataPath = Path.Combine(Path.GetDirectoryName(Here()), "..", "Assets");
-        string prefs = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".txt");
-        File.Delete(prefs);
-        System.Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
+        // a folder of this run's own for PlayerPrefs and the persistent data path (kept under TMPDIR)
+        string own = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+        if (Directory.Exists(own)) Directory.Delete(own, true);
+        Environment.SetEnvironmentVariable("TMPDIR", Directory.CreateDirectory(own).FullName);
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(own, "prefs.txt"));
         Engine.Paced = false;
         Snapshot();
     }
