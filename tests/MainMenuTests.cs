@@ -1,34 +1,17 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using ZalviTix;
 
 // The main menu, player info and settings, driven through the views against the in-process server
 [Collection("MyNetWork")]
-public class MainMenuTests : IClassFixture<GameServerFixture>, IDisposable
+public class MainMenuTests : GameTest
 {
-    readonly GameServer server;
-    static ClientPlayer Me => CoreGame.Instance.ClientPlayerInstance;
-
-    public MainMenuTests(GameServerFixture fixture) { server = fixture.Server; CommonDefines.bGuidance = false; }
-
-    public void Dispose() { CommonDefines.bGuidance = true; }
-
-    static void Frames(Func<bool> until)
-    {
-        Stopwatch sw = Stopwatch.StartNew();
-        while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
-    }
+    public MainMenuTests(GameServerFixture fixture) : base(fixture) { }
 
     static void Do(string command) { Player.Command(command, Console.Out); }
-    static void Click(string name) { Assert.NotNull(Player.Find(name)); Do("click " + name); }
-    static bool Shown(string name) => Player.Find(name) != null;
-    static string Text(string name) => Player.Find(name)?.GetComponent<UILabel>().text;
-
-    Account Record() { lock (server.Sync) return server.ById[Me.playerID]; }
+    static new string Text(string name) => Player.Find(name)?.GetComponent<UILabel>().text;
 
     // a new player's way to the main menu, once per fixture
     static void MainMenu()
@@ -58,7 +41,7 @@ public class MainMenuTests : IClassFixture<GameServerFixture>, IDisposable
         Frames(() => Text("lblplayername") == "Racer");
         Assert.Equal("Racer", Text("lblplayername"));
         Assert.Equal("Racer", Text("_lblPlayerName"));
-        Assert.Equal("Racer", Record().Nick);
+        Assert.Equal("Racer", Acc.Nick);
 
         // the second rename costs 200 diamonds; a new player's 20 are refused by the view
         Click("_btnOpenRename");
@@ -66,7 +49,7 @@ public class MainMenuTests : IClassFixture<GameServerFixture>, IDisposable
         Click("_btnReNameOK");
         Frames(() => Shown("diamondNoEnough"));
         Assert.True(Shown("diamondNoEnough"));
-        Assert.Equal("Racer", Record().Nick);
+        Assert.Equal("Racer", Acc.Nick);
 
         // with enough diamonds the server takes them
         NetRequest.Send_Command("diamond 300");
@@ -75,7 +58,7 @@ public class MainMenuTests : IClassFixture<GameServerFixture>, IDisposable
         NetRequest.Send_ReName_Msg("Racer2");
         Frames(() => Text("lblplayername") == "Racer2" && Me.diamond == diamonds - 200);
         Assert.Equal(diamonds - 200, Me.diamond);
-        Assert.Equal(diamonds - 200, Record().Diamond);
+        Assert.Equal(diamonds - 200, Acc.Diamond);
         Do("click UIPromptboxpanel(Clone)/btnBack");
         Do("click UIPlayerInfoView(Clone)/btnBack");
     }
