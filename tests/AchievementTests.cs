@@ -73,7 +73,7 @@ public class AchievementTests : GameTest
         UserLevelData one = SingletonTable<UserLevelConfigManager>.Instance.GetItem(1), two = SingletonTable<UserLevelConfigManager>.Instance.GetItem(2);
         NetRequest.Send_Command("exp " + (one.exp - 30 - Me.exp));
         NetRequest.Send_Buy_Car_Fitting(Me.carID, 3101);
-        Frames(() => Me.level == 1 && Me.exp == one.exp - 30 && Acc.TaskCounts.ContainsKey(5));
+        Frames(() => Me.level == 1 && Me.exp == one.exp - 30 && Acc.TaskCounts.ContainsKey(5) && Shown("achievementbtn"));
         Click("achievementbtn");
         Frames(() => Player.Find("_btnTask")?.GetComponent<UIEventListener>() != null);
         Click("_btnTask");

@@ -61,6 +61,11 @@ public class LoginTests : IClassFixture<GameServerFixture>
     public void ALoginClickWithinASecondOfTheLastIsIgnored()
     {
         Start(false);
+        // a login server that never answers keeps the login window up for every click
+        System.Net.Sockets.TcpListener closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        closed.Start();
+        CommonDefines._loginPort = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+        closed.Stop();
         Player.Command("type Accountnumber twice", Console.Out);
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
