@@ -121,7 +121,8 @@ namespace ZalviTix
                 return;
             }
             catch (System.Net.Sockets.SocketException) { }  // the server's port is gone (ICMP refused): keep receiving, TCP reports the loss
-            udpclient?.BeginReceive(OnRecv, null);
+            try { udpclient?.BeginReceive(OnRecv, null); }
+            catch (ObjectDisposedException) { }  // closed since: the receive loop ends here too
         }
 
         public void UpdateRecv()
