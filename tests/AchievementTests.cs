@@ -13,12 +13,7 @@ public class AchievementTests : GameTest
     static void MainMenu()
     {
         if (Shown("achievementbtn")) return;
-        Engine.Run(7);
-        Click("Btn_Loginnoacc");
-        Frames(() => Shown("m_uiInput"));
-        Player.Command("type m_uiInput Achiever", Console.Out);
-        Click("confirmbtn");
-        Frames(() => Shown("achievementbtn"));
+        NewPlayer("Achiever", () => Shown("achievementbtn"));
     }
 
     // the reward popup's cards fly in; then its exit button closes it

@@ -16,12 +16,7 @@ public class BattleTests : GameTest
     [Fact]
     public void EntertainmentBattleFromTheMenuToTheRewards()
     {
-        Engine.Run(7);
-        Click("Btn_Loginnoacc");
-        Frames(() => Shown("m_uiInput"));
-        Do("type m_uiInput Battler");
-        Click("confirmbtn");
-        Frames(() => Shown("lblplayername"));
+        NewPlayer("Battler", () => Shown("lblplayername"));
         Do("wait 1");
         Click("entertainmentbtn");
         Frames(() => Shown("mode1v1Btn"));

@@ -20,12 +20,7 @@ public class CarLevelUpTests : GameTest
         if (!started)
         {
             started = true;
-            Engine.Run(7);
-            Click("Btn_Loginnoacc");
-            Frames(() => Shown("m_uiInput"));
-            Player.Command("type m_uiInput Tuner", Console.Out);
-            Click("confirmbtn");
-            Frames(() => Shown("myCarbtn"));
+            NewPlayer("Tuner", () => Shown("myCarbtn"));
             Engine.Run(1);
         }
         foreach (string w in new[] { "UIMessageView(Clone)/OKbtn", "UINoticeView(Clone)/Btn_Close", "closeSecond", "UIMyPersonalCarView(Clone)/btnBack" })

@@ -18,12 +18,7 @@ public class CarShopTests : GameTest
         if (!started)
         {
             started = true;
-            Engine.Run(7);
-            Click("Btn_Loginnoacc");
-            Frames(() => Shown("m_uiInput"));
-            Player.Command("type m_uiInput Shopper", Console.Out);
-            Click("confirmbtn");
-            Frames(() => Shown("myCarbtn"));
+            NewPlayer("Shopper", () => Shown("myCarbtn"));
             Engine.Run(1);
         }
         foreach (string w in new[] { "UINoticeView(Clone)/Btn_Close", "UICarExchangeView(Clone)/btnBack", "UIMyPersonalCarView(Clone)/btnBack", "UICarsShopView(Clone)/btnBack" })

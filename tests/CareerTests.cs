@@ -21,12 +21,7 @@ public class CareerTests : GameTest
         if (!started)
         {
             started = true;
-            Engine.Run(7);
-            Click("Btn_Loginnoacc");
-            Frames(() => Shown("m_uiInput"));
-            Player.Command("type m_uiInput Racer", Console.Out);
-            Click("confirmbtn");
-            Frames(() => Shown("copybtn"));
+            NewPlayer("Racer", () => Shown("copybtn"));
             Engine.Run(1);
             Click("copybtn");
         }

@@ -50,6 +50,18 @@ public abstract class GameTest : IClassFixture<GameServerFixture>, IDisposable
     protected static bool Shown(string name) => Player.Find(name) != null;
     protected static string Text(string name) => Player.Find(name).GetComponent<UILabel>().text;
     protected Account Acc { get { lock (server.Sync) return server.ById[Me.playerID]; } }
+
+    // a new player's way in from the login window (no account: the device id), named at the role
+    // selection, until the main menu shows what inMenu waits for
+    protected static void NewPlayer(string nick, Func<bool> inMenu)
+    {
+        Engine.Run(7);
+        Click("Btn_Loginnoacc");
+        Frames(() => Shown("m_uiInput"));
+        Player.Command("type m_uiInput " + nick, Console.Out);
+        Click("confirmbtn");
+        Frames(inMenu);
+    }
 }
 
 [Collection("MyNetWork")]

@@ -17,12 +17,7 @@ public class MainMenuTests : GameTest
     static void MainMenu()
     {
         if (Shown("lblplayername")) return;
-        Engine.Run(7);
-        Click("Btn_Loginnoacc");
-        Frames(() => Shown("m_uiInput"));
-        Do("type m_uiInput Menuman");
-        Click("confirmbtn");
-        Frames(() => Text("lblplayername") == "Menuman");
+        NewPlayer("Menuman", () => Text("lblplayername") == "Menuman");
         Frames(() => Shown("_lblGroundMsg"));
         ticker = Text("_lblGroundMsg");
     }

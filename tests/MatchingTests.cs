@@ -16,12 +16,7 @@ public abstract class MatchingTestBase : GameTest
 
     protected static void ToMainMenu(string nick)
     {
-        Engine.Run(7);
-        Click("Btn_Loginnoacc");
-        Frames(() => Shown("m_uiInput"));
-        Player.Command("type m_uiInput " + nick, Console.Out);
-        Click("confirmbtn");
-        Frames(() => Shown("lblplayername"));
+        NewPlayer(nick, () => Shown("lblplayername"));
         Engine.Run(1);
     }
 }

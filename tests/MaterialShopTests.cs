@@ -21,12 +21,7 @@ public class MaterialShopTests : GameTest
     static void MainMenu()
     {
         if (Me != null && Me.bLogin) return;
-        Engine.Run(7);
-        Click("Btn_Loginnoacc");
-        Frames(() => Shown("m_uiInput"));
-        Player.Command("type m_uiInput Buyer", Console.Out);
-        Click("confirmbtn");
-        Frames(() => Shown("MaterialsMallbtn"));
+        NewPlayer("Buyer", () => Shown("MaterialsMallbtn"));
         Engine.Run(1);
     }
 

@@ -24,12 +24,7 @@ public class PartsShopTests : GameTest
         if (!started)
         {
             started = true;
-            Engine.Run(7);
-            Click("Btn_Loginnoacc");
-            Frames(() => Shown("m_uiInput"));
-            Player.Command("type m_uiInput Fitter", Console.Out);
-            Click("confirmbtn");
-            Frames(() => Shown("partsshopbtn"));
+            NewPlayer("Fitter", () => Shown("partsshopbtn"));
             Engine.Run(1);
         }
         foreach (string w in new[] { "UINoticeView(Clone)/Btn_Close", "Btn_PromPtBoxExit", "UIPartsShopView(Clone)/btnBack" })

@@ -13,12 +13,7 @@ public class SignInTests : GameTest
     static void MainMenu()
     {
         if (Shown("daysigninbtn")) return;
-        Engine.Run(7);
-        Click("Btn_Loginnoacc");
-        Frames(() => Shown("m_uiInput"));
-        Player.Command("type m_uiInput Signer", Console.Out);
-        Click("confirmbtn");
-        Frames(() => Shown("daysigninbtn") && UISingleton<MainMenuCtrl>.Instance._info != null);
+        NewPlayer("Signer", () => Shown("daysigninbtn") && UISingleton<MainMenuCtrl>.Instance._info != null);
     }
 
     // the sign window opened from a given calendar state; gives back the server's
