@@ -318,6 +318,10 @@ namespace ZalviTix
             {
                 OnRecvErorr(e.ToString());
             }
+            catch (ObjectDisposedException)
+            {
+                // the client closed its socket between the receive and its re-arm: the receive loop ends
+            }
         }
 
         private void RecvWatchTimeOut(object state, bool timeout)
