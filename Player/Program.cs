@@ -54,6 +54,17 @@ public static class Player
                 else
                     target.SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
                 break;
+            case "drag":
+                GameObject dragged = Find(words[1]);
+                string[] move = words.Length > 2 ? words[2].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+                if (dragged == null)
+                    output.WriteLine("no active object " + words[1]);
+                else if (move.Length < 2)
+                    output.WriteLine("drag NAME DX DY [SECONDS]");
+                else
+                    Drag(dragged, new Vector2(float.Parse(move[0], CultureInfo.InvariantCulture), float.Parse(move[1], CultureInfo.InvariantCulture)),
+                        move.Length > 2 ? float.Parse(move[2], CultureInfo.InvariantCulture) : 0.5f);
+                break;
             case "type":
                 GameObject field = Find(words[1]);
                 UIInput input = field == null ? null : field.GetComponentInChildren<UIInput>();
@@ -85,6 +96,32 @@ public static class Player
     public static void Click(GameObject go)
     {
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>A finger pressed on go's spot on the screen, moved by delta pixels evenly over that many seconds (frames run meanwhile),
+    /// then lifted: OnPress(true), OnDragStart, OnDrag(delta) each frame, OnDragEnd, OnPress(false), with UICamera.currentTouch set as NGUI sets it.</summary>
+    public static void Drag(GameObject go, Vector2 delta, float seconds)
+    {
+        UICamera.MouseOrTouch touch = UICamera.currentTouch;
+        Vector2 start = UICamera.currentCamera.WorldToScreenPoint(go.transform.position);
+        touch.pos = start;
+        touch.delta = Vector2.zero;
+        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        Engine.Frame();
+        int frames = Math.Max(1, (int)Math.Round(seconds * (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30)));
+        for (int i = 1; i <= frames; i++)
+        {
+            Vector2 pos = start + delta * ((float)i / frames);
+            touch.delta = pos - touch.pos;
+            touch.pos = pos;
+            if (i == 1)
+                go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnDrag", touch.delta, SendMessageOptions.DontRequireReceiver);
+            Engine.Run(seconds / frames);
+        }
+        touch.delta = Vector2.zero;
+        go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>The last active object in the scene named NAME, or at the end of PATH.</summary>
@@ -119,7 +156,8 @@ public static class Player
                     yield return go;
     }
 
-    /// <summary>The active objects, indented by depth, with each label's text and input's value.</summary>
+    /// <summary>The active objects, indented by depth, with each label's text and input's value; outside the UI root,
+    /// a world position other than the origin (and its parent's) as @x,z and a car's heading as hDEGREES.</summary>
     public static string Show()
     {
         StringBuilder screen = new StringBuilder();
@@ -135,8 +173,21 @@ public static class Player
             UIInput input = go.GetComponent<UIInput>();
             if (input != null)
                 screen.Append(" [").Append(input.value).Append(']');
+            string spot = Spot(go.transform);
+            if (spot != "" && go.transform.root.GetComponent<UIRoot>() == null && (go.transform.parent == null || spot != Spot(go.transform.parent)))
+            {
+                screen.Append(spot);
+                if (go.GetComponent<CarEvent>() != null)
+                    screen.Append(string.Format(CultureInfo.InvariantCulture, " h{0:0}", go.transform.eulerAngles.y));
+            }
             screen.Append('\n');
         }
         return screen.ToString();
+    }
+
+    static string Spot(Transform t)
+    {
+        Vector3 at = t.position;
+        return at == Vector3.zero ? "" : string.Format(CultureInfo.InvariantCulture, " @{0:0.0},{1:0.0}", at.x, at.z);
     }
 }
