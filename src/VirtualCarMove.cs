@@ -296,6 +296,10 @@ public class VirtualCarMove : MonoBehaviour
                 return null;
             }
 
+            // A dead car stays in the list, hidden, until it revives (in the guide, never): not a target.
+            if (carlist[i].m_CarDeath)
+                continue;
+
             float deltaDistance = Vector3.Distance(transform.position, carlist[i].CarData.entity.transform.position);
 
             // The first opponent within 8 units in list order wins, not the nearest.

@@ -28,7 +28,8 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier => Environment.MachineName;
+        /// <summary>UNITY_DEVICE_ID if set (a second device on one machine), else the machine's name.</summary>
+        public static string deviceUniqueIdentifier => Environment.GetEnvironmentVariable("UNITY_DEVICE_ID") is string id && id != "" ? id : Environment.MachineName;
     }
 
     public static class Screen
