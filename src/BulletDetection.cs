@@ -247,6 +247,10 @@ public class BulletDetection : MonoBehaviour
                 }
 
             }
+            if (_cars[i].m_CarDeath)   // a dead car stays in the list, hidden, until it revives: not a target
+            {
+                continue;
+            }
             float distance = Vector3.Distance(m_LaunchDirection.position, _cars[i].CarData.entity.transform.position);
             if (distance <= m_AttackDistance)
             {
