@@ -61,8 +61,9 @@ public class PartsShopTests : GameTest
         Frames(() => Shown("diamondNoEnough"));
         Assert.False(Shown("Btn_Surebuy"));
         int diamond = Me.diamond;
-        NetRequest.Send_Buy_Car_Fitting(Me.carID, 3102);   // the server refuses it too
-        Engine.Run(1);
+        NetRequest.Send_Buy_Car_Fitting(Me.carID, 3102);   // the server refuses it too, and the refusal shows its sentence
+        Frames(() => Shown("lblMessageEmptybtn"));
+        Assert.Equal("Not enough gold or diamonds", Text("lblMessageEmptybtn"));
         Assert.False(Acc.Fittings.ContainsKey(3102));
         Assert.Equal(diamond, Acc.Diamond);
     }
