@@ -518,6 +518,8 @@ public class GameLogic : IGameLogic
 
     protected void PreloadEffect()
     {
+        // the meteorite pool: as many as a shower drops (params)
+        _battletraps.Preloading(SingletonTable<ParamsDataManager>.Instance.GetItem(7).value);
     }
 
     public BattleSceneTraps BattleTrap

@@ -145,7 +145,7 @@ public partial class GameServer
         On<c2s_leave_lava>(PACKID.C2S_LEAVE_LAVA, (a, m) => { });
         On<c2s_enter_trip>(PACKID.C2S_ENTER_TRIP, (a, m) => { });
         On<c2s_leave_trip>(PACKID.C2S_LEAVE_TRIP, (a, m) => { });
-        On<c2s_enter_bubble>(PACKID.C2S_ENTER_BUBBLE, (a, m) => { Room r = Fighting(a); if (r != null) ToRoom(r, PACKID.S2C_SYN_ENTER_BUBBLE, new syn_enter_bubble { userid = m.userid }); });
+        On<c2s_enter_bubble>(PACKID.C2S_ENTER_BUBBLE, (a, m) => { Room r = Fighting(a); if (r != null) EnterBubble(r, m.userid); });
         On<c2s_enter_caneball>(PACKID.C2S_ENTER_CANEBALL, (a, m) =>
         {
             Room r = Fighting(a);
@@ -167,6 +167,7 @@ public partial class GameServer
     {
         Maps.GetAllItem(); Params.GetAllItem(); SingletonTable<EntertainmentModeMapManager>.Instance.GetAllItem(); SingletonTable<FractionpositionManager>.Instance.GetAllItem();
         SingletonTable<MonstersInfoManager>.Instance.GetAllItem(); SingletonTable<LevelDataManager>.Instance.GetAllItem();
+        SingletonTable<LevelincidentDataManager>.Instance.GetAllItem(); SingletonTable<BuffDataManager>.Instance.GetAllItem();
         new Thread(UdpLoop) { IsBackground = true }.Start();
         new Thread(() =>
         {
@@ -316,7 +317,7 @@ public partial class GameServer
         {
             r.Cars.Add(PlayerCar(host, r.Lineup.Dequeue(), 0));
             CopylevelInfo lv = Tables.CopyLevel.GetItem(r.Level);
-            foreach (int e in Tables.Ints(lv.enemys)) r.Cars.Add(MonsterCar(e, host.UserId));
+            foreach (int e in FirstWave(r, lv)) r.Cars.Add(MonsterCar(e, host.UserId));
             r.Boss = lv.boss;
         }
         else
@@ -406,6 +407,7 @@ public partial class GameServer
         Ranking(r);
         foreach (Car c in r.Cars.Where(c => c.Acc != null)) Send(c.Acc, PACKID.S2C_SYN_BATTLE_INFO, new s2c_selfbattleinfo());
         if (r.Type == 3) Career(r, false);
+        BeginEvents(r);
         if (r.Boss != 0) Later(3 + Tables.CopyLevel.GetItem(r.Level).bosstime, () => { if (!r.Over) Boss(r); });
         Later(3 + seconds, () => { if (!r.Over) Finish(r); });
     }
@@ -460,6 +462,7 @@ public partial class GameServer
         bool revive = r.Type != 3 && c.Revives < (int)Params.GetItem(1).value;
         c.Out = !revive;
         ToRoom(r, PACKID.S2C_DIE, new s2c_player_die { userid = c.Id, attacker = killer == null || killer == c ? 0 : killer.Id, state = revive ? 0 : 1 });
+        KillTip(r, c, killer);
         Ranking(r);
         if (r.Type == 1 || r.Type == 2) ToRoom(r, PACKID.S2C_BATTLE_TEAM_PK, TeamPk(r));
         if (revive && c.Acc == null) Later(5, () => { if (!r.Over && c.Dead) Revive(r, c); });
@@ -472,8 +475,9 @@ public partial class GameServer
                 next.Data.pos_x = c.Data.pos_x; next.Data.pos_z = c.Data.pos_z;
                 r.Cars.Add(next);
                 CopylevelInfo lv = Tables.CopyLevel.GetItem(r.Level);
-                Send(c.Acc, PACKID.S2C_ADD_CAR, new s2c_add_car { curwave = 1, titlewave = lv.wave, cnt = 1, data = new[] { next.Data } });
+                Send(c.Acc, PACKID.S2C_ADD_CAR, new s2c_add_car { curwave = Events(r).Wave, titlewave = lv.wave, cnt = 1, data = new[] { next.Data } });
             }
+            NextWave(r);
             Career(r, false);
         }
         if (r.Boss == 0 && r.Cars.Where(x => !x.Out).Select(x => x.Team).Distinct().Count() <= 1 || !r.Cars.Any(x => x.Acc != null && !x.Out)) Later(2, () => { if (!r.Over) Finish(r); });
@@ -487,7 +491,7 @@ public partial class GameServer
         b.Data.pos_x = mid[0]; b.Data.pos_z = mid[2];
         r.Boss = 0;
         r.Cars.Add(b);
-        ToRoom(r, PACKID.S2C_ADD_CAR, new s2c_add_car { curwave = 1, titlewave = Tables.CopyLevel.GetItem(r.Level).wave, bossid = b.Id, cnt = 1, data = new[] { b.Data } });
+        ToRoom(r, PACKID.S2C_ADD_CAR, new s2c_add_car { curwave = Events(r).Wave, titlewave = Tables.CopyLevel.GetItem(r.Level).wave, bossid = b.Id, cnt = 1, data = new[] { b.Data } });
         Career(r, false);
     }
 
