@@ -1,0 +1,95 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using ZalviTix;
+
+// A battle's events against the in-process server: the map's meteorite showers and incidents (its rows' times made
+// short here), the guide tips that name them, a knock-out's battle tip; a career level's second wave
+[Collection("MyNetWork")]
+public class BattleEventsTests : GameTest
+{
+    public BattleEventsTests(GameServerFixture fixture) : base(fixture) { }
+
+    static bool started;
+
+    static void Menu()
+    {
+        if (!started) { started = true; NewPlayer("Stormy", () => Shown("lblplayername")); }
+        Frames(() => Shown("entertainmentbtn"));
+        Engine.Run(1);
+    }
+
+    static GameObject World(string name) => Engine.Roots.LastOrDefault(g => g.name == name && g.activeInHierarchy);
+
+    [Fact]
+    public void AMapsMeteoritesAndIncidentsComeAsItsRowsSay()
+    {
+        LeveldistrictinfoData map = SingletonTable<LeveldistrictinfoDataManager>.Instance.GetItem(100001);
+        LevelincidentData[] incidents = SingletonTable<LevelincidentDataManager>.Instance.GetAllItem();
+        int cycle = map.cycle;
+        float[] times = incidents.Select(i => i.time).ToArray();
+        map.cycle = 2;
+        foreach (LevelincidentData i in incidents) i.time = 8 + i.time / 10;
+        try
+        {
+            Menu();
+            Click("entertainmentbtn");
+            Frames(() => Shown("mode1v1Btn"));
+            Click("mode1v1Btn");
+            Frames(() => Shown("beganBtn"));
+            Click("beganBtn");
+            Frames(() => Logic != null && Logic.bGameBegin);
+            CarEventLogic me = Logic.CarOwner, ai = Logic.GetCars().Single(c => c != me);
+
+            // the first shower: the warning sign, then fireballs, one on each car where it was; the AI car (only traps
+            // hurt it here: my car doesn't attack) is hit, trap damage from the server
+            Frames(() => Shown("_obj_SceneTrap_Meteorite"));
+            Assert.True(Shown("_obj_SceneTrap_Meteorite"));
+            int hp = ai.GetCurrHP();
+            Frames(() => ai.GetCurrHP() < hp);
+            Assert.Equal(0, (hp - ai.GetCurrHP()) % 20);
+
+            // a knock-out: the killer's and the victim's names in the battle tip
+            ai.OnSendCarDie(me.CarData.playerid);
+            Frames(() => Shown("_lblKillContent3") && Text("_lblKillContent3") == ai.CarData.username);
+            Assert.Equal(me.CarData.username, Text("_lblKillContent1"));
+
+            // then the bubble, the cane ball, the time bomb, the rolling ball and the cyclone at their rows' places, a tip naming them
+            Frames(() => World("effect_longjuanfeng(Clone)") != null);
+            Assert.Equal(new Vector3(25, 0, 25), World("effect_bubble(Clone)").transform.position);
+            Assert.NotNull(World("SepaTakraw_1"));
+            Assert.NotNull(World("dingshizhadan(Clone)"));
+            Assert.Equal(25f, World("GrounderBall_parent").transform.position.z, 0);   // rolling along x from 5
+            Assert.True(Shown("lblExplain"));
+
+            NetRequest.Send_ExitBattle_Msg();
+            Frames(() => Shown("entertainmentbtn"));
+        }
+        finally
+        {
+            map.cycle = cycle;
+            for (int i = 0; i < incidents.Length; i++) incidents[i].time = times[i];
+        }
+    }
+
+    [Fact]
+    public void ACareerLevelsSecondWaveComesWhenTheFirstIsKnockedOut()
+    {
+        Menu();
+        lock (server.Sync) Acc.CurLevelId = 105;
+        NetRequest.Send_Enter_CpyLevel(105);   // 1-5: three enemies in three waves
+        Frames(() => Logic != null && Logic.bGameBegin);
+        Frames(() => Shown("_lblWave"));
+        Frames(() => Text("_lblWave") == "第1/3波敌人");
+        Assert.Equal("第1/3波敌人", Text("_lblWave"));
+        CarEventLogic me = Logic.CarOwner, first = Logic.GetCars().Single(c => c != me);
+        first.OnSendCarDie(me.CarData.playerid);
+        Frames(() => Text("_lblWave") == "第2/3波敌人");
+        Assert.Equal("第2/3波敌人", Text("_lblWave"));
+        Frames(() => Logic.GetCars().Count(c => c != me && !c.m_CarDeath) == 1);
+        Assert.Single(Logic.GetCars(), c => c != me && !c.m_CarDeath);
+        NetRequest.Send_ExitBattle_Msg();
+        Frames(() => !CoreGame.Instance.InBattle());
+    }
+}
