@@ -11,6 +11,7 @@ namespace ZalviTix
         C2S_LOGIN = 1,
         C2S_REAL_LOGIN = 1,
         C2S_SYN_POS = 2,
+        C2S_EATGEMSTONE = 4,
         C2S_RENAME = 7,
         C2S_CHANGEHEAD = 8,
         C2S_SYN_RESURRECTION = 9,

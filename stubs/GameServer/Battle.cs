@@ -122,12 +122,7 @@ public partial class GameServer
             if (c == null || !c.Dead || c.Out) { Refuse(a, PACKID.S2C_RESURRECTION, 30); return; }
             Revive(r, c);
         });
-        On<c2s_eat_treasurebox>(PACKID.C2S_EAT_TREASUREBOX, (a, m) =>
-        {
-            Room r = Fighting(a); Car c = r == null ? null : CarOf(r, m.userid);
-            if (c == null || !r.Destroyed.Add(-1000 - m.id)) return;
-            ToRoom(r, PACKID.S2C_DEL_TREASURE_BOX_ENTITY, new s2c_deltreasurebox_enity { id = m.id });
-        });
+        RegisterItems();
         On<c2s_collisiondestruction>(PACKID.C2S_COLLISIONDESTRUCTION, (a, m) =>
         {
             Room r = Fighting(a);
@@ -404,6 +399,7 @@ public partial class GameServer
         ToRoom(r, PACKID.S2C_SYN_STARTTIME, new s2c_syn_starttime { randseed = (uint)random.Next(), second = (uint)seconds });
         for (int s = 0; s <= 4; s++) { int step = s; Later(step, () => { if (!r.Over) ToRoom(r, PACKID.S2C_GO, new s2c_go { step = step }); }); }
         Ranking(r);
+        PlaceItems(r);
         foreach (Car c in r.Cars.Where(c => c.Acc != null)) Send(c.Acc, PACKID.S2C_SYN_BATTLE_INFO, new s2c_selfbattleinfo());
         if (r.Type == 3) Career(r, false);
         if (r.Boss != 0) Later(3 + Tables.CopyLevel.GetItem(r.Level).bosstime, () => { if (!r.Over) Boss(r); });
@@ -431,6 +427,7 @@ public partial class GameServer
             Car to = CarOf(r, id);
             if (to == null || to == from || (from != null && r.Type != 0 && to.Team == from.Team)) continue;
             Hit(r, to, from, damage, s != null && from != null ? s.ID : 0);
+            if (from != null && s?.buff > 0) Buff(r, to, s.buff);
         }
     }
 
@@ -451,15 +448,13 @@ public partial class GameServer
         if (killer != null && killer != c)
         {
             killer.Kills++; killer.Score += 10 + 5 * c.Data.level;
-            killer.Exp += 50;
-            LevelData next = SingletonTable<LevelDataManager>.Instance.GetItem(killer.Data.level);
-            if (next != null && killer.Exp >= next.exp && SingletonTable<LevelDataManager>.Instance.GetItem(killer.Data.level + 1) != null) { killer.Exp -= next.exp; killer.Data.level++; }
-            ToRoom(r, PACKID.S2C_EXP, new s2c_updateexp { userid = killer.Id, level = killer.Data.level, exp = killer.Exp });
+            GainExp(r, killer, 50);
             if (killer.Acc != null) { AddTask(killer.Acc, 3, 1); AddAchi(killer.Acc, 2, 1); Send(killer.Acc, PACKID.S2C_SYN_BATTLE_INFO, new s2c_selfbattleinfo { score = killer.Score, killcount = killer.Kills }); }
         }
         bool revive = r.Type != 3 && c.Revives < (int)Params.GetItem(1).value;
         c.Out = !revive;
-        ToRoom(r, PACKID.S2C_DIE, new s2c_player_die { userid = c.Id, attacker = killer == null || killer == c ? 0 : killer.Id, state = revive ? 0 : 1 });
+        gemstonedata[] drop = DropGems(r, c);
+        ToRoom(r, PACKID.S2C_DIE, new s2c_player_die { userid = c.Id, attacker = killer == null || killer == c ? 0 : killer.Id, state = revive ? 0 : 1, length = (uint)drop.Length, gemstonedatalst = drop });
         Ranking(r);
         if (r.Type == 1 || r.Type == 2) ToRoom(r, PACKID.S2C_BATTLE_TEAM_PK, TeamPk(r));
         if (revive && c.Acc == null) Later(5, () => { if (!r.Over && c.Dead) Revive(r, c); });

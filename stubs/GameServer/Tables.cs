@@ -33,6 +33,7 @@ public static class Tables
         Sign.GetAllItem(); Achi.GetAllItem(); Task.GetAllItem(); UserLevel.GetAllItem(); StarReward.GetAllItem();
         Chapter.GetAllItem(); CopyLevel.GetAllItem(); GoldShop.GetAllItem(); Skill.GetAllItem(); Head.GetAllItem(); Announce.GetAllItem();
         SingletonTable<FirstChargeManager>.Instance.GetAllItem();
+        SingletonTable<GemstoneDataManager>.Instance.GetAllItem(); SingletonTable<TreasureBoxConfigManager>.Instance.GetAllItem(); SingletonTable<BuffDataManager>.Instance.GetAllItem();
     }
 
     /// <summary>"a,b" -> ints; "" -> empty.</summary>
