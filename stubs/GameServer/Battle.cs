@@ -112,7 +112,8 @@ public partial class GameServer
         {
             Room r = Fighting(a); Car c = r == null ? null : CarOf(r, a.UserId);
             if (c == null || Tables.Skill.GetItem(m.selectskillID) == null) return;
-            c.Data.skills = c.Data.skills.Append(m.selectskillID).ToArray(); c.Data.cnt++;
+            int free = Array.IndexOf(c.Data.skills, 0);
+            if (free >= 0) c.Data.skills[free] = m.selectskillID;
             ToRoom(r, PACKID.S2C_SKILLS, new s2c_updateskill { userid = c.Id, skill = m.selectskillID });
         });
         On<c2s_cardie>(PACKID.C2S_CARDIE, (a, m) => { Room r = Fighting(a); Car c = r == null ? null : CarOf(r, m.userid); if (c != null && Controls(a, c)) Die(r, c, CarOf(r, m.attackerid)); });
@@ -385,7 +386,7 @@ public partial class GameServer
             {
                 playerid = id, carid = carid, ai = ai, usernamelength = Len(name), username = name, ownerid = owner, roleid = role, engineid = engine, ballonid = ballon,
                 accelerateid = accelerate, decorateid = decorate, headdressid = headdress, team = team, maxhp = hp, maxmp = mp, speed = speed,
-                SprintRange = s0?.distance ?? 0, BulletHurtRange = s1?.damagerange ?? 0, SkillAttackRange = s1?.distance ?? 0, SkillCDTime = s1?.cdtime ?? 0, level = level, cnt = (uint)skills.Length, skills = skills
+                SprintRange = s0?.distance ?? 0, BulletHurtRange = s1?.damagerange ?? 0, SkillAttackRange = s1?.distance ?? 0, SkillCDTime = s1?.cdtime ?? 0, level = level, cnt = 12, skills = skills.Concat(new int[Math.Max(0, 12 - skills.Length)]).ToArray()   // free slots (0) for the skills chosen at level-ups, as the guide's cars
             }
         };
     }

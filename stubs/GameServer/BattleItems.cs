@@ -131,8 +131,8 @@ public partial class GameServer
         {
             if (r.Over || it.Buffs[key] != serial) return;
             it.Buffs.Remove(key);
-            ToRoom(r, PACKID.S2C_SYN_DELETEBUFF, new s2c_deletebuff { userid = c.Id, buffid = id });
             if (speed) ToRoom(r, PACKID.S2C_DEAL_TREASURE_BOX_VALUE, new s2c_dealtreasureboxvalue { userid = c.Id, id = b.buff, value = 0 });
+            ToRoom(r, PACKID.S2C_SYN_DELETEBUFF, new s2c_deletebuff { userid = c.Id, buffid = id });
             if (kind == BUFFTYPE.BUFFTYPE_ADDHURT) c.Hurt -= b.value;
         });
     }
