@@ -16,8 +16,8 @@ public class BattleItemsTests : GameTest
     // my car driven onto the object: its trigger (Gemstone/TreasureBox) reports it eaten
     static void DriveOnto(CarEventLogic me, GameObject item)
     {
-        me.CarData.entity.transform.position = new Vector3(item.transform.position.x, me.CarData.entity.transform.position.y, item.transform.position.z);
-        Engine.Frame();
+        Vector3 at = item.transform.position;
+        Frames(() => { me.CarData.entity.transform.position = new Vector3(at.x, me.CarData.entity.transform.position.y, at.z); return !item.activeSelf || item.transform.position != at; });
     }
 
     void EnterBattle()
@@ -41,6 +41,16 @@ public class BattleItemsTests : GameTest
         Assert.Equal(new[] { "1", "1", "1", "2", "2", "3", "3", "3" }, GemstoneManager.Instance().m_GemstoneLst.Values.Select(g => g.name).OrderBy(n => n));
         Assert.All(GemstoneManager.Instance().m_GemstoneLst.Values, g => Assert.InRange(g.transform.position.x, 5, 45));
 
+        // a question box: its buff shows on the car and ends after the buff row's time
+        Frames(() => TreasureBoxManager.Instance().getTreasureBoxs().Count == 3 && TreasureBoxManager.Instance()._TreasureBoxDatas.Count == 0);
+        GameObject box = TreasureBoxManager.Instance().getTreasureBoxs().Values.First();
+        DriveOnto(me, box);
+        Frames(() => me.CarData.entity.GetComponentsInChildren<Transform>().Any(t => t.name.StartsWith("buff_")));
+        Assert.Equal(10000, box.transform.position.x);
+        Frames(() => !me.CarData.entity.GetComponentsInChildren<Transform>().Any(t => t.name.StartsWith("buff_")) && me.m_DealBuffLogic.Getbuffvelvalue() == 0);
+        Assert.DoesNotContain(me.CarData.entity.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("buff_"));
+        Assert.Equal(0f, me.m_DealBuffLogic.Getbuffvelvalue());
+
         // a blue gem (102: MP 20, exp 50) after a missile: the MP comes back and the gem goes
         SkillConfig missile = SingletonTable<SkillConfigManager>.Instance.GetItem(me.CarData.skills[1]);
         NetRequest.Send_Release_Skill_Msg(me.CarData.playerid, missile.ID);
@@ -63,16 +73,6 @@ public class BattleItemsTests : GameTest
         Frames(() => !Shown("skillBattleList0"));
         Assert.False(Shown("skillBattleList0"));
         Assert.Contains(902, me.CarData.skills);
-
-        // a question box: its buff shows on the car and ends after the buff row's time
-        Frames(() => TreasureBoxManager.Instance().getTreasureBoxs().Count == 3 && TreasureBoxManager.Instance()._TreasureBoxDatas.Count == 0);
-        GameObject box = TreasureBoxManager.Instance().getTreasureBoxs().Values.First();
-        DriveOnto(me, box);
-        Frames(() => me.CarData.entity.GetComponentsInChildren<Transform>().Any(t => t.name.StartsWith("buff_")));
-        Assert.Equal(10000, box.transform.position.x);
-        Frames(() => !me.CarData.entity.GetComponentsInChildren<Transform>().Any(t => t.name.StartsWith("buff_")));
-        Assert.DoesNotContain(me.CarData.entity.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("buff_"));
-        Assert.Equal(0f, me.m_DealBuffLogic.Getbuffvelvalue());
 
         // my death drops the gems I ate (the blue and the big one among them) around my car
         int gems = GemstoneManager.Instance().m_GemstoneLst.Count;
