@@ -99,4 +99,41 @@ public class LoginTests : IClassFixture<GameServerFixture>
         Assert.True(Shown("m_uiInput"), Player.Show());
         Assert.NotEqual(battletype.BATTLETYPE_GUIDEMODE, CoreGame.Instance.GameMode);
     }
+
+    // the relogin the game offers when the server goes (message 9, its OK) once the server is back on its
+    // accounts file: the player is back at the main menu with his name and money
+    [Fact]
+    public void AfterTheServerRestartsTheReloginBringsThePlayerBackToTheMainMenu()
+    {
+        string file = Path.Combine(Path.GetTempPath(), "accounts.json");
+        GameServer first = new GameServer(0, 0, 0) { AccountsFile = file };
+        first.Start();
+        Start(false);
+        CommonDefines._loginPort = first.LoginPort;
+        Player.Command("type Accountnumber comeback", Console.Out);
+        Click("LoginBtn");
+        Frames(() => Shown("m_uiInput"));
+        Engine.Run(2);
+        Player.Command("type m_uiInput Back", Console.Out);
+        Click("confirmbtn");
+        Frames(() => Shown("lblplayername"));
+        Frames(() => Player.Find("Lb_Gold").GetComponent<UILabel>().text == "1000");
+
+        first.Stop();
+        Frames(() => Shown("OKbtn"));
+        Engine.Run(1);
+        Click("OKbtn");
+        Engine.Run(11);
+        GameServer again = new GameServer(first.LoginPort, first.GamePort, first.UdpPort) { AccountsFile = file };
+        again.Start();
+        try
+        {
+            Click("OKbtn");
+            Frames(() => Shown("lblplayername") && again.Accounts["comeback_pw"].Online);
+            Assert.True(again.Accounts["comeback_pw"].Online);
+            Assert.Equal("Back", Player.Find("lblplayername").GetComponent<UILabel>().text);
+            Assert.Equal("1000", Player.Find("Lb_Gold").GetComponent<UILabel>().text);
+        }
+        finally { again.Stop(); }
+    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: one player's in-memory record, kept while the server runs.
+// Stand-in for the game's server: one player's record, kept in the server's accounts file (GameServer.AccountsFile).
 using System;
 using System.Collections.Generic;
 using ZalviTix;
@@ -7,7 +7,7 @@ public class Account
 {
     public string Name;                 // account name the client logs in with
     public int UserId, SessionKey;
-    public GameServer.Connection Conn;  // null while offline
+    [System.Text.Json.Serialization.JsonIgnore] public GameServer.Connection Conn;  // null while offline
     public int LastOnline;
 
     public string Nick;

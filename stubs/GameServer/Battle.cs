@@ -178,6 +178,7 @@ public partial class GameServer
                     var due = timers.Where(t => t.Key <= DateTime.UtcNow).ToList();
                     timers.RemoveAll(t => t.Key <= DateTime.UtcNow);
                     foreach (var t in due) t.Value();
+                    if (due.Count > 0) Save();
                 }
             }
         }) { IsBackground = true }.Start();

@@ -1,14 +1,18 @@
 // Stand-in for the game's server: login and game TCP ports plus a UDP port on 127.0.0.1, speaking the client's own protocol.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Threading;
 using ZalviTix;
 
 /// <summary>
 /// The server core: listeners, framing (22-byte head, RC4 on game connections), the handler registry
-/// (msgid -> decode + handler) and the in-memory accounts. Handlers run one at a time under Sync.
+/// (msgid -> decode + handler) and the accounts (kept in AccountsFile when one is set). Handlers run one at a time under Sync.
 /// Each area registers its handlers in its own file (Register* partial methods); the battle part adds
 /// RegisterBattle/StartBattle/OnLeave.
 /// </summary>
@@ -16,6 +20,11 @@ public partial class GameServer
 {
     /// <summary>Billing: payments answer unpaid unless a test sets this.</summary>
     public static bool BillingPaid;
+
+    /// <summary>The accounts' file (JSON of the records): read at Start, written as records change; null keeps them in memory only.</summary>
+    public string AccountsFile;
+    static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true, PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate };
+    string saved;
 
     public readonly object Sync = new object();
     public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
@@ -58,6 +67,12 @@ public partial class GameServer
     public void Start()
     {
         Tables.Load();
+        if (AccountsFile != null && File.Exists(AccountsFile))
+            foreach (Account a in JsonSerializer.Deserialize<List<Account>>(saved = File.ReadAllText(AccountsFile), Json))
+            {
+                Accounts[a.Name] = a; ById[a.UserId] = a;
+                nextUserId = Math.Max(nextUserId, a.UserId + 1);
+            }
         login = new TcpListener(IPAddress.Loopback, LoginPort); login.Start();
         game = new TcpListener(IPAddress.Loopback, GamePort); game.Start();
         Udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, UdpPort));
@@ -108,7 +123,7 @@ public partial class GameServer
                 {
                     if (!isGame)
                     {
-                        if (kind == 1007 && msgid == (uint)PACKID.C2S_LOGIN) Login(c, GenericParser.GenericsDecode<c2s_login>(body));
+                        if (kind == 1007 && msgid == (uint)PACKID.C2S_LOGIN) { Login(c, GenericParser.GenericsDecode<c2s_login>(body)); Save(); }
                         continue;
                     }
                     if (c.Rc4 == null)
@@ -125,6 +140,7 @@ public partial class GameServer
                     }
                     if (handlers.TryGetValue(msgid, out var h)) h(c, body);
                     else Console.WriteLine("GameServer: no handler for message " + msgid);
+                    Save();
                 }
             }
         }
@@ -137,10 +153,19 @@ public partial class GameServer
                 c.Account.Conn = null;
                 c.Account.LastOnline = Now();
                 OnLeave(c.Account);
+                Save();
             }
         }
         lock (sockets) sockets.Remove(c.Sock);
         c.Sock.Close();
+    }
+
+    /// <summary>Writes the records to AccountsFile when they differ from what it holds (under Sync).</summary>
+    public void Save()
+    {
+        if (AccountsFile == null) return;
+        string json = JsonSerializer.Serialize(Accounts.Values.ToList(), Json);
+        if (json != saved) File.WriteAllText(AccountsFile, saved = json);
     }
 
     static byte[] ReadFull(Socket s, int n)
