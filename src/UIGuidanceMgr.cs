@@ -27,7 +27,7 @@ public class UIGuidanceMgr
     }
 
 
-    private bool balreadyLogin;  //是否已经登录了
+    public bool balreadyLogin;  //是否已经登录了
     /// <summary>
     /// 保存UI物体
     /// </summary>
@@ -257,7 +257,7 @@ public class UIGuidanceMgr
     //角色登陆成功，开始引导
     public void OnEnterGuide()
     {
-        // balreadyLogin is never cleared, ResetData included, so this runs once per instance.
+        // Once per login: a relogin from the empty scene (UISceneEmptyCtrl) clears balreadyLogin.
         if (this.balreadyLogin)
         {
             return;

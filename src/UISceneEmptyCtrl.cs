@@ -47,10 +47,11 @@ public class UISceneEmptyCtrl : UISceneViewBase
 
     /// <summary>
     /// The old connection is closed before reconnecting, and the login is sent again with the
-    /// stored account and server.
+    /// stored account and server; a player still in the guide enters it again.
     /// </summary>
     private void OnReLogin(GameObject go)
     {
+        UIGuidanceMgr.Instance.balreadyLogin = false;
         ZalviTix.MyNetWork.Close();
         ZalviTix.MyNetWork.ConnectServer(CommonDefines._loginIp, CommonDefines._loginPort);
         ZalviTix.NetRequest.Send_Login_Msg(CommonDefines._Account, string.Empty, CommonDefines._Server);

@@ -100,40 +100,74 @@ public class LoginTests : IClassFixture<GameServerFixture>
         Assert.NotEqual(battletype.BATTLETYPE_GUIDEMODE, CoreGame.Instance.GameMode);
     }
 
-    // the relogin the game offers when the server goes (message 9, its OK) once the server is back on its
-    // accounts file: the player is back at the main menu with his name and money
-    [Fact]
-    public void AfterTheServerRestartsTheReloginBringsThePlayerBackToTheMainMenu()
+    // a server stand-in of the test's own on this run's accounts file, or one started again on the ports of the old
+    static GameServer OwnServer(GameServer old = null)
     {
-        string file = Path.Combine(Path.GetTempPath(), "accounts.json");
-        GameServer first = new GameServer(0, 0, 0) { AccountsFile = file };
-        first.Start();
-        Start(false);
-        CommonDefines._loginPort = first.LoginPort;
-        Player.Command("type Accountnumber comeback", Console.Out);
-        Click("LoginBtn");
-        Frames(() => Shown("m_uiInput"));
-        Engine.Run(2);
-        Player.Command("type m_uiInput Back", Console.Out);
-        Click("confirmbtn");
-        Frames(() => Shown("lblplayername"));
-        Frames(() => Player.Find("Lb_Gold").GetComponent<UILabel>().text == "1000");
+        GameServer s = old == null ? new GameServer(0, 0, 0) : new GameServer(old.LoginPort, old.GamePort, old.UdpPort);
+        s.AccountsFile = Path.Combine(Path.GetTempPath(), "accounts.json");
+        s.Start();
+        CommonDefines._loginPort = s.LoginPort;
+        return s;
+    }
 
-        first.Stop();
+    // the server goes: the game shows message 9, its OK tapped while the server is down
+    static void ServerGone(GameServer server)
+    {
+        server.Stop();
         Frames(() => Shown("OKbtn"));
         Engine.Run(1);
         Click("OKbtn");
-        Engine.Run(11);
-        GameServer again = new GameServer(first.LoginPort, first.GamePort, first.UdpPort) { AccountsFile = file };
-        again.Start();
+    }
+
+    // the relogin the game offers (message 9 again, OK) once the server is back on its accounts file: the player
+    // is back at the main menu with his name and money
+    [Fact]
+    public void AfterTheServerRestartsTheReloginBringsThePlayerBackToTheMainMenu()
+    {
+        Start(false);
+        GameServer first = OwnServer(), again = null;
         try
         {
+            Player.Command("type Accountnumber comeback", Console.Out);
+            Click("LoginBtn");
+            Frames(() => Shown("m_uiInput"));
+            Engine.Run(2);
+            Player.Command("type m_uiInput Back", Console.Out);
+            Click("confirmbtn");
+            Frames(() => Player.Find("Lb_Gold")?.GetComponent<UILabel>().text == "1000");
+            ServerGone(first);
+            Engine.Run(11);
+            again = OwnServer(first);
             Click("OKbtn");
-            Frames(() => Shown("lblplayername") && again.Accounts["comeback_pw"].Online);
+            Frames(() => again.Accounts["comeback_pw"].Online && Shown("lblplayername"));
             Assert.True(again.Accounts["comeback_pw"].Online);
             Assert.Equal("Back", Player.Find("lblplayername").GetComponent<UILabel>().text);
             Assert.Equal("1000", Player.Find("Lb_Gold").GetComponent<UILabel>().text);
         }
-        finally { again.Stop(); }
+        finally { first.Stop(); again?.Stop(); }
+    }
+
+    // one who was in the guide battle gets the empty scene; its relogin, once the server is back, starts the guide again
+    [Fact]
+    public void ThePlayerWhoLostTheServerInTheGuideEntersItAgainOnRelogin()
+    {
+        Start(true);
+        GameServer first = OwnServer(), again = null;
+        try
+        {
+            Player.Command("type Accountnumber learner", Console.Out);
+            Click("LoginBtn");
+            Frames(() => UIGuidanceMgr.Instance.step == 1 && Shown("ConfirmBtn"));
+            ServerGone(first);
+            Frames(() => Shown("ReLoginContainer"));
+            again = OwnServer(first);
+            Engine.Run(4.5f);
+            Click("ReLoginContainer");
+            Frames(() => Shown("ConfirmBtn"));
+            Assert.True(Shown("ConfirmBtn"), Player.Show());
+            Assert.Equal(1, UIGuidanceMgr.Instance.step);
+            Assert.Equal(battletype.BATTLETYPE_GUIDEMODE, CoreGame.Instance.GameMode);
+        }
+        finally { first.Stop(); again?.Stop(); }
     }
 }
