@@ -99,4 +99,75 @@ public class LoginTests : IClassFixture<GameServerFixture>
         Assert.True(Shown("m_uiInput"), Player.Show());
         Assert.NotEqual(battletype.BATTLETYPE_GUIDEMODE, CoreGame.Instance.GameMode);
     }
+
+    // a server stand-in of the test's own on this run's accounts file, or one started again on the ports of the old
+    static GameServer OwnServer(GameServer old = null)
+    {
+        GameServer s = old == null ? new GameServer(0, 0, 0) : new GameServer(old.LoginPort, old.GamePort, old.UdpPort);
+        s.AccountsFile = Path.Combine(Path.GetTempPath(), "accounts.json");
+        s.Start();
+        CommonDefines._loginPort = s.LoginPort;
+        return s;
+    }
+
+    // the server goes: the game shows message 9, its OK tapped while the server is down
+    static void ServerGone(GameServer server)
+    {
+        server.Stop();
+        Frames(() => Shown("OKbtn"));
+        Engine.Run(1);
+        Click("OKbtn");
+    }
+
+    // the relogin the game offers (message 9 again, OK) once the server is back on its accounts file: the player
+    // is back at the main menu with his name and money
+    [Fact]
+    public void AfterTheServerRestartsTheReloginBringsThePlayerBackToTheMainMenu()
+    {
+        Start(false);
+        GameServer first = OwnServer(), again = null;
+        try
+        {
+            Player.Command("type Accountnumber comeback", Console.Out);
+            Click("LoginBtn");
+            Frames(() => Shown("m_uiInput"));
+            Engine.Run(2);
+            Player.Command("type m_uiInput Back", Console.Out);
+            Click("confirmbtn");
+            Frames(() => Player.Find("Lb_Gold")?.GetComponent<UILabel>().text == "1000");
+            ServerGone(first);
+            Engine.Run(11);
+            again = OwnServer(first);
+            Click("OKbtn");
+            Frames(() => again.Accounts["comeback_pw"].Online && Shown("lblplayername"));
+            Assert.True(again.Accounts["comeback_pw"].Online);
+            Assert.Equal("Back", Player.Find("lblplayername").GetComponent<UILabel>().text);
+            Assert.Equal("1000", Player.Find("Lb_Gold").GetComponent<UILabel>().text);
+        }
+        finally { first.Stop(); again?.Stop(); }
+    }
+
+    // one who was in the guide battle gets the empty scene; its relogin, once the server is back, starts the guide again
+    [Fact]
+    public void ThePlayerWhoLostTheServerInTheGuideEntersItAgainOnRelogin()
+    {
+        Start(true);
+        GameServer first = OwnServer(), again = null;
+        try
+        {
+            Player.Command("type Accountnumber learner", Console.Out);
+            Click("LoginBtn");
+            Frames(() => UIGuidanceMgr.Instance.step == 1 && Shown("ConfirmBtn"));
+            ServerGone(first);
+            Frames(() => Shown("ReLoginContainer"));
+            again = OwnServer(first);
+            Engine.Run(4.5f);
+            Click("ReLoginContainer");
+            Frames(() => Shown("ConfirmBtn"));
+            Assert.True(Shown("ConfirmBtn"), Player.Show());
+            Assert.Equal(1, UIGuidanceMgr.Instance.step);
+            Assert.Equal(battletype.BATTLETYPE_GUIDEMODE, CoreGame.Instance.GameMode);
+        }
+        finally { first.Stop(); again?.Stop(); }
+    }
 }
