@@ -41,6 +41,7 @@ public class MainMenuCtrl : UISingleton<MainMenuCtrl>, ISystemCtrl
 		DispatcherBase<UIDispatcher, object[], string>.Instance.AddEventLisntener("UIMainMenuView_DragCarModel", OnClickCarModel);
 		DispatcherBase<UIDispatcher, object[], string>.Instance.AddEventLisntener("UIMainMenuView_partsshopbtn", MainMenuOnpartsshopbtn);
 		DispatcherBase<UIDispatcher, object[], string>.Instance.AddEventLisntener("UIMainMenuView_myCarbtn", OnMyCar);
+		DispatcherBase<UIDispatcher, object[], string>.Instance.AddEventLisntener("UIMainMenuView_carexchangebtn", OnCarExchange);
 
 		DispatcherBase<UIDispatcher, object[], string>.Instance.AddEventLisntener("UIMainMenuView_exptipbtn", MainMenuExptipbtn);
 		DispatcherBase<UIDispatcher, object[], string>.Instance.AddEventLisntener("UIMainMenuView_timedmodetipbtn", MainMenuTimedmodetipbtn);
@@ -113,7 +114,17 @@ public class MainMenuCtrl : UISingleton<MainMenuCtrl>, ISystemCtrl
 		UISingleton<UIViewMgr>.Instance.OpenWindow(UIASSETS_ID.UIPartsShopView);
 	}
 	
+	/// <summary>
+	/// From the menu the exchange steps through every car of the conversion table, owned ones marked.
+	/// </summary>
 	private void OnCarExchange(object []p){
+		int[] ids = SingletonTable<CarConvertManager>.Instance.AllCarIds;
+		CarTable[] cars = new CarTable[ids.Length];
+		for (int i = 0; i < ids.Length; i++) {
+			cars[i].carId = ids[i];
+			cars[i].have = CoreGame.Instance.ClientPlayerInstance.GetSingleCar(ids[i]) != null ? 1 : 0;
+		}
+		UISingleton<CarExchangeCtrl>.Instance.SetData(0, 0, cars);
 		UISingleton<UIViewMgr>.Instance.OpenWindow(UIASSETS_ID.UICarExchangeView);
 	}
 
@@ -413,6 +424,7 @@ public class MainMenuCtrl : UISingleton<MainMenuCtrl>, ISystemCtrl
 		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UIMainMenuView_copybtn", MainMenuCopy);
 		
 		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UIMainMenuView_myCarbtn", OnMyCar);
+		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UIMainMenuView_carexchangebtn", OnCarExchange);
 
 		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UIMainMenuView_exptipbtn", MainMenuExptipbtn);
 		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UIMainMenuView_timedmodetipbtn", MainMenuTimedmodetipbtn);

@@ -11,6 +11,8 @@ public class UIRanklistView : UIWindowViewBase
     [SerializeField]
     public GameObject lastseasonbtn;
     [SerializeField]
+    GameObject endlesshistorybtn;
+    [SerializeField]
     GameObject receiveawardbtn;
     [SerializeField]
     GameObject AlreadyReceiveawardbtn;
@@ -92,6 +94,10 @@ public class UIRanklistView : UIWindowViewBase
         else if (lastseasonbtn != null && go.name.Equals(lastseasonbtn.name, System.StringComparison.CurrentCultureIgnoreCase))
         {
             DispatcherBase<UIDispatcher, object[], string>.Instance.Dispatch("UIRanklistView_lastseasonbtn");
+        }
+        else if (endlesshistorybtn != null && go.name.Equals(endlesshistorybtn.name, System.StringComparison.CurrentCultureIgnoreCase))
+        {
+            DispatcherBase<UIDispatcher, object[], string>.Instance.Dispatch("UIRanklistView_endlesshistorybtn");
         }
         else if (ranktipbtn != null && go.name.Equals(ranktipbtn.name, System.StringComparison.CurrentCultureIgnoreCase))
         {
