@@ -100,4 +100,22 @@ public class CarShopTests : GameTest
         Assert.Equal(1, Acc.Material(parts[0]));
         Assert.All(parts.Skip(1), p => Assert.Equal(0, Acc.Material(p)));
     }
+
+    [Fact]
+    public void TheMenusExchangeStepsThroughTheConversionCarsAndRefusesShortOfParts()
+    {
+        Shop();
+        Click("UICarsShopView(Clone)/btnBack");
+        Engine.Run(1);
+        Click("carexchangebtn");                         // Car 1, the conversion table's first
+        Frames(() => Shown("UICarExchangeView(Clone)") && Text("lblCarName") == "Car 1");
+        Click("rightArrowbtn");
+        Frames(() => Text("lblCarName") == "Car 2");
+        Assert.True(Shown("exchangebtn") && !Shown("selloutbtn"));
+        Assert.Equal("2000", Text("lblexccurrency"));
+        Click("exchangebtn");                            // short of parts: message 49
+        Frames(() => Shown("lblMessageEmptybtn"));
+        Assert.Equal("Message 49", Text("lblMessageEmptybtn"));
+        Assert.False(Shown("m_CarExchangePopupbox"));
+    }
 }

@@ -75,6 +75,23 @@ public class SocialTests : GameTest
     }
 
     [Fact]
+    public void TheRankingWindowsEndlessTabListsTheEndlessBoard()
+    {
+        Account low = LogIn("endless-low"), top = LogIn("endless-top");
+        lock (server.Sync) { low.EndlessMax = 30; top.EndlessMax = 70; }
+        NetRequest.Send_Rank_curr_leaderboard();
+        Frames(() => UISingleton<RanklistCtrl>.Instance.targetseasonrank == 1);
+        Engine.Frame();     // the window's Start hooks its buttons
+        Click("endlesshistorybtn");
+        Frames(() => UISingleton<RanklistCtrl>.Instance.targetseasonrank == 3);
+        Transform rows = Player.Find("AdvenceList").transform;
+        Assert.Equal("endless-top", rows.GetChild(1).Find("lblplayername").GetComponent<UILabel>().text);
+        Assert.Equal("70", rows.GetChild(1).Find("lblcup").GetComponent<UILabel>().text);
+        Assert.Equal("30", rows.GetChild(2).Find("lblcup").GetComponent<UILabel>().text);
+        Click("UIRanklistView(Clone)/btnBack");
+    }
+
+    [Fact]
     public void MailAttachmentIsClaimedOnceAndOnlyAReadNoticeIsDeleted()
     {
         Account acc = LogIn("mail-reader");
