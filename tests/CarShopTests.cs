@@ -115,7 +115,7 @@ public class CarShopTests : GameTest
         Assert.Equal("2000", Text("lblexccurrency"));
         Click("exchangebtn");                            // short of parts: message 49
         Frames(() => Shown("lblMessageEmptybtn"));
-        Assert.Equal("Message 49", Text("lblMessageEmptybtn"));
+        Assert.Equal("Collect all the parts to exchange for this car", Text("lblMessageEmptybtn"));
         Assert.False(Shown("m_CarExchangePopupbox"));
     }
 }
