@@ -623,7 +623,11 @@ public class UISystemGuidanceMgr
 			//请求函数服务器保留此节点
 			ZalviTix.NetRequest.Send_Guide_Step(step);
 			CoreGame.Instance.ClientPlayerInstance.SetGuide(step);
-			
+			// The menu's locks follow the saved step, so the feature this step points at opens.
+			if (UISingleton<MainMenuCtrl>.Instance.m_UIMainMenuView != null)
+			{
+				UISingleton<MainMenuCtrl>.Instance.m_UIMainMenuView.OnDeblocking(CoreGame.Instance.ClientPlayerInstance.level);
+			}
 		}
 		//核心: 设置下一步
 		SetNextStep(config);
