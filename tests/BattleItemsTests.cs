@@ -13,11 +13,15 @@ public class BattleItemsTests : GameTest
 
     static GameObject[] Gems(string kind) { return GemstoneManager.Instance().m_GemstoneLst.Values.Where(g => g.activeSelf && g.name == kind).ToArray(); }
 
-    // my car driven onto the object: its trigger (Gemstone/TreasureBox) reports it eaten
+    // my car (and the virtual car it follows) put onto the object: its trigger (Gemstone/TreasureBox) reports it eaten
     static void DriveOnto(CarEventLogic me, GameObject item)
     {
         Vector3 at = item.transform.position;
-        Frames(() => { me.CarData.entity.transform.position = new Vector3(at.x, me.CarData.entity.transform.position.y, at.z); return !item.activeSelf || item.transform.position != at; });
+        Frames(() =>
+        {
+            foreach (Transform t in new[] { me.CarData.entity.transform, me.m_CarBehaviour.m_VirtualCarMove.transform }) t.position = new Vector3(at.x, t.position.y, at.z);
+            return !item.activeSelf || item.transform.position != at;
+        });
     }
 
     void EnterBattle()
@@ -28,8 +32,10 @@ public class BattleItemsTests : GameTest
         Frames(() => Shown("mode1v1Btn"));
         Click("mode1v1Btn");
         Frames(() => Shown("beganBtn"));
+        Me.SetOperationType(OperationType.Joystick);   // my car stands until moved (touch mode cruises over gems)
         Click("beganBtn");
         Frames(() => Logic != null && Logic.bGameBegin && GemstoneManager.Instance().m_GemstoneLst.Count == 8);
+        Logic.GetCars().Single(c => c != Logic.CarOwner).SetCarDeath(true);   // the AI seat, driven by this client, stands too: it would race my car to the items and shoot it
     }
 
     [Fact]
