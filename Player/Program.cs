@@ -156,7 +156,8 @@ public static class Player
                     yield return go;
     }
 
-    /// <summary>The active objects, indented by depth, with each label's text and input's value; outside the UI root,
+    /// <summary>The active objects, indented by depth, with each label's text, input's value and bar's fill (a slider's value, a
+    /// sprite's fill amount other than 1) as =F; outside the UI root,
     /// a world position other than the origin (and its parent's) as @x,z and a car's heading as hDEGREES.</summary>
     public static string Show()
     {
@@ -173,6 +174,10 @@ public static class Player
             UIInput input = go.GetComponent<UIInput>();
             if (input != null)
                 screen.Append(" [").Append(input.value).Append(']');
+            UISprite sprite = go.GetComponent<UISprite>();
+            UISlider slider = go.GetComponent<UISlider>();
+            if (sprite != null && sprite.fillAmount != 1f || slider != null)
+                screen.Append(string.Format(CultureInfo.InvariantCulture, " ={0:0.00}", slider != null ? slider.value : sprite.fillAmount));
             string spot = Spot(go.transform);
             if (spot != "" && go.transform.root.GetComponent<UIRoot>() == null && (go.transform.parent == null || spot != Spot(go.transform.parent)))
             {
