@@ -61,7 +61,7 @@ public class BattleTests : GameTest
             Frames(() => !me.m_CarDeath && me.GetCurrHP() == me.CarData.maxhp);
             Assert.False(me.m_CarDeath);
             Assert.Equal(me.CarData.maxhp, me.GetCurrHP());
-            Assert.True(Shown("btnMomentMove"));   // the controls are back with the car
+            Assert.True((Shown("rightTouchControl") || Shown("easyTouchZone")) && Shown("btnMomentMove"));   // the controls are back with the car (touch pads or joystick, as the saved pattern says)
         }
 
         // the fourth death is for good: the AI side has won, the rewards reach the record, continue brings the menu back
