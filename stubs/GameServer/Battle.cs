@@ -351,8 +351,8 @@ public partial class GameServer
         stMyCar my = o.Cars[carid];
         BumperCarAttribute t = Tables.CarAttr.GetItem(carid);
         int[] skills = Tables.Ints(t.skills);
-        if (skills.Length > 0) skills[0] += my.skill1Level - 1;
-        if (skills.Length > 1) skills[1] += my.skill2Level - 1;
+        if (skills.Length > 0) skills[0] = my.skill1Level;   // the car's skill rows (ids), as Shops keeps them
+        if (skills.Length > 1) skills[1] = my.skill2Level;
         int[] f = my.fittings;
         return NewCar(o, o.UserId, o.UserId, o.Nick, carid, team, 0, (int)my.baseHP, (int)my.baseMP, (int)my.baseHurt, (int)my.baseSpeed, my.level, skills,
             f[0] != 0 ? f[0] : t.role, f[1], f[2], f[3], f[4], f[5]);
