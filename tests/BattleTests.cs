@@ -28,6 +28,8 @@ public class BattleTests : GameTest
         Assert.True(Logic.bGameBegin);
         CarEventLogic me = Logic.CarOwner, ai = Logic.GetCars().Single(c => c != me);
         Assert.Equal(Me.playerID, ai.CarData.ownerid);
+        // the own car brings its garage skills (the record's skill rows, Dash and Missile) into the battle
+        Assert.Equal(new[] { Acc.Cars[Acc.CarId].skill1Level, Acc.Cars[Acc.CarId].skill2Level }, me.CarData.skills.Take(2));
         Assert.Equal(25f, (me.CarData.entity.transform.position + ai.CarData.entity.transform.position).x / 2, 1);
 
         // they start facing each other: the bump throws both back, away from each other, and the server takes HP
