@@ -351,7 +351,7 @@ public partial class GameServer
         stMyCar my = o.Cars[carid];
         BumperCarAttribute t = Tables.CarAttr.GetItem(carid);
         int[] skills = Tables.Ints(t.skills);
-        if (skills.Length > 0) skills[0] = my.skill1Level;
+        if (skills.Length > 0) skills[0] = my.skill1Level;   // the car's skill rows (ids), as Shops keeps them
         if (skills.Length > 1) skills[1] = my.skill2Level;
         int[] f = my.fittings;
         return NewCar(o, o.UserId, o.UserId, o.Nick, carid, team, 0, (int)my.baseHP, (int)my.baseMP, (int)my.baseHurt, (int)my.baseSpeed, my.level, skills,
