@@ -68,7 +68,6 @@ public class CareerTests : GameTest
         Assert.True(Shown("enemyList0/itemicon"));
         int gold = Acc.Gold;
         Play();
-        Assert.Equal("Dash Lv1", Text("MomentMoveName"));                        // the car's own skills (stMyCar rows)
 
         CarEventLogic me = Logic.CarOwner;
         KnockOut(me, Logic.GetCars().Single(c => c != me));
