@@ -48,8 +48,8 @@ public partial class GameServer
     /// <summary>A spot inside the walls: the map's road (roadSize) around its start point.</summary>
     meteoritedata Spot(LeveldistrictinfoData map)
     {
-        int[] mid = Tables.Ints(map.playerInitialPosition), road = Tables.Ints(map.roadSize);
-        return new meteoritedata { x = mid[0] + (float)(random.NextDouble() - 0.5) * road[0], z = mid[2] + (float)(random.NextDouble() - 0.5) * road[1] };
+        gemstonedata at = Spot(map, new gemstonedata());
+        return new meteoritedata { x = at.pos_x, z = at.pos_z };
     }
 
     /// <summary>Meteorites (params "meteorites per shower", the client's pool): half on cars where they are now, the rest anywhere inside the walls; again after cycle seconds.</summary>
