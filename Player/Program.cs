@@ -1,5 +1,6 @@
 // The start: the host's part of Unity's player. It points the game at the login server named by
-// --server HOST:PORT, loads the first scene, runs frames, and takes typed commands from standard input.
+// --server HOST:PORT (and sets its channel by --channel NAME), loads the first scene, runs frames, and takes
+// typed commands from standard input until their end or the game's Application.Quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,6 +22,8 @@ public static class Player
                 CommonDefines._loginIp = hostPort[0];
                 CommonDefines._loginPort = int.Parse(hostPort[1]);
             }
+            else if (args[i] == "--channel")
+                CommonDefines._EchannelType = Enum.Parse<CommonDefines.EchannelType>(args[i + 1]);
         Start();
         string line;
         while ((line = Console.ReadLine()) != null && Command(line, Console.Out))
@@ -35,7 +38,7 @@ public static class Player
         Engine.Frame();
     }
 
-    /// <summary>Runs one typed command; false once the player should quit.</summary>
+    /// <summary>Runs one typed command; false once the player should quit (the command quit, or the game's Application.Quit).</summary>
     public static bool Command(string line, System.IO.TextWriter output)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -78,7 +81,7 @@ public static class Player
                 break;
             case "wait":
                 Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
-                return true;
+                return !Engine.QuitRequested;
             case "show":
                 output.Write(Show());
                 break;
@@ -89,7 +92,7 @@ public static class Player
                 break;
         }
         Engine.Frame();
-        return true;
+        return !Engine.QuitRequested;
     }
 
     /// <summary>A click as NGUI delivers it: OnClick to the object's components (its listener and buttons run their handlers once).</summary>
@@ -124,7 +127,7 @@ public static class Player
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
     }
 
-    /// <summary>The last active object in the scene named NAME, or at the end of PATH.</summary>
+    /// <summary>The last active object in the scene named NAME, or at the end of PATH; a step NAME#N is the Nth active object so named, in show's order.</summary>
     public static GameObject Find(string nameOrPath)
     {
         string[] path = nameOrPath.Split('/');
@@ -137,7 +140,8 @@ public static class Player
 
     static bool Matches(Transform t, string[] path, int i)
     {
-        if (t == null || t.name != path[i])
+        string[] step = path[i].Split('#');
+        if (t == null || t.name != step[0] || step.Length > 1 && Active().Where(go => go.name == step[0]).ElementAtOrDefault(int.Parse(step[1]) - 1) != t.gameObject)
             return false;
         return i == 0 || Matches(t.parent, path, i - 1);
     }

@@ -23,16 +23,14 @@ public class LoginTests : IClassFixture<GameServerFixture>
     static bool Shown(string name) => Player.Find(name) != null;
     static void Click(string name) { Assert.True(Shown(name), name + "\n" + Player.Show()); Player.Command("click " + name, Console.Out); }
 
-    // the game started anew (as a new process) up to its login window, with the account panel
-    // (YYB channel) so each test logs in with its own account
+    // the game started anew (as a new process, the start with no commands) up to its login window, with the
+    // account panel (the start's --channel YYB) so each test logs in with its own account
     void Start(bool guidance)
     {
         Setup.FreshGame();
-        CommonDefines._loginIp = "127.0.0.1";
-        CommonDefines._loginPort = server.LoginPort;
-        CommonDefines._EchannelType = CommonDefines.EchannelType.YYB;
         CommonDefines.bGuidance = guidance;
-        Player.Start();
+        Console.SetIn(new StringReader(""));
+        Player.Main(new[] { "--server", "127.0.0.1:" + server.LoginPort, "--channel", "YYB" });
         Frames(() => Shown("LoginBtn"));
         Player.Command("type Password pw", Console.Out);
     }
@@ -55,6 +53,26 @@ public class LoginTests : IClassFixture<GameServerFixture>
         Frames(() => Shown("lblplayername") || Shown("m_uiInput"));
         Assert.False(Shown("m_uiInput"));
         Assert.Equal("Ret", Player.Find("lblplayername").GetComponent<UILabel>().text);
+    }
+
+    // the settings' exit prompt ends the start: its command loop stops
+    [Fact]
+    public void TheExitPromptEndsTheStart()
+    {
+        Start(false);
+        Player.Command("type Accountnumber leaver", Console.Out);
+        Click("LoginBtn");
+        Frames(() => Shown("m_uiInput"));
+        Engine.Run(2);
+        Player.Command("type m_uiInput Leaver", Console.Out);
+        Click("confirmbtn");
+        Frames(() => Shown("setupbtn"));
+        Engine.Run(1);
+        Click("setupbtn");
+        Frames(() => Shown("ExitGameBtn"));
+        Click("ExitGameBtn");
+        Frames(() => Shown("Btn_ExitGame"));
+        Assert.False(Player.Command("click Btn_ExitGame", Console.Out));
     }
 
     [Fact]
