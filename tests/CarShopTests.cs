@@ -45,11 +45,12 @@ public class CarShopTests : GameTest
         Frames(() => Shown("punchingbtn") || Player.Find("ItemGrid/MyCarItem(Clone)/NormalItem") != null);
         Assert.Equal("Dash Lv1", Text("lblSkillName1"));   // skill rows come from the car's stMyCar
         Engine.Run(1);
-        Transform grid = Player.Find("UIMyPersonalCarView(Clone)/ScrollView/ItemGrid").transform;
-        for (int i = 1; Player.Find("CarModelRoot").transform.GetChild(0).name != "car_4(Clone)"; i++) { Player.Click(grid.GetChild(i).gameObject); Engine.Run(0.5f); }
-        Click("punchingbtn");
+        string card = "MyCarItem(Clone)#" + (Me.GetAllCars().Count - 1);   // Car 4's: the battle car's card is MyCarItem, then the others as bought, then the plus card
+        Click(card);
+        Click(card + "/NormalItem/punchingbtn");
         Frames(() => Me.carID == 1004);
         Assert.Equal(1004, Acc.CarId);
+        Assert.Equal(3001, Acc.Role);                    // Car 4 has no driver of its own (Car 1 has 3001): its table's, as a battle takes it
         Assert.Equal("car_4(Clone)", Player.Find("CarModelRoot").transform.GetChild(0).name);
     }
 

@@ -30,7 +30,7 @@ public partial class GameServer
         {
             if (!a.Cars.TryGetValue(m.carid, out stMyCar car)) { Refuse(a, PACKID.S2C_CAR_OUT, 30); return; }
             a.CarId = m.carid;
-            a.Role = car.fittings[0];
+            a.Role = car.fittings[0] != 0 ? car.fittings[0] : Tables.CarAttr.GetItem(m.carid).role;   // a car without a driver plays with its table's (as in battle)
             Send(a, PACKID.S2C_CAR_OUT, new syn_car_out { carid = m.carid });
         });
         On<c2s_buy_fitting>(PACKID.C2S_BUY_FITTING, (a, m) =>
