@@ -17,6 +17,7 @@ public class BattleTests : GameTest
     public void EntertainmentBattleFromTheMenuToTheRewards()
     {
         NewPlayer("Battler", () => Shown("lblplayername"));
+        lock (server.Sync) { Acc.Fittings[3101] = new stMyFitting { id = 3101, type = 6, carid = Acc.CarId }; Acc.Cars[Acc.CarId].fittings[5] = 3101; }   // Hat 1: hp,10
         Do("wait 1");
         Click("entertainmentbtn");
         Frames(() => Shown("mode1v1Btn"));
@@ -30,6 +31,7 @@ public class BattleTests : GameTest
         Assert.Equal(Me.playerID, ai.CarData.ownerid);
         // the own car brings its garage skills (the record's skill rows, Dash and Missile) into the battle
         Assert.Equal(new[] { Acc.Cars[Acc.CarId].skill1Level, Acc.Cars[Acc.CarId].skill2Level }, me.CarData.skills.Take(2));
+        Assert.Equal((int)Acc.Cars[Acc.CarId].baseHP + 10, me.CarData.maxhp);   // and its fitted parts' HP
         Assert.Equal(25f, (me.CarData.entity.transform.position + ai.CarData.entity.transform.position).x / 2, 1);
 
         // they start facing each other: the bump throws both back, away from each other, and the server takes HP

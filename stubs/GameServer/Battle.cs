@@ -354,7 +354,9 @@ public partial class GameServer
         if (skills.Length > 0) skills[0] = my.skill1Level;   // the car's skill rows (ids), as Shops keeps them
         if (skills.Length > 1) skills[1] = my.skill2Level;
         int[] f = my.fittings;
-        return NewCar(o, o.UserId, o.UserId, o.Nick, carid, team, 0, (int)my.baseHP, (int)my.baseMP, (int)my.baseHurt, (int)my.baseSpeed, my.level, skills,
+        // the fitted parts' attributes ("hp,N") add to the car's HP
+        int hp = (int)my.baseHP + f.Select(id => Tables.Fitting.GetItem(id)?.attribute?.Split(',')).Where(x => x?.Length == 2 && x[0] == "hp").Sum(x => int.Parse(x[1]));
+        return NewCar(o, o.UserId, o.UserId, o.Nick, carid, team, 0, hp, (int)my.baseMP, (int)my.baseHurt, (int)my.baseSpeed, my.level, skills,
             f[0] != 0 ? f[0] : t.role, f[1], f[2], f[3], f[4], f[5]);
     }
 
