@@ -99,4 +99,21 @@ public class PartsShopTests : GameTest
         Assert.Equal(0, Acc.Fittings[3101].carid);
         Assert.True(Shown("3101/me/Btn_unequipment"));
     }
+
+    [Fact]
+    public void APartWhoseTimeIsOutLeavesTheCarAtOnce()
+    {
+        Shop();
+        lock (server.Sync)
+        {
+            Acc.Fittings[3102] = new stMyFitting { id = 3102, type = 6, carid = Acc.CarId };
+            Acc.Cars[Acc.CarId].fittings[5] = 3102;
+            Acc.FittingExpire[3102] = GameServer.Now();
+        }
+        Shop();
+        Engine.Run(1);
+        Assert.DoesNotContain(3102, Me.GetSingleCar(Me.carID).fittings);   // the car list the shop asks for first has it off
+        Assert.False(Shown("hat_2(Clone)"));
+        Assert.False(Acc.Fittings.ContainsKey(3102));
+    }
 }

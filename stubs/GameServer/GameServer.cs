@@ -121,6 +121,7 @@ public partial class GameServer
                 if (body == null) break;
                 lock (Sync)
                 {
+                    Expire();
                     if (!isGame)
                     {
                         if (kind == 1007 && msgid == (uint)PACKID.C2S_LOGIN) { Login(c, GenericParser.GenericsDecode<c2s_login>(body)); Save(); }

@@ -128,7 +128,6 @@ public partial class GameServer
     public s2c_syn_my_car MyCars(Account a) { return new s2c_syn_my_car { cnt = (uint)a.Cars.Count, cars = a.Cars.Values.ToArray() }; }
     public s2c_syn_my_fitting MyFittings(Account a)
     {
-        foreach (var e in a.FittingExpire.Where(e => e.Value <= Now()).ToList()) { Unload(a, e.Key); a.Fittings.Remove(e.Key); a.FittingExpire.Remove(e.Key); }
         stMyFitting[] l = a.Fittings.Keys.Select(id => Fit(a, id, a.Fittings[id].carid)).ToArray();
         return new s2c_syn_my_fitting { cnt = (uint)l.Length, fittings = l };
     }
@@ -137,6 +136,13 @@ public partial class GameServer
         // Used-up materials go as 0: the client keeps its old counts when the list is empty.
         stMaterial[] l = a.Materials.Select(x => new stMaterial { id = x.Key, num = x.Value }).ToArray();
         return new s2c_syn_my_material { cnt = (uint)l.Length, materials = l };
+    }
+
+    /// <summary>Takes the parts whose time is out off every record; runs before each message is handled, so no reply (car list, fittings, battle car) carries one.</summary>
+    void Expire()
+    {
+        foreach (Account a in Accounts.Values)
+            foreach (var e in a.FittingExpire.Where(e => e.Value <= Now()).ToList()) { Unload(a, e.Key); a.Fittings.Remove(e.Key); a.FittingExpire.Remove(e.Key); }
     }
 
     void Unload(Account a, int fid)
