@@ -101,6 +101,23 @@ public class PartsShopTests : GameTest
     }
 
     [Fact]
+    public void ADriverFittedOverAnotherFreesTheOldOnesRow()
+    {
+        Shop();
+        int old = Acc.Cars[Acc.CarId].fittings[0], drv = new[] { 3001, 3002, 3003 }.First(id => !Acc.Fittings.ContainsKey(id));
+        lock (server.Sync) Acc.Fittings[drv] = new stMyFitting { id = drv, type = 1 };
+        Shop();
+        Click("Btn_meCatpark");
+        Engine.Run(0.5f);
+        Click("Btn_Character");
+        Engine.Run(0.5f);
+        Click(drv + "/me/Btn_unequipment");
+        Frames(() => Me.GetSingleCar(Me.carID).fittings[0] == drv);
+        Assert.Equal(drv, Acc.Cars[Acc.CarId].fittings[0]);
+        Assert.True(Shown(old + "/me/Btn_unequipment"));   // the part taken off is told too: its row offers fitting again
+    }
+
+    [Fact]
     public void APartWhoseTimeIsOutLeavesTheCarAtOnce()
     {
         Shop();

@@ -151,7 +151,7 @@ public partial class GameServer
         if (a.Fittings.TryGetValue(fid, out stMyFitting f)) f.carid = 0;
     }
 
-    /// <summary>Puts a fitting in its slot (the one there is taken off) or takes it off; a driver can only be swapped, not removed.</summary>
+    /// <summary>Puts a fitting in its slot (the one there is taken off, told as an unload) or takes it off; a driver can only be swapped, not removed.</summary>
     void LoadFitting(Account a, int carid, int fid, bool load)
     {
         PACKID reply = load ? PACKID.S2C_SYN_LOAD_FITTING : PACKID.S2C_SYN_UNLOAD_FITTING;
@@ -160,7 +160,8 @@ public partial class GameServer
         if (slot < 0 || (!load && (f.carid != carid || f.type == 1))) { Refuse(a, reply, 30); return; }
         if (load)
         {
-            if (car.fittings[slot] != 0) Unload(a, car.fittings[slot]);
+            int old = car.fittings[slot];
+            if (old != 0 && old != fid) { Unload(a, old); Send(a, PACKID.S2C_SYN_UNLOAD_FITTING, new s2c_syn_unload_fit { car = car, fit = Fit(a, old, 0) }); }
             Unload(a, fid);
             car.fittings[slot] = fid;
             f.carid = carid;
