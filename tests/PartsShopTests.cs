@@ -99,4 +99,38 @@ public class PartsShopTests : GameTest
         Assert.Equal(0, Acc.Fittings[3101].carid);
         Assert.True(Shown("3101/me/Btn_unequipment"));
     }
+
+    [Fact]
+    public void ADriverFittedOverAnotherFreesTheOldOnesRow()
+    {
+        Shop();
+        int old = Acc.Cars[Acc.CarId].fittings[0], drv = new[] { 3001, 3002, 3003 }.First(id => !Acc.Fittings.ContainsKey(id));
+        lock (server.Sync) Acc.Fittings[drv] = new stMyFitting { id = drv, type = 1 };
+        Shop();
+        Click("Btn_meCatpark");
+        Engine.Run(0.5f);
+        Click("Btn_Character");
+        Engine.Run(0.5f);
+        Click(drv + "/me/Btn_unequipment");
+        Frames(() => Me.GetSingleCar(Me.carID).fittings[0] == drv);
+        Assert.Equal(drv, Acc.Cars[Acc.CarId].fittings[0]);
+        Assert.True(Shown(old + "/me/Btn_unequipment"));   // the part taken off is told too: its row offers fitting again
+    }
+
+    [Fact]
+    public void APartWhoseTimeIsOutLeavesTheCarAtOnce()
+    {
+        Shop();
+        lock (server.Sync)
+        {
+            Acc.Fittings[3102] = new stMyFitting { id = 3102, type = 6, carid = Acc.CarId };
+            Acc.Cars[Acc.CarId].fittings[5] = 3102;
+            Acc.FittingExpire[3102] = GameServer.Now();
+        }
+        Shop();
+        Engine.Run(1);
+        Assert.DoesNotContain(3102, Me.GetSingleCar(Me.carID).fittings);   // the car list the shop asks for first has it off
+        Assert.False(Shown("hat_2(Clone)"));
+        Assert.False(Acc.Fittings.ContainsKey(3102));
+    }
 }

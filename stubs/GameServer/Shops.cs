@@ -128,7 +128,6 @@ public partial class GameServer
     public s2c_syn_my_car MyCars(Account a) { return new s2c_syn_my_car { cnt = (uint)a.Cars.Count, cars = a.Cars.Values.ToArray() }; }
     public s2c_syn_my_fitting MyFittings(Account a)
     {
-        foreach (var e in a.FittingExpire.Where(e => e.Value <= Now()).ToList()) { Unload(a, e.Key); a.Fittings.Remove(e.Key); a.FittingExpire.Remove(e.Key); }
         stMyFitting[] l = a.Fittings.Keys.Select(id => Fit(a, id, a.Fittings[id].carid)).ToArray();
         return new s2c_syn_my_fitting { cnt = (uint)l.Length, fittings = l };
     }
@@ -139,13 +138,20 @@ public partial class GameServer
         return new s2c_syn_my_material { cnt = (uint)l.Length, materials = l };
     }
 
+    /// <summary>Takes the parts whose time is out off every record; runs before each message is handled, so no reply (car list, fittings, battle car) carries one.</summary>
+    void Expire()
+    {
+        foreach (Account a in Accounts.Values)
+            foreach (var e in a.FittingExpire.Where(e => e.Value <= Now()).ToList()) { Unload(a, e.Key); a.Fittings.Remove(e.Key); a.FittingExpire.Remove(e.Key); }
+    }
+
     void Unload(Account a, int fid)
     {
         foreach (stMyCar c in a.Cars.Values) for (int i = 0; i < c.fittings.Length; i++) if (c.fittings[i] == fid) c.fittings[i] = 0;
         if (a.Fittings.TryGetValue(fid, out stMyFitting f)) f.carid = 0;
     }
 
-    /// <summary>Puts a fitting in its slot (the one there is taken off) or takes it off; a driver can only be swapped, not removed.</summary>
+    /// <summary>Puts a fitting in its slot (the one there is taken off, told as an unload) or takes it off; a driver can only be swapped, not removed.</summary>
     void LoadFitting(Account a, int carid, int fid, bool load)
     {
         PACKID reply = load ? PACKID.S2C_SYN_LOAD_FITTING : PACKID.S2C_SYN_UNLOAD_FITTING;
@@ -154,7 +160,8 @@ public partial class GameServer
         if (slot < 0 || (!load && (f.carid != carid || f.type == 1))) { Refuse(a, reply, 30); return; }
         if (load)
         {
-            if (car.fittings[slot] != 0) Unload(a, car.fittings[slot]);
+            int old = car.fittings[slot];
+            if (old != 0 && old != fid) { Unload(a, old); Send(a, PACKID.S2C_SYN_UNLOAD_FITTING, new s2c_syn_unload_fit { car = car, fit = Fit(a, old, 0) }); }
             Unload(a, fid);
             car.fittings[slot] = fid;
             f.carid = carid;
