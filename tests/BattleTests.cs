@@ -5,7 +5,7 @@ using Xunit;
 using ZalviTix;
 
 // A battle against the in-process server: an entertainment 1v1 from the main menu with the other seat an
-// AI car this client drives; the bump, HP and deaths, the resurrection window, the result and rewards
+// AI car this client drives; the bump, HP and deaths, the resurrection window, the result and rewards; a limit battle's reward page
 [Collection("MyNetWork")]
 public class BattleTests : GameTest
 {
@@ -13,11 +13,19 @@ public class BattleTests : GameTest
 
     static void Do(string command) { Player.Command(command, Console.Out); }
 
+    static bool started;
+
+    static void Menu()
+    {
+        if (!started) { started = true; NewPlayer("Battler", () => Shown("lblplayername")); }
+        Frames(() => Shown("entertainmentbtn"));
+        Do("wait 1");
+    }
+
     [Fact]
     public void EntertainmentBattleFromTheMenuToTheRewards()
     {
-        NewPlayer("Battler", () => Shown("lblplayername"));
-        Do("wait 1");
+        Menu();
         Click("entertainmentbtn");
         Frames(() => Shown("mode1v1Btn"));
         Click("mode1v1Btn");
@@ -80,5 +88,35 @@ public class BattleTests : GameTest
         Click("UIGameOverpanel(Clone)/Btn_exit");
         Frames(() => Shown("entertainmentbtn"));
         Assert.False(CoreGame.Instance.InBattle());
+    }
+
+    [Fact]
+    public void ALimitBattlesRewardPageShowsItsExpAndGold()
+    {
+        LeveldistrictinfoData[] maps = SingletonTable<LeveldistrictinfoDataManager>.Instance.GetAllItem();
+        int[] times = maps.Select(m => m.Gametime).ToArray();
+        foreach (LeveldistrictinfoData m in maps) m.Gametime = 3;
+        try
+        {
+            Menu();
+            int gold = Acc.Gold, exp = Acc.Exp;
+            Click("timedmodebtn");
+            Frames(() => Shown("UILevelGuideView(Clone)"));
+            Click("UILevelGuideView(Clone)/confirmbtn");
+            Frames(() => Logic != null && Logic.bGameBegin);
+            // time is up: the reward page (not the game-over view) with what the record got
+            Frames(() => Shown("lblnum") || Shown("UIGameOverpanel(Clone)"));
+            Assert.True(Shown("lblnum"));
+            Assert.Equal("X" + (Acc.Gold - gold), Text("lblnum"));
+            Assert.Equal("经验增加" + (Acc.Exp - exp), Text("lb_lvadd"));
+            Click("Btn_exit");
+            Frames(() => Shown("UIGameOverpanel(Clone)/Btn_exit"));
+            Click("UIGameOverpanel(Clone)/Btn_exit");
+            Frames(() => Shown("entertainmentbtn"));
+        }
+        finally
+        {
+            for (int i = 0; i < maps.Length; i++) maps[i].Gametime = times[i];
+        }
     }
 }

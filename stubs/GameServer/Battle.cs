@@ -587,7 +587,8 @@ public partial class GameServer
             Account o = c.Acc;
             int teamRank = sides.FindIndex(s => s.team == c.Team) + 1;
             bool won = r.Type == 3 ? stars != 0 || r.Cars.Where(x => x.Team == 1).All(x => x.Out) : r.Type == 0 ? ranked.IndexOf(c) == 0 : teamRank == 1;
-            Send(o, PACKID.S2C_BATTLE_RESULT, new s2c_battleresult { roomtype = r.Type, teamRank = teamRank, teamKill = sides[teamRank - 1].kills, length = (uint)res.Length, playerinfo = res });
+            s2c_battleresult result = new s2c_battleresult { roomtype = r.Type, teamRank = teamRank, teamKill = sides[teamRank - 1].kills, length = (uint)res.Length, playerinfo = res };
+            if (r.Type == 3) Send(o, PACKID.S2C_BATTLE_RESULT, result);   // career: the result first; its evaluation (S2C_SYN_CPYSTAR) opens the reward page from its exit
             stReward[] rewards;
             if (r.Type == 3)
             {
@@ -608,6 +609,7 @@ public partial class GameServer
                 rewards = new[] { new stReward { type = 1, itemnum = (int)((50 + c.Score + (won ? 50 : 0)) * (1 + bonus)) }, new stReward { type = 7, itemnum = 10 + 5 * c.Kills + (won ? 10 : 0) } };
             }
             Send(o, PACKID.S2C_SYN_BATTLEREWARD, new s2c_battlereward { userid = o.UserId, len = (uint)rewards.Length, rewards = rewards });
+            if (r.Type != 3) Send(o, PACKID.S2C_BATTLE_RESULT, result);   // the reward is there when the result opens its page (a limit battle's at once)
             Give(o, rewards);
             AddTask(o, 1, 1);
             if (won) { AddTask(o, 2, 1); AddAchi(o, 1, 1); }
