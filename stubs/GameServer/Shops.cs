@@ -210,7 +210,8 @@ public partial class GameServer
     /// <summary>isComponent 0: a material by id; 1: a slot (stMaterialItem.itemid) of today's component shop, once.</summary>
     void BuyMaterial(Account a, c2s_buy_material m)
     {
-        int num = Math.Max(1, m.num), matid = m.itemid;
+        int num = m.num, matid = m.itemid;
+        if (num < 1) { Refuse(a, PACKID.S2C_SYN_MY_MATERIAL, 30); return; }   // an amount typed below 1 buys nothing
         stMaterialItem slot = null;
         if (m.isComponent != 0)
         {
