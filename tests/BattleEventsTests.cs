@@ -73,6 +73,41 @@ public class BattleEventsTests : GameTest
     }
 
     [Fact]
+    public void ACarTheBubbleLiftsStaysInsideTheWalls()
+    {
+        LevelincidentData bubble = SingletonTable<LevelincidentDataManager>.Instance.GetAllItem().Single(i => i.effect_id == 408);
+        float time = bubble.time;
+        bubble.time = 1;
+        try
+        {
+            Menu();
+            Click("entertainmentbtn");
+            Frames(() => Shown("mode1v1Btn"));
+            Click("mode1v1Btn");
+            Frames(() => Shown("beganBtn"));
+            Me.SetOperationType(OperationType.Joystick);   // my car stands until the joystick drives it
+            Click("beganBtn");
+            Frames(() => Logic != null && Logic.bGameBegin);
+            CarEventLogic me = Logic.CarOwner;
+            Logic.GetCars().Single(c => c != me).SetCarDeath(true);
+            Frames(() => World("effect_bubble(Clone)") != null);
+            Transform car = me.CarData.entity.transform;
+            foreach (Transform t in new[] { car, me.m_CarBehaviour.m_VirtualCarMove.transform }) t.position = new Vector3(25, t.position.y, 25);
+            Frames(() => car.position.y > 4);
+            // lifted, driven on south (its nose) into the wall: the wall stops it up there
+            Player.Command("drag easyTouchZone 0 100 3", Console.Out);
+            Assert.True(car.position.y > 4);
+            Assert.InRange(car.position.z, 0f, 5f);
+            NetRequest.Send_ExitBattle_Msg();
+            Frames(() => Shown("entertainmentbtn"));
+        }
+        finally
+        {
+            bubble.time = time;
+        }
+    }
+
+    [Fact]
     public void ACareerLevelsSecondWaveComesWhenTheFirstIsKnockedOut()
     {
         Menu();
