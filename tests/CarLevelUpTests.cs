@@ -62,6 +62,7 @@ public class CarLevelUpTests : GameTest
         Give(next.gold + 5, a[0], a[1], b[0], b[1]);
         int hp = Num("_lblCurBlood") + Num("_lblAddBlood"), power = Num("_lblCurPower") + Num("_lblAddPower");
         int mp = Num("_lblCurEnergy") + Num("_lblAddEnergy"), speed = Num("_lblCurSpeed") + Num("_lblAddSpeed");
+        Assert.True(Num("_lblAddSpeed") > 0);             // car_attribute's levelVel is a whole step: the speed rises
         Click("_btnOK");
         Frames(() => Text("_lblCurLevel") == "2" && Text("lblLevel") == "2");
         Assert.Equal(new[] { 2, hp, power, mp, speed }, new[] { Car.level, (int)Car.baseHP, (int)Car.baseHurt, (int)Car.baseMP, (int)Car.baseSpeed });
