@@ -82,6 +82,7 @@ public class BattleTests : GameTest
         Frames(() => Me.gold > gold);
         Assert.True(Acc.Gold > gold);
         Assert.Equal(Acc.Gold, Me.gold);
+        Do("wait 1");                                    // the page has started (its buttons listen)
         Click("Btn_confirm");
         Frames(() => Shown("lblnum"));
         Assert.Equal("X" + (Acc.Gold - gold), Player.Find("lblnum").GetComponent<UILabel>().text);
@@ -111,6 +112,7 @@ public class BattleTests : GameTest
             Assert.True(Shown("lblnum"));
             Assert.Equal("X" + (Acc.Gold - gold), Text("lblnum"));
             Assert.Equal("经验增加" + (Acc.Exp - exp), Text("lb_lvadd"));
+            Assert.False(Shown("levelUp"));                 // the player's exp had the gain when the page opened: no level-up
             Click("Btn_exit");
             Frames(() => Shown("UIGameOverpanel(Clone)/Btn_exit"));
             Click("UIGameOverpanel(Clone)/Btn_exit");

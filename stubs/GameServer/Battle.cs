@@ -611,8 +611,8 @@ public partial class GameServer
                 rewards = new[] { new stReward { type = 1, itemnum = (int)((50 + c.Score + (won ? 50 : 0)) * (1 + bonus)) }, new stReward { type = 7, itemnum = 10 + 5 * c.Kills + (won ? 10 : 0) } };
             }
             Send(o, PACKID.S2C_SYN_BATTLEREWARD, new s2c_battlereward { userid = o.UserId, len = (uint)rewards.Length, rewards = rewards });
-            if (r.Type != 3) Send(o, PACKID.S2C_BATTLE_RESULT, result);   // the reward is there when the result opens its page (a limit battle's at once)
             Give(o, rewards);
+            if (r.Type != 3) Send(o, PACKID.S2C_BATTLE_RESULT, result);   // the reward and the exp it gave are there when the result opens its page (a limit battle's at once)
             AddTask(o, 1, 1);
             if (won) { AddTask(o, 2, 1); AddAchi(o, 1, 1); }
             if (r.Type == 0 || r.Type == 1)
