@@ -106,7 +106,7 @@ public class UIInput : MonoBehaviour
 
 public class UISlider : MonoBehaviour
 {
-    float mValue = 1f;
+    [SerializeField] float mValue = 1f;
 
     public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }
