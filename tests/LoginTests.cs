@@ -35,16 +35,22 @@ public class LoginTests : IClassFixture<GameServerFixture>
         Player.Command("type Password pw", Console.Out);
     }
 
+    // a new account logged in from the login window and named at the role selection
+    static void NewAccount(string account, string nick)
+    {
+        Player.Command("type Accountnumber " + account, Console.Out);
+        Click("LoginBtn");
+        Frames(() => Shown("m_uiInput"));
+        Engine.Run(2);
+        Player.Command("type m_uiInput " + nick, Console.Out);
+        Click("confirmbtn");
+    }
+
     [Fact]
     public void ReturningAccountGoesStraightToTheMainMenu()
     {
         Start(false);
-        Player.Command("type Accountnumber returner", Console.Out);
-        Click("LoginBtn");
-        Frames(() => Shown("m_uiInput"));
-        Engine.Run(2);
-        Player.Command("type m_uiInput Ret", Console.Out);
-        Click("confirmbtn");
+        NewAccount("returner", "Ret");
         Frames(() => Shown("lblplayername"));
 
         Start(false);
@@ -60,12 +66,7 @@ public class LoginTests : IClassFixture<GameServerFixture>
     public void TheExitPromptEndsTheStart()
     {
         Start(false);
-        Player.Command("type Accountnumber leaver", Console.Out);
-        Click("LoginBtn");
-        Frames(() => Shown("m_uiInput"));
-        Engine.Run(2);
-        Player.Command("type m_uiInput Leaver", Console.Out);
-        Click("confirmbtn");
+        NewAccount("leaver", "Leaver");
         Frames(() => Shown("setupbtn"));
         Engine.Run(1);
         Click("setupbtn");
@@ -146,12 +147,7 @@ public class LoginTests : IClassFixture<GameServerFixture>
         GameServer first = OwnServer(), again = null;
         try
         {
-            Player.Command("type Accountnumber comeback", Console.Out);
-            Click("LoginBtn");
-            Frames(() => Shown("m_uiInput"));
-            Engine.Run(2);
-            Player.Command("type m_uiInput Back", Console.Out);
-            Click("confirmbtn");
+            NewAccount("comeback", "Back");
             Frames(() => Player.Find("Lb_Gold")?.GetComponent<UILabel>().text == "1000");
             ServerGone(first);
             Engine.Run(11);
