@@ -73,6 +73,7 @@ public class BattleTests : GameTest
             Frames(() => !me.m_CarDeath && me.GetCurrHP() == me.CarData.maxhp);
             Assert.False(me.m_CarDeath);
             Assert.Equal(me.CarData.maxhp, me.GetCurrHP());
+            Assert.InRange(Vector3.Distance(me.CarData.entity.transform.position, new Vector3(25, 0, 25)), 0f, 3f);   // at the map's start point, not where it died
             Assert.True((Shown("rightTouchControl") || Shown("easyTouchZone")) && Shown("btnMomentMove"));   // the controls are back with the car (touch pads or joystick, as the saved pattern says)
         }
 

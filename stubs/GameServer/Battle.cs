@@ -497,6 +497,8 @@ public partial class GameServer
     void Revive(Room r, Car c)
     {
         c.Revives++; c.Dead = false; c.Hp = c.Data.maxhp; c.Mp = c.Data.maxmp;
+        int[] mid = Tables.Ints(Maps.GetItem(r.Map)?.playerInitialPosition);   // back at the map's start point, not where it died (a car stuck on a wall dies there)
+        c.Data.pos_x = mid[0]; c.Data.pos_z = mid[2];
         ToRoom(r, PACKID.S2C_RESURRECTION, new syn_realive { userid = c.Id, pos_x = c.Data.pos_x, pos_y = 0, pos_z = c.Data.pos_z, angle = c.Data.angle });
         Blood(r, c);
     }
