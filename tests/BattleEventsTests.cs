@@ -34,12 +34,7 @@ public class BattleEventsTests : GameTest
         try
         {
             Menu();
-            Click("entertainmentbtn");
-            Frames(() => Shown("mode1v1Btn"));
-            Click("mode1v1Btn");
-            Frames(() => Shown("beganBtn"));
-            Click("beganBtn");
-            Frames(() => Logic != null && Logic.bGameBegin);
+            OneOnOne();
             CarEventLogic me = Logic.CarOwner, ai = Logic.GetCars().Single(c => c != me);
 
             // the first shower: the warning sign, then fireballs, one on each car where it was; the AI car (only traps
@@ -81,13 +76,7 @@ public class BattleEventsTests : GameTest
         try
         {
             Menu();
-            Click("entertainmentbtn");
-            Frames(() => Shown("mode1v1Btn"));
-            Click("mode1v1Btn");
-            Frames(() => Shown("beganBtn"));
-            Me.SetOperationType(OperationType.Joystick);   // my car stands until the joystick drives it
-            Click("beganBtn");
-            Frames(() => Logic != null && Logic.bGameBegin);
+            OneOnOne(OperationType.Joystick);   // my car stands until the joystick drives it
             CarEventLogic me = Logic.CarOwner;
             Logic.GetCars().Single(c => c != me).SetCarDeath(true);
             Frames(() => World("effect_bubble(Clone)") != null);

@@ -28,13 +28,8 @@ public class BattleItemsTests : GameTest
     {
         NewPlayer("Gatherer", () => Shown("lblplayername"));
         Player.Command("wait 1", Console.Out);
-        Click("entertainmentbtn");
-        Frames(() => Shown("mode1v1Btn"));
-        Click("mode1v1Btn");
-        Frames(() => Shown("beganBtn"));
-        Me.SetOperationType(OperationType.Joystick);   // my car stands until moved (touch mode cruises over gems)
-        Click("beganBtn");
-        Frames(() => Logic != null && Logic.bGameBegin && GemstoneManager.Instance().m_GemstoneLst.Count == 8);
+        OneOnOne(OperationType.Joystick);   // my car stands until moved (touch mode cruises over gems)
+        Frames(() => GemstoneManager.Instance().m_GemstoneLst.Count == 8);
         Logic.GetCars().Single(c => c != Logic.CarOwner).SetCarDeath(true);   // the AI seat, driven by this client, stands too: it would race my car to the items and shoot it
     }
 

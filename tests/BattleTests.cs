@@ -27,13 +27,8 @@ public class BattleTests : GameTest
     {
         Menu();
         lock (server.Sync) { Acc.Fittings[3101] = new stMyFitting { id = 3101, type = 6, carid = Acc.CarId }; Acc.Cars[Acc.CarId].fittings[5] = 3101; }   // Hat 1: hp,10
-        Click("entertainmentbtn");
-        Frames(() => Shown("mode1v1Btn"));
-        Click("mode1v1Btn");
-        Frames(() => Player.Find("lblPlayerName")?.GetComponent<UILabel>().text == Me.name);
-        Click("beganBtn");
         // loaded, ready sent, the server's start time and countdown: the cars drive
-        Frames(() => Logic != null && Logic.bGameBegin);
+        OneOnOne();
         Assert.True(Logic.bGameBegin);
         CarEventLogic me = Logic.CarOwner, ai = Logic.GetCars().Single(c => c != me);
         Assert.Equal(Me.playerID, ai.CarData.ownerid);

@@ -46,6 +46,18 @@ public abstract class GameTest : IClassFixture<GameServerFixture>, IDisposable
         while (!until() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(2); }
     }
 
+    // an entertainment 1v1 from the main menu (my car in the control pattern given, else the saved one) until it has begun
+    protected static void OneOnOne(OperationType? pattern = null)
+    {
+        Click("entertainmentbtn");
+        Frames(() => Shown("mode1v1Btn"));
+        Click("mode1v1Btn");
+        Frames(() => Shown("beganBtn") && Player.Find("lblPlayerName")?.GetComponent<UILabel>().text == Me.name);
+        if (pattern != null) Me.SetOperationType(pattern.Value);
+        Click("beganBtn");
+        Frames(() => Logic != null && Logic.bGameBegin);
+    }
+
     protected static void Click(string name) { Assert.NotNull(Player.Find(name)); Player.Command("click " + name, Console.Out); }
     protected static bool Shown(string name) => Player.Find(name) != null;
     protected static string Text(string name) => Player.Find(name).GetComponent<UILabel>().text;

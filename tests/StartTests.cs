@@ -25,12 +25,7 @@ public class StartTests : GameTest
         Click("PatternSwitchoverBtn");
         Assert.Equal(OperationType.Joystick, Me.gOperationType);
         Click("btnBack");
-        Click("entertainmentbtn");
-        Frames(() => Shown("mode1v1Btn"));
-        Click("mode1v1Btn");
-        Frames(() => Shown("beganBtn"));
-        Click("beganBtn");
-        Frames(() => Logic != null && Logic.bGameBegin);
+        OneOnOne();
         Logic.GetCars().Single(c => c != Logic.CarOwner).OnSendCarDie(Me.playerID);
         Frames(() => Logic.GetCars().All(c => c.CarData.entity.activeSelf != c.m_CarDeath));
         Do("wait 2");
