@@ -5,7 +5,7 @@ using Xunit;
 using ZalviTix;
 
 // A battle's events against the in-process server: the map's meteorite showers and incidents (its rows' times made
-// short here), the guide tips that name them, a knock-out's battle tip; a career level's second wave
+// short here), the guide tips that name them, a knock-out's battle tip; a career level's second wave and its lineup's next car
 [Collection("MyNetWork")]
 public class BattleEventsTests : GameTest
 {
@@ -114,5 +114,32 @@ public class BattleEventsTests : GameTest
         Assert.Single(Logic.GetCars(), c => c != me && !c.m_CarDeath);
         NetRequest.Send_ExitBattle_Msg();
         Frames(() => !CoreGame.Instance.InBattle());
+    }
+
+    // with two cars in the lineup, the second comes in once the first is knocked out, at the map's start point, and stays
+    // the player's car when the first is removed (after its death hop): it plays on and hits the enemy
+    [Fact]
+    public void ACareerLineupsNextCarComesInAtTheStartPointAndPlaysOn()
+    {
+        Menu();
+        lock (server.Sync) { Acc.CurLevelId = 105; server.AddCar(Acc, 1002); Acc.Car1 = Acc.CarId; Acc.Car2 = 1002; }
+        Click("copybtn");
+        Frames(() => Player.Find("_levelObjLst4")?.GetComponent<UILevelItem>()._bOpen == true);
+        foreach (string b in new[] { "_levelObjLst4/_btnClick", "_objOkBtn", "Btn_StartCheckpoint" }) { Frames(() => Shown(b)); Click(b); }
+        Frames(() => Logic != null && Logic.bGameBegin);
+        CarEventLogic first = Logic.CarOwner, enemy = Logic.GetCars().Single(c => c != first);
+        KnockOut(enemy, first);
+        Frames(() => Logic.CarOwner != null && Logic.CarOwner != first);
+        Engine.Run(1);
+        CarEventLogic next = Logic.CarOwner;
+        Assert.NotNull(next);
+        Assert.DoesNotContain(first, Logic.GetCars());
+        Assert.Equal((1002, 25f, 25f), (next.CarData.carid, next.CarData.pos_x, next.CarData.pos_z));   // map 100001's start point
+        KnockOut(next, enemy);
+        Assert.Same(next, Logic.CarOwner);
+        foreach (string b in new[] { "quitbureaubtn", "ExitCouncilBtn", "Btn_ExitBureau" }) { Frames(() => Shown(b)); Click(b); }
+        Frames(() => Shown("_objCloseBtn"));
+        Engine.Run(1);
+        Click("_objCloseBtn");
     }
 }

@@ -44,18 +44,6 @@ public class CareerTests : GameTest
         Assert.True(Logic.bGameBegin);
     }
 
-    // a car's attacks (what the car sends on a hit) until the other is knocked out
-    static void KnockOut(CarEventLogic from, CarEventLogic to)
-    {
-        while (!to.m_CarDeath)
-        {
-            int hp = to.GetCurrHP();
-            NetRequest.Send_Attack_Msg(from.CarData.playerid, 0, new[] { to.CarData.playerid }, false);
-            Frames(() => to.GetCurrHP() < hp || to.m_CarDeath);
-            Assert.True(to.GetCurrHP() < hp || to.m_CarDeath);
-        }
-    }
-
     [Fact]
     public void ALevelWonQuicklyByKnockingOutItsEnemyGetsAllThreeStars()
     {

@@ -58,6 +58,18 @@ public abstract class GameTest : IClassFixture<GameServerFixture>, IDisposable
         Frames(() => Logic != null && Logic.bGameBegin);
     }
 
+    // a car's attacks (what the car sends on a hit) until the other is knocked out
+    protected static void KnockOut(CarEventLogic from, CarEventLogic to)
+    {
+        while (!to.m_CarDeath)
+        {
+            int hp = to.GetCurrHP();
+            NetRequest.Send_Attack_Msg(from.CarData.playerid, 0, new[] { to.CarData.playerid }, false);
+            Frames(() => to.GetCurrHP() < hp || to.m_CarDeath);
+            Assert.True(to.GetCurrHP() < hp || to.m_CarDeath);
+        }
+    }
+
     protected static void Click(string name) { Assert.NotNull(Player.Find(name)); Player.Command("click " + name, Console.Out); }
     protected static bool Shown(string name) => Player.Find(name) != null;
     protected static string Text(string name) => Player.Find(name).GetComponent<UILabel>().text;

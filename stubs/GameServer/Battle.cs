@@ -469,12 +469,18 @@ public partial class GameServer
         {
             if (c.Acc != null && r.Lineup.Count > 0)
             {
-                // the next car of the lineup comes in for the player
+                // the next car of the lineup comes in for the player at the map's start point, once the client has removed the
+                // dead car (after its death hop; a car added before that loses the player's car to the old one's removal); till then it takes no hits
                 Car next = PlayerCar(c.Acc, r.Lineup.Dequeue(), 0);
-                next.Data.pos_x = c.Data.pos_x; next.Data.pos_z = c.Data.pos_z;
+                next.Dead = true;
                 r.Cars.Add(next);
-                CopylevelInfo lv = Tables.CopyLevel.GetItem(r.Level);
-                Send(c.Acc, PACKID.S2C_ADD_CAR, new s2c_add_car { curwave = Events(r).Wave, titlewave = lv.wave, cnt = 1, data = new[] { next.Data } });
+                Later(2, () =>
+                {
+                    if (r.Over) return;
+                    int[] mid = Tables.Ints(Maps.GetItem(r.Map)?.playerInitialPosition);
+                    next.Dead = false; next.Data.pos_x = mid[0]; next.Data.pos_z = mid[2];
+                    Send(next.Acc, PACKID.S2C_ADD_CAR, new s2c_add_car { curwave = Events(r).Wave, titlewave = Tables.CopyLevel.GetItem(r.Level).wave, cnt = 1, data = new[] { next.Data } });
+                });
             }
             NextWave(r);
             Career(r, false);

@@ -161,12 +161,16 @@ public partial class GameServer
         c.Sock.Close();
     }
 
-    /// <summary>Writes the records to AccountsFile when they differ from what it holds (under Sync).</summary>
+    /// <summary>Writes the records to AccountsFile when they differ from what it holds (under Sync): to a file beside it, then
+    /// moved over it, so a stop during the write leaves the last whole record.</summary>
     public void Save()
     {
         if (AccountsFile == null) return;
         string json = JsonSerializer.Serialize(Accounts.Values.ToList(), Json);
-        if (json != saved) File.WriteAllText(AccountsFile, saved = json);
+        if (json == saved) return;
+        File.WriteAllText(AccountsFile + ".tmp", json);
+        File.Move(AccountsFile + ".tmp", AccountsFile, true);
+        saved = json;
     }
 
     static byte[] ReadFull(Socket s, int n)
