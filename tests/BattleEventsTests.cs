@@ -129,6 +129,7 @@ public class BattleEventsTests : GameTest
         Frames(() => Logic != null && Logic.bGameBegin);
         CarEventLogic first = Logic.CarOwner, enemy = Logic.GetCars().Single(c => c != first);
         KnockOut(enemy, first);
+        System.Threading.Thread.Sleep(3000);   // no frames meanwhile (as the start between typed commands): the death hop waits
         Frames(() => Logic.CarOwner != null && Logic.CarOwner != first);
         Engine.Run(1);
         CarEventLogic next = Logic.CarOwner;

@@ -31,6 +31,7 @@ public partial class GameServer
         public readonly Queue<int> Lineup = new Queue<int>();   // career: the player's cars still to come
         public bool Playing, Over, Matching;
         public int Boss;                   // career: the level's boss monster still to come (at its bosstime)
+        public int LastK;                  // career: the player's client's last position sync (its count)
     }
 
     readonly Dictionary<int, Room> rooms = new Dictionary<int, Room>();
@@ -469,14 +470,18 @@ public partial class GameServer
         {
             if (c.Acc != null && r.Lineup.Count > 0)
             {
-                // the next car of the lineup comes in for the player at the map's start point, once the client has removed the
-                // dead car (after its death hop; a car added before that loses the player's car to the old one's removal); till then it takes no hits
+                // the next car of the lineup comes in for the player at the map's start point once the client has removed the
+                // dead car (a car added before that loses the player's car to the old one's removal): after its death hop, half a
+                // second, when the client's position syncs (one each fifth frame) have counted on by 8; till then it takes no hits
                 Car next = PlayerCar(c.Acc, r.Lineup.Dequeue(), 0);
                 next.Dead = true;
                 r.Cars.Add(next);
-                Later(2, () =>
+                int k = r.LastK;
+                Action come = null;
+                Later(0.2, come = () =>
                 {
                     if (r.Over) return;
+                    if (r.LastK < k + 8) { Later(0.2, come); return; }
                     int[] mid = Tables.Ints(Maps.GetItem(r.Map)?.playerInitialPosition);
                     next.Dead = false; next.Data.pos_x = mid[0]; next.Data.pos_z = mid[2];
                     Send(next.Acc, PACKID.S2C_ADD_CAR, new s2c_add_car { curwave = Events(r).Wave, titlewave = Tables.CopyLevel.GetItem(r.Level).wave, cnt = 1, data = new[] { next.Data } });
@@ -658,6 +663,7 @@ public partial class GameServer
                 if (msgid == (int)PACKID.C2S_SYN_POS)
                 {
                     c2s_syn_pos m = GenericParser.GenericsDecode<c2s_syn_pos>(body);
+                    r.LastK = m.lastK;
                     foreach (syndata d in m.data ?? new syndata[0]) if (CarOf(r, d.userid) is Car c && Controls(a, c)) { c.Data.pos_x = d.pos_x; c.Data.pos_z = d.pos_z; c.Data.angle = (int)d.angle; }
                     msg = new s2c_syn_pos { lastK = m.lastK, length = m.length, data = m.data }; id = PACKID.S2C_SYN_POS;
                 }
