@@ -482,8 +482,7 @@ public partial class GameServer
                 {
                     if (r.Over) return;
                     if (r.LastK < k + 8) { Later(0.2, come); return; }
-                    int[] mid = Tables.Ints(Maps.GetItem(r.Map)?.playerInitialPosition);
-                    next.Dead = false; next.Data.pos_x = mid[0]; next.Data.pos_z = mid[2];
+                    next.Dead = false; AtStart(r, next);
                     Send(next.Acc, PACKID.S2C_ADD_CAR, new s2c_add_car { curwave = Events(r).Wave, titlewave = Tables.CopyLevel.GetItem(r.Level).wave, cnt = 1, data = new[] { next.Data } });
                 });
             }
@@ -497,19 +496,24 @@ public partial class GameServer
     void Boss(Room r)
     {
         Car b = MonsterCar(r.Boss, r.Host);
-        int[] mid = Tables.Ints(Maps.GetItem(r.Map)?.playerInitialPosition);
-        b.Data.pos_x = mid[0]; b.Data.pos_z = mid[2];
+        AtStart(r, b);
         r.Boss = 0;
         r.Cars.Add(b);
         ToRoom(r, PACKID.S2C_ADD_CAR, new s2c_add_car { curwave = Events(r).Wave, titlewave = Tables.CopyLevel.GetItem(r.Level).wave, bossid = b.Id, cnt = 1, data = new[] { b.Data } });
         Career(r, false);
     }
 
+    /// <summary>Places the car at the map's start point (map_info playerInitialPosition x,y,z).</summary>
+    static void AtStart(Room r, Car c)
+    {
+        int[] mid = Tables.Ints(Maps.GetItem(r.Map)?.playerInitialPosition);
+        c.Data.pos_x = mid[0]; c.Data.pos_z = mid[2];
+    }
+
     void Revive(Room r, Car c)
     {
         c.Revives++; c.Dead = false; c.Hp = c.Data.maxhp; c.Mp = c.Data.maxmp;
-        int[] mid = Tables.Ints(Maps.GetItem(r.Map)?.playerInitialPosition);   // back at the map's start point, not where it died (a car stuck on a wall dies there)
-        c.Data.pos_x = mid[0]; c.Data.pos_z = mid[2];
+        AtStart(r, c);   // not where it died (a car stuck on a wall dies there)
         ToRoom(r, PACKID.S2C_RESURRECTION, new syn_realive { userid = c.Id, pos_x = c.Data.pos_x, pos_y = 0, pos_z = c.Data.pos_z, angle = c.Data.angle });
         Blood(r, c);
     }
