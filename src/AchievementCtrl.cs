@@ -370,9 +370,9 @@ public class AchievementCtrl : UISingleton<AchievementCtrl>, ISystemCtrl
        // The coin flies from the spawn position to the gold counter's position.
        args.Add("position",new Vector3( UISingleton<CurrencyResCtrl>.Instance.getGoldPos().x, UISingleton<CurrencyResCtrl>.Instance.getGoldPos().y,UISingleton<CurrencyResCtrl>.Instance.getGoldPos().z));
         iTween.MoveTo(obj, args);
-        // The effect is keyed by its spawn time. Two spawns at the same realtimeSinceStartup would
-        // throw on the duplicate key.
-        _objEffectLst.Add(Time.realtimeSinceStartup, obj);
+        // The effect is keyed by its spawn time. A spawn at an already used time takes the next
+        // larger float as its key.
+        _objEffectLst.Add(UniqueEffectKey(), obj);
     }
 
     void PlayFlyEffect_CallBack_Dim(UnityEngine.Object asset, ParamData param)
@@ -381,7 +381,18 @@ public class AchievementCtrl : UISingleton<AchievementCtrl>, ISystemCtrl
         Hashtable args = new Hashtable();
         args.Add("position", new Vector3(UISingleton<CurrencyResCtrl>.Instance.getDimPos().x, UISingleton<CurrencyResCtrl>.Instance.getDimPos().y,UISingleton<CurrencyResCtrl>.Instance.getDimPos().z));
         iTween.MoveTo(obj, args);
-        _objEffectLst.Add(Time.realtimeSinceStartup, obj);
+        _objEffectLst.Add(UniqueEffectKey(), obj);
+    }
+
+    private float UniqueEffectKey()
+    {
+        float key = Time.realtimeSinceStartup;
+        while (_objEffectLst.ContainsKey(key))
+        {
+            int bits = BitConverter.ToInt32(BitConverter.GetBytes(key), 0);
+            key = BitConverter.ToSingle(BitConverter.GetBytes(bits + 1), 0);
+        }
+        return key;
     }
 
    
