@@ -215,6 +215,22 @@ public class BattleLoadResMgr
                 AssetInfoMgr.Instance.LoadAsset(EAssetType.EAssetType_Role, itemdata.modename, LoadRoleAssetCallBack, new ParamData(carObj, _carEventLogic));
             }
         }
+        else
+        {
+            // No role row: the role and its headwear cannot be placed; each of them that was
+            // counted is ticked off here.
+            if (_carEventLogic.CarData.roleid != 0)
+            {
+                OnUpdatePerResLoadCallBall();
+                CheckLoaded();
+            }
+            if (_carEventLogic.CarData.headdressid != 0)
+            {
+                OnUpdatePerResLoadCallBall();
+                CheckLoaded();
+            }
+            LoadBallonAsset(carObj, _carEventLogic);
+        }
     }
 
     /// <summary>
