@@ -257,8 +257,9 @@ public class CameraEventMgr
     {
         if (bStartforerake)
         {
-            if (m_CarBehaviour.m_CarOperationMgr == null && m_CarBehaviour.m_CarOperationMgr.m_StartReverse)
+            if (m_CarBehaviour.m_CarOperationMgr != null && m_CarBehaviour.m_CarOperationMgr.m_StartReverse)
             {
+                bStartforerake = false;
                 bRecoverforerake = true;
                 return;
             }
