@@ -23,6 +23,9 @@ public class CarAIOperation
                 {
                     AccessTargetCallBack();
                     _bDealAIAccelerate = false;
+                    m_CarOperationMgr.SetDecelerate();
+                    AIAccelerateTarget = null;
+                    AccessTargetCallBack = null;
                 }
             }
         }
