@@ -741,7 +741,7 @@ public class CarBehaviour
         short impactlocation = ImpactlocationPlay(contacts0, CarGameObj.transform);
         short impactside = ImpactSideFace(contacts0, CarGameObj.transform);
         m_CarOperationMgr.SetImpactForceMove(carCtrl.m_CarBehaviour.playerId,CurrVelocity,GetMovedirection(CarGameObj.transform,bForward),
-            carCtrl.m_CarBehaviour.CurrVelocity, GetMovedirection(CarGameObj.transform,carCtrl.m_CarBehaviour.bForward),samevelflick,impactlocation,impactside);
+            carCtrl.m_CarBehaviour.CurrVelocity, GetMovedirection(carCtrl.m_CarBehaviour.CarGameObj.transform,carCtrl.m_CarBehaviour.bForward),samevelflick,impactlocation,impactside);
         // Assumes GetCar finds the other player; a null there would throw.
         CalculateHurtToEnemy(carCtrl.m_CarBehaviour.playerId, CoreGame.Instance.GameLogicInstance.GetCar(carCtrl.m_CarBehaviour.playerId).CarData.team);
         m_CarEventLogic.SetLastAttackInfo(carCtrl.m_CarBehaviour.playerId, Time.realtimeSinceStartup);                            //记录最近攻击
