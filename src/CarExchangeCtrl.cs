@@ -240,7 +240,7 @@ public class CarExchangeCtrl : UISingleton<CarExchangeCtrl>, ISystemCtrl
 	}
 
 	/// <summary>
-	/// The arrow-button listeners added in the constructor are not removed here.
+	/// The listeners added in the constructor, arrow buttons included, are removed here.
 	/// </summary>
 	public override void Dispose()
 	{
@@ -249,6 +249,8 @@ public class CarExchangeCtrl : UISingleton<CarExchangeCtrl>, ISystemCtrl
 		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UICarExchangeView_replenishbtn", new DispatcherBase<UIDispatcher, object[], string>.OnActionHandler(this.OnReplenish));
 		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UICarExchangeView_selloutbtn", new DispatcherBase<UIDispatcher, object[], string>.OnActionHandler(this.OnSellout));
 		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UICarExchangeView_carexchangetipbtn", new DispatcherBase<UIDispatcher, object[], string>.OnActionHandler(this.OnCarexchangetipbtn));
+		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UICarExchangeView_leftArrowbtn", new DispatcherBase<UIDispatcher, object[], string>.OnActionHandler(this.OnLeftArrow));
+		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UICarExchangeView_rightArrowbtn", new DispatcherBase<UIDispatcher, object[], string>.OnActionHandler(this.OnRightArrow));
 	}
 
 	public struct OwnCarShop
