@@ -90,8 +90,8 @@ public class CarParkCtrl : UISingleton<CarParkCtrl>, ISystemCtrl
 	}
 
 	/// <summary>
-	/// Both dictionaries are rebuilt from scratch. A duplicate carid keeps its first entry in the
-	/// shop dictionary, but a duplicate owned carid would throw on Add.
+	/// Both dictionaries are rebuilt from scratch. A duplicate carid keeps its first entry in both
+	/// dictionaries.
 	/// </summary>
 	public void RefreshCarData(shopdata[] lst)
 	{
@@ -121,16 +121,16 @@ public class CarParkCtrl : UISingleton<CarParkCtrl>, ISystemCtrl
 			{
 				this.CarparShopDataDic.Add(lst[i].carid, lst[i]);
 			}
-			if (lst[i].have == 1)
+			if (lst[i].have == 1 && !this.MyShopDataDic.ContainsKey(lst[i].carid))
 			{
 				this.MyShopDataDic.Add(lst[i].carid, lst[i]);
 			}
 		}
-		// maxIndex is taken from the full list, so the scroll range covers every shop car even
-		// when there are fewer pooled items.
-		this.UpdateItem(this.sortShopdata(lst.ToList<shopdata>()));
+		// maxIndex is taken from the distinct shop cars, so the scroll range covers every shop car
+		// even when there are fewer pooled items.
+		this.UpdateItem(this.sortShopdata(this.CarparShopDataDic.Values.ToList<shopdata>()));
 		this.m_UICarparkView.m_UIWrapContent.minIndex = 0;
-		this.m_UICarparkView.m_UIWrapContent.maxIndex = lst.Length - 1;
+		this.m_UICarparkView.m_UIWrapContent.maxIndex = this.CarparShopDataDic.Count - 1;
 		this.m_UICarparkView.m_UIWrapContent.onInitializeItem = new UIWrapContent.OnInitializeItem(this.OnUpdateItem);
 		this.m_CurType = CurType.shopCar;
 	}
@@ -215,7 +215,7 @@ public class CarParkCtrl : UISingleton<CarParkCtrl>, ISystemCtrl
 
 	/// <summary>
 	/// The pooled items are filled in order. When there are more items than cars, the leftover ones
-	/// are hidden; they are never shown again here.
+	/// are hidden until a later call needs them again.
 	/// </summary>
 	private void UpdateItem(List<shopdata> _shopdatas)
 	{
@@ -240,6 +240,7 @@ public class CarParkCtrl : UISingleton<CarParkCtrl>, ISystemCtrl
 		{
 			for (int j = 0; j < _shopdatas.Count; j++)
 			{
+				this.m_UICarparkView.CarparkpanellItems[j].gameObject.SetActive(true);
 				this.m_UICarparkView.CarparkpanellItems[j].Init(_shopdatas[j], new CarparkpanellItem.CarInfoCallback(this.infoCallBack));
 				this._CarparkpanellItems.Add(_shopdatas[j].carid, this.m_UICarparkView.CarparkpanellItems[j]);
 			}
@@ -273,11 +274,11 @@ public class CarParkCtrl : UISingleton<CarParkCtrl>, ISystemCtrl
 		{
 			return;
 		}
-		// The car at wrapIndex is removed before realIndex is added, so a recycled item is not
-		// left mapped under the car it showed before.
-		if (this._shopdataList.Count > wrapIndex && this._CarparkpanellItems.ContainsKey(this._shopdataList[wrapIndex].carid))
+		// Any car this item is mapped under is removed before realIndex is added, so a recycled
+		// item is not left mapped under the car it showed before.
+		foreach (int oldCarid in this._CarparkpanellItems.Where(kv => kv.Value == component).Select(kv => kv.Key).ToList<int>())
 		{
-			this._CarparkpanellItems.Remove(this._shopdataList[wrapIndex].carid);
+			this._CarparkpanellItems.Remove(oldCarid);
 		}
 		if (this._shopdataList.Count > realIndex)
 		{
