@@ -74,6 +74,7 @@ public class CarShopShowModelItem : MonoBehaviour
     }
     private int CarId = 0;
     private float _time = 0f;
+    private ParamData m_PendingCarParam;
     private bool bCellWidth;
     private int childIndex;
     public void OnChildIndex(int _childIndex)
@@ -102,11 +103,13 @@ public class CarShopShowModelItem : MonoBehaviour
             {
                 GameObject.Destroy(_CarObj);
             }
+            m_PendingCarParam = null;
 
             BumperCarAttribute config = SingletonTable<BumperCarAttributeManager>.Instance.GetItem(carId);
             if (config != null)
             {
-                AssetInfoMgr.Instance.LoadAsset(EAssetType.EAssetType_Car, config.resource_name, new LoadAssetCallBack(LoadCarAssetCallBack), new ParamData(config.role));
+                m_PendingCarParam = new ParamData(config.role);
+                AssetInfoMgr.Instance.LoadAsset(EAssetType.EAssetType_Car, config.resource_name, new LoadAssetCallBack(LoadCarAssetCallBack), m_PendingCarParam);
             }
         }
         CarId = carId;
@@ -123,6 +126,10 @@ public class CarShopShowModelItem : MonoBehaviour
             return;
         if (null == asset)
             return;
+        if (param != m_PendingCarParam)
+            return;
+        if (_CarObj != null)
+            GameObject.Destroy(_CarObj);
         _CarObj = GameObject.Instantiate(asset) as GameObject;
         _CarObj.transform.parent = showmodelroot.transform;
         _CarObj.transform.localPosition = Vector3.zero;
@@ -164,6 +171,8 @@ public class CarShopShowModelItem : MonoBehaviour
         if (null == asset)
             return;
 
+        if (_CarObj == null)
+            return;
         GameObject go = GameObject.Instantiate(asset) as GameObject;
         // The driver attaches to the car's "renwu" child. If the car changed meanwhile, it
         // attaches to whichever car is current.
