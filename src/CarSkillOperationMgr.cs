@@ -296,6 +296,7 @@ public class CarSkillOperationMgr
         for (int i = 0; i < cars.Count; i++)
         {
             if (cars[i].GetCurrHP() <= 0) { continue; }
+            if (cars[i].CarData.playerid == playerId) { continue; }
             if (OnAchieveAttackRange(CarGameObj.transform.position, cars[i].CarData.entity.transform, skillConfig))
             {
                 targetId[0] = cars[i].CarData.playerid;
