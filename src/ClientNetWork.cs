@@ -281,8 +281,12 @@ public class ClientNetWork
         }
         for (int i = 0; i < data.Length; i++)
         {
-            // The result is not used here, but the call still updates the car's _RecvLastK.
+            // The call also updates the car's _RecvLastK; a packet older than the car's last one is skipped.
             bool bLocalisLateK = bLateLastK(lastK, data[i].userid);
+            if (!bLocalisLateK)
+            {
+                continue;
+            }
             if (m_syndataDic.ContainsKey(data[i].userid))
             {
                 m_syndataDic[data[i].userid] = data[i];
@@ -309,8 +313,7 @@ public class ClientNetWork
         }
     }
     /// <summary>
-    /// Returns false for a packet older than the last one seen for that car, or, for a car the
-    /// local player owns, older than the local send counter.
+    /// Returns false for a packet older than the last one seen for that car.
     /// </summary>
     bool bLateLastK(int lastk, int userid)
     {
@@ -328,15 +331,6 @@ public class ClientNetWork
                     return false;
                 }
                 cars[i].m_CarBehaviour._RecvLastK = lastk;
-                if (cars[i].IsAICar && CoreGame.Instance.ClientPlayerInstance.bSelfPlayer(cars[i].CarData.ownerid)
-                    || CoreGame.Instance.ClientPlayerInstance.bSelfPlayer(cars[i].CarData.ownerid))
-                {
-                    if (lastk < _LastK)
-                    {
-                        return false;
-                    }
-                }
-
                 break;
             }
         }

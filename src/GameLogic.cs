@@ -541,7 +541,8 @@ public class GameLogic : IGameLogic
         car.CarData.ownerid = ownerid;
         car.CarData.ai = 1;
         car.resetAI();
-
+        // The new owner numbers its packets from its own counter.
+        car.m_CarBehaviour._RecvLastK = 0;
     }
 
     public virtual void ShowResultUI(ZalviTix.s2c_battleresult msg)
