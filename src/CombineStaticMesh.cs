@@ -8,8 +8,8 @@ public class GameObjectInstance
 }
 
 /// <summary>
-/// Merges enabled child meshes under meshToCombine into one object per material; the source objects
-/// are destroyed.
+/// Merges enabled child meshes under meshToCombine into one object per material; the source mesh
+/// components are destroyed.
 /// </summary>
 public class CombineStaticMesh : MonoBehaviour
 {
@@ -76,10 +76,10 @@ public class CombineStaticMesh : MonoBehaviour
 	                goInstanceList.Add(goInstance);
 	                materialDict.Add(curRenderer.sharedMaterial,goInstanceList);
 	            }
-	            GameObjectInstance goIns=goInstanceList[goInstanceList.Count-1];
-	            // Stays under 65535 vertices per mesh (16-bit index limit); a mesh that would
-	            // reach it starts a new group for the same material.
-	            if(goIns.verticesCount+curMeshFilter.sharedMesh.vertexCount<65535)
+	            GameObjectInstance goIns=goInstanceList.FindLast(g => g.obj.GetComponent<MeshRenderer>().lightmapIndex == curRenderer.lightmapIndex);
+	            // Stays under 65535 vertices per mesh (16-bit index limit); a mesh on another
+	            // lightmap, or one that would reach it, starts a new group for the same material.
+	            if(goIns!=null && goIns.verticesCount+curMeshFilter.sharedMesh.vertexCount<65535)
 	            {
 	                goIns.childMesh.Add(curMeshFilter);
 	                goIns.verticesCount+=curMeshFilter.sharedMesh.vertexCount;
@@ -130,9 +130,10 @@ public class CombineStaticMesh : MonoBehaviour
 	            {
 	                m_combine.Add(combine);
 	            }
-	            // Destroys the whole source GameObject, along with any other components and
-	            // children on it.
-	            GameObject.DestroyImmediate(curRenderer.gameObject);
+	            // Destroys only the source renderer and mesh filter, leaving the GameObject,
+	            // its other components and its children in place.
+	            GameObject.DestroyImmediate(curRenderer);
+	            GameObject.DestroyImmediate(meshFilter);
 	        }
 	    }
 	    if (gameObjectInstance.obj.GetComponent<MeshFilter>() == null)
