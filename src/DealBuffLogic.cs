@@ -10,6 +10,7 @@ public class DealBuffLogic
     public GameObject CarEntity;
     private CarEventLogic m_CarEventLogic;
     private int Addbuffvelvalue;
+    private int m_EffectRequest;
 
     public DealBuffLogic(CarEventLogic _CarEventLogic)
     {
@@ -24,7 +25,9 @@ public class DealBuffLogic
 
         // Loading is asynchronous; the effect is attached in LoadCallBack and parented to this
         // car's entity.
-        AssetInfoMgr.Instance.LoadAsset(EAssetType.EAssetType_Effect, name, LoadCallBack
+        int request = m_EffectRequest;
+        AssetInfoMgr.Instance.LoadAsset(EAssetType.EAssetType_Effect, name,
+                            (asset, param) => { if (request == m_EffectRequest) LoadCallBack(asset, param); }
                             , new ParamData(this.CarEntity));
     }
 
@@ -42,6 +45,7 @@ public class DealBuffLogic
 
     private void DeleteEffect()
     {
+        m_EffectRequest++;
         if (EffectObj != null)
         {
             UnityEngine.Object.Destroy(EffectObj);
