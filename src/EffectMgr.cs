@@ -66,6 +66,13 @@ public class EffectMgr
 		{
 			result = EffectMgr.pool[key][0];
 			EffectMgr.pool[key].Remove(EffectMgr.pool[key][0]);
+			for (int i = 0; i < this.effectInfoList.Count; i++)
+			{
+				if (this.effectInfoList[i]._effectObj == result)
+				{
+					this.effectInfoList[i]._effectObj = null;
+				}
+			}
 			return result;
 		}
 		GameObject effectObj = this.GetEffectObj(effectName);
@@ -82,7 +89,7 @@ public class EffectMgr
 		{
 			EffectMgr.pool = new Dictionary<string, List<GameObject>>();
 		}
-		string key = o.name + "(Clone)";
+		string key = o.name;
 		if (EffectMgr.pool.ContainsKey(key) && EffectMgr.pool[key].Count > 0)
 		{
 			for (int i = 0; i < EffectMgr.pool[key].Count; i++)
@@ -599,7 +606,7 @@ public class EffectMgr
 		else
 		{
 			gameObject.transform.parent = param._t;
-			gameObject.transform.position = Vector3.zero;
+			gameObject.transform.localPosition = Vector3.zero;
 		}
 		EffectInfo effectInfo = new EffectInfo();
 		effectInfo.effectName = param.szParam;
@@ -608,6 +615,8 @@ public class EffectMgr
 		if (param._continuity)
 		{
 			effectInfo._effectObj.SetActive(false);
+			effectInfo._continuity = true;
+			effectInfo._delay = param._time;
 			// Example: chained entries with delays 1 and 2 already queued put the new one at now +
 			// 3, ending at now + 3 + time.
 			float continuityDelayTime = this.GetcontinuityDelayTime();
@@ -618,6 +627,7 @@ public class EffectMgr
 		{
 			// Example: time 2 and delay 0.5 at realtime 50 give a visible window from 50.5 to
 			// 52.5.
+			effectInfo._effectObj.SetActive(false);
 			effectInfo._startTime = Time.realtimeSinceStartup + param._delay;
 			effectInfo._endTime = Time.realtimeSinceStartup + param._time + param._delay;
 		}
