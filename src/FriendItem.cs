@@ -154,7 +154,7 @@ public class FriendItem : MonoBehaviour
         {
             _fractionposition = SingletonTable<FractionpositionManager>.Instance.GetItem(_stFrindInfo.duan);
         }
-        // Only logged. The audit branch below still dereferences it and would throw.
+        // Only logged. Each layout below skips a missing rank entry.
         if(_fractionposition == null)
         {
             ClientLog.Instance.LogError(string.Format("ID为{0}的段位为空", _stFrindInfo.duan));
@@ -213,12 +213,19 @@ public class FriendItem : MonoBehaviour
             audit.SetActive(true);
 
             playername_audit.text = _stFrindInfo.name;
-            iconhead_audit.spriteName = headdata.resource_name_middle;
-            danIcon_audit.spriteName = _fractionposition.resname;
-            danNane_audit.text = _fractionposition.position;
+            if (headdata != null)
+            {
+                iconhead_audit.spriteName = headdata.resource_name_middle;
+            }
+            if (_fractionposition != null)
+            {
+                danIcon_audit.spriteName = _fractionposition.resname;
+                danNane_audit.text = _fractionposition.position;
+            }
             if (_stFrindInfo.onlineState == 0)
             {
                 gameing_audit.gameObject.SetActive(false);
+                loginTime_audit.gameObject.SetActive(true);
                 // lastOnline is read as seconds since the last login.
                 loginTime_audit.text = GetTime(_stFrindInfo.lastOnline);
 
@@ -226,8 +233,7 @@ public class FriendItem : MonoBehaviour
             else
             {
                 gameing_audit.gameObject.SetActive(true);
-                // The login label is hidden here but never re-shown in the offline path, so reused
-                // rows can stay blank.
+                // The login label is hidden here and shown again in the offline path.
                 loginTime_audit.gameObject.SetActive(false);
                 if (_stFrindInfo.onlineState == 3)
                 {
@@ -274,6 +280,7 @@ public class FriendItem : MonoBehaviour
         if (_stFrindInfo.onlineState == 0)
         {
             gameing_friends.gameObject.SetActive(false);
+            loginTime_friends.gameObject.SetActive(true);
             loginTime_friends.text = GetTime(_stFrindInfo.lastOnline);
         }
         else
