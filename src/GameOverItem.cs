@@ -120,8 +120,8 @@ public class GameOverItem : MonoBehaviour
             personallb_car.text = playerResult.kill.ToString(); ;
             personallb_score.text = playerResult.score.ToString(); ;
 
-            // Only the self and friend cases change the buttons. A stranger keeps whatever state
-            // the prefab or a previous Init left.
+            // A stranger gets the add-friend button shown and the grey label hidden, so a reused
+            // row does not keep a previous player's state.
             if (CoreGame.Instance.ClientPlayerInstance.bSelfPlayer(playerResult.userid))
             {
                 personaladdfriendbtn.gameObject.SetActive(false);
@@ -135,6 +135,14 @@ public class GameOverItem : MonoBehaviour
                 {
                     graybtn.SetActive(true);
                     lb_btn.text = "好友";
+                }
+            }
+            else
+            {
+                personaladdfriendbtn.SetActive(true);
+                if (graybtn != null)
+                {
+                    graybtn.SetActive(false);
                 }
             }
 
@@ -165,6 +173,14 @@ public class GameOverItem : MonoBehaviour
                     {
                         graybtn.SetActive(true);
                         lb_btn.text = "好友";
+                    }
+                }
+                else
+                {
+                    teamfriendbtn.SetActive(true);
+                    if (graybtn != null)
+                    {
+                        graybtn.SetActive(false);
                     }
                 }
                    
