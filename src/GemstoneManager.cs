@@ -101,8 +101,8 @@ public class GemstoneManager
                     GemstoneData data = SingletonTable<GemstoneDataManager>.Instance.GetItem(gemstoneLst[i].resourceid);
                     gemstone = GameObject.Instantiate(m_GemstoneTypeRessouceLst[gemstoneLst[i].resourceid].obj) as GameObject;
                     gemstone.name = data.Type.ToString();
-                    // New gems are placed with y set to 0, while reused ones take pos_y.
-                    gemstone.transform.position =new Vector3(gemstoneLst[i].pos_x, 0,
+                    // New gems are placed at the full x, y, z position, like reused ones.
+                    gemstone.transform.position =new Vector3(gemstoneLst[i].pos_x, gemstoneLst[i].pos_y,
                         gemstoneLst[i].pos_z);
                     Gemstone gem = gemstone.GetComponent<Gemstone>();
                     gem._id = gemstoneLst[i].id;
@@ -143,7 +143,7 @@ public class GemstoneManager
         {
             if (lst[i] == null)
             {
-                return;
+                continue;
             }
             lst[i].SetActive(false);
             GameObject.Destroy(lst[i]);
