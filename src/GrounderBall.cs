@@ -62,6 +62,7 @@ public class GrounderBall
             }
             else
             {
+                obj.SetActive(true);
                 UpdateData(obj, BirthPoints[i], i);
             }
         }
@@ -99,11 +100,15 @@ public class GrounderBall
         movedirs = new Vector3[count];
         BirthPoints = new Vector3[count];
 
-        // The object array keeps its first size; a later larger count would overrun it while
+        // The object array keeps its existing balls and grows when a later count is larger, while
         // movedirs and BirthPoints are resized.
         if (GrounderBallObjs == null)
         {
             GrounderBallObjs = new GameObject[count];
+        }
+        else if (GrounderBallObjs.Length < count)
+        {
+            Array.Resize(ref GrounderBallObjs, count);
         }
     }
 
