@@ -39,8 +39,8 @@ public class HaemalStrandManager   {
     }
 
     /// <summary>
-    /// A bar is always instantiated, even for an id that already has one; the duplicate still shows
-    /// on screen but is never tracked, so OnDestroyObj and UnLoad cannot remove it.
+    /// A bar is always instantiated, even for an id that already has one; the older bar is then
+    /// destroyed and the new one tracked in its place.
     /// </summary>
     public void CreatHaemalStrandUI(Transform _Transform, string CarName, int userid,int team,bool bChief = false)
     {
@@ -77,6 +77,8 @@ public class HaemalStrandManager   {
         else
         {
             ClientLog.Instance.Log("HaemalStrandList is " + userid);
+            Object.Destroy(this.HaemalStrandList[userid].gameObject);
+            this.HaemalStrandList[userid] = hs;
         }
     }
 
