@@ -8,6 +8,7 @@ using System.Collections.Generic;
 public class AreaTrip : MonoBehaviour
 {
     public Action<Collider> OnTriggerEnterCallBack;
+    public Action<Collider> OnTriggerExitCallBack;
     public Action<Collider> OnEnterCallBack;
     public Action<Collider> OnStayCallBack;
     public Action<Collider> OnExitCallBack;
@@ -60,6 +61,11 @@ public class AreaTrip : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
+        // Fires for any collider, before cars are filtered out.
+        if (OnTriggerExitCallBack != null)
+        {
+            OnTriggerExitCallBack(other);
+        }
         if (other.transform.parent == null)
         {
             return;

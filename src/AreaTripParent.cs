@@ -43,11 +43,16 @@ public class AreaTripParent : MonoBehaviour
             AreaTrips[i].OnEnterCallBack = OnEnterCallBack;
             AreaTrips[i].OnExitCallBack = OnExitCallBack;
             AreaTrips[i].OnTriggerEnterCallBack = OnTriggerEnterCallBack;
+            AreaTrips[i].OnTriggerExitCallBack = OnTriggerExitCallBack;
         }
     }
     void OnTriggerEnterCallBack(Collider obj)
     {
         OnTriggerEnterArea(obj);
+    }
+    void OnTriggerExitCallBack(Collider obj)
+    {
+        OnTriggerExitArea(obj);
     }
     // Update is called once per frame
     void Update()
@@ -140,6 +145,10 @@ public class AreaTripParent : MonoBehaviour
 
     }
     protected virtual void OnTriggerEnterArea(Collider other)//OnTriggerEnter
+    {
+
+    }
+    protected virtual void OnTriggerExitArea(Collider other)//OnTriggerExit
     {
 
     }

@@ -72,6 +72,17 @@ public class IceLayerEntity : AreaTripParent
         ZalviTix.NetRequest.Send_EnterIce(_CarEvent.m_CarBehaviour.playerId, iceId);
     }
 
+    protected override void OnTriggerExitArea(Collider other)
+    {
+        base.OnTriggerExitArea(other);
+        SepaTakrawEntity _SepaTakrawEntity = other.transform.GetComponent<SepaTakrawEntity>();
+        if (_SepaTakrawEntity != null && _SepaTakrawEntity == m_entity)
+        {
+            m_entity.SetbAboveLayer(false);
+            m_entity = null;
+        }
+    }
+
     protected override void OnExitArea(Collider other)
     {
         base.OnExitArea(other);
