@@ -160,12 +160,15 @@ public class LableItemMove : MonoBehaviour
     {
         uiCamera = _Camera;
         mUIRoot = _UIRoot;
-        // A non-zero numbertype plays the scale animation at half speed and doubles the float
-        // time, from 1 to 2 seconds.
+        // A non-zero numbertype plays the scale animation, if the label has one, at half speed
+        // and doubles the float time, from 1 to 2 seconds.
         if (numbertype != 0)
 
         {
-            m_Animation["LableScale"].speed = 0.5f;
+            if (m_Animation != null)
+            {
+                m_Animation["LableScale"].speed = 0.5f;
+            }
             DisappearTime = DisappearTime * 2;
 
         }
