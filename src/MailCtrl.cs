@@ -149,15 +149,18 @@ public class MailCtrl : UISingleton<MailCtrl>, ISystemCtrl
     }
 
     /// <summary>
-    /// Unknown ids are ignored; a known id must also be present in mailItemDic or the indexer
-    /// throws.
+    /// Unknown ids are ignored; a known id whose row is not currently bound only updates MailDic.
     /// </summary>
     public void UpdateMailDic(int id, maildata _maildata)
     {
         if (MailDic.ContainsKey(id))
         {
             MailDic[id] = _maildata;
-            mailItemDic[id].Init(_maildata);
+            mailItem item;
+            if (mailItemDic.TryGetValue(id, out item))
+            {
+                item.Init(_maildata);
+            }
         }
     }
 
@@ -308,10 +311,11 @@ public class MailCtrl : UISingleton<MailCtrl>, ISystemCtrl
         realIndex = Mathf.Abs(realIndex);
         if (_maildataList.Count > realIndex)
         {
-            if (!mailItemDic.ContainsKey(_maildataList[realIndex].id))
+            foreach (var key in mailItemDic.Where(kv => kv.Value == mc).Select(kv => kv.Key).ToList())
             {
-                mailItemDic.Add(_maildataList[realIndex].id, mc);
+                mailItemDic.Remove(key);
             }
+            mailItemDic[_maildataList[realIndex].id] = mc;
             if (_maildataList[realIndex] != null)
             {
                 mc.Init(_maildataList[realIndex]);
