@@ -148,9 +148,9 @@ public class MaterialBatchBuyItem : MonoBehaviour {
      void OnConfirmBtn(GameObject go)
     {
         int _buyNum = buyNum;
-        // The request uses the parsed input value, but the balance check below uses buyNum. The
-        // two match only when OnInputChange has already copied the input over.
-        if (!int.TryParse(InputBuyNum.value,out _buyNum))
+        // The request and the balance check below both use the parsed input value, which must be
+        // a positive count.
+        if (!int.TryParse(InputBuyNum.value,out _buyNum) || _buyNum <= 0)
         {
             UISingleton<MessageCtrl>.Instance.Show(47, UIMessageType.none);
             return;
@@ -159,7 +159,7 @@ public class MaterialBatchBuyItem : MonoBehaviour {
         // and 0 are the matching shortfall dialogs.
         if (m_MaterialData.token == 0)
         {
-            if (CoreGame.Instance.ClientPlayerInstance.gold < (m_MaterialData.price * buyNum))
+            if (CoreGame.Instance.ClientPlayerInstance.gold < (m_MaterialData.price * _buyNum))
             {
                 UISingleton<PromptboxCtrl>.Instance.SetData(1, 0);
                 UISingleton<UIViewMgr>.Instance.OpenWindow(UIASSETS_ID.UIPromptboxpanel);
@@ -173,7 +173,7 @@ public class MaterialBatchBuyItem : MonoBehaviour {
         }
         else
         {
-            if (CoreGame.Instance.ClientPlayerInstance.diamond < (m_MaterialData.price * buyNum))
+            if (CoreGame.Instance.ClientPlayerInstance.diamond < (m_MaterialData.price * _buyNum))
             {
                 UISingleton<PromptboxCtrl>.Instance.SetData(0, 0);
                 UISingleton<UIViewMgr>.Instance.OpenWindow(UIASSETS_ID.UIPromptboxpanel);

@@ -74,16 +74,17 @@ public class MaterialShopTests : GameTest
     }
 
     [Fact]
-    public void AnAmountBelowOneIsRefusedByTheServer()
+    public void AnAmountBelowOneIsRefused()
     {
         Mall("Material");
         Money(1000, 0);
         int had = Acc.Material(2001);
-        BuyMaterial(0, 0);                              // typed 0: the client sends it (a price of 0)
+        Frames(() => !Shown("lblMessageEmptybtn"));     // an earlier test's message has gone
+        BuyMaterial(0, 0);                              // typed 0: the client sends no request
         Frames(() => Shown("lblMessageEmptybtn"));
         Assert.Equal(had, Acc.Material(2001));
         Assert.Equal(1000, Acc.Gold);
-        Assert.Equal("That can't be done, please check and try again", Text("lblMessageEmptybtn"));
+        Assert.Equal("Please enter a valid number", Text("lblMessageEmptybtn"));
     }
 
     [Fact]
