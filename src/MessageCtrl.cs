@@ -44,8 +44,10 @@ public class MessageCtrl : UISingleton<MessageCtrl>, ISystemCtrl
 	
 	private void MessageOK(object[] p)
 	{
-		if(OnClickOKBack != null)
-			OnClickOKBack();
+		System.Action back = OnClickOKBack;
+		OnClickOKBack = null;
+		if(back != null)
+			back();
 		m_UIMessageView.CloseOk_Canel();
 	}
 	
