@@ -9,7 +9,7 @@ using System.Globalization;
 /// </summary>
 public class NoticeDataCtrl : UISingleton<NoticeDataCtrl>
 {
-    public const string Timeformat = "yyyy-MM-dd/hh:mm";
+    public const string Timeformat = "yyyy-MM-dd/HH:mm";
     bool balreadyLogin;
     public bool BLogin;
     private ArrayList _arrayList;
