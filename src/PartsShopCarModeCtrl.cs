@@ -164,7 +164,7 @@ public class PartsShopCarModeCtrl
                     DestoryBalloon();
                     // Loading is asynchronous. The old part is gone right away, and the new one
                     // appears only when the callback runs. The callback does not check that this
-                    // id is still the one wanted, so two quick fits can both attach.
+                    // id is still the one wanted: with two quick fits, the one loaded last stays.
                     AssetInfoMgr.Instance.LoadAsset(EAssetType.EAssetType_Parts, item.modename, new LoadAssetCallBack(LoadBalloonAssetCallBack), new ParamData(item));
                 }
             }
@@ -214,6 +214,7 @@ public class PartsShopCarModeCtrl
         {
             if (null != asset)
             {
+                this.DestoryHeaddress();
                 this.Headdress.CurResID = param._FittingData.id;
                 this.Headdress.CurGameObject = Object.Instantiate(asset) as GameObject;
                 this.Headdress.CurGameObject.transform.parent = this.Headdress.ObjPoint.transform;
@@ -239,6 +240,7 @@ public class PartsShopCarModeCtrl
         {
             if (null != asset)
             {
+                this.DestoryAccelerate();
                 this.Accelerate.CurResID = param._FittingData.id;
                 this.Accelerate.CurGameObject = Object.Instantiate(asset) as GameObject;
                 this.Accelerate.CurGameObject.transform.parent = this.Accelerate.ObjPoint.transform;
@@ -262,6 +264,7 @@ public class PartsShopCarModeCtrl
         {
             if (null != asset)
             {
+                this.DestoryDecorate();
                 this.Decorate.CurResID = param._FittingData.id;
                 this.Decorate.CurGameObject = Object.Instantiate(asset) as GameObject;
                 this.Decorate.CurGameObject.transform.parent = this.Decorate.ObjPoint.transform;
@@ -285,6 +288,7 @@ public class PartsShopCarModeCtrl
         {
             if (null != asset)
             {
+                this.DestoryEngine();
                 this.Engine.CurResID = param._FittingData.id;
                 this.Engine.CurGameObject = Object.Instantiate(asset) as GameObject;
                 this.Engine.CurGameObject.transform.parent = this.Engine.ObjPoint.transform;
@@ -308,6 +312,7 @@ public class PartsShopCarModeCtrl
         {
             if (null != asset)
             {
+                this.DestoryBalloon();
                 this.Balloon.CurGameObject = Object.Instantiate(asset) as GameObject;
                 this.Balloon.CurGameObject.transform.parent = this.Balloon.ObjPoint.transform;
                 this.Balloon.CurGameObject.transform.localPosition = Vector3.zero;
@@ -337,6 +342,7 @@ public class PartsShopCarModeCtrl
         {
             if (null != asset)
             {
+                this.DestoryCharacter();
                 this.Character.CurGameObject = Object.Instantiate(asset) as GameObject;
                 this.Character.CurGameObject.transform.parent = this.Character.ObjPoint.transform;
                 this.Character.CurGameObject.transform.localPosition = Vector3.zero;
@@ -366,6 +372,10 @@ public class PartsShopCarModeCtrl
     {
         if (null != asset)
         {
+            if (this.CurrCarObj != null)
+            {
+                Object.Destroy(this.CurrCarObj);
+            }
             this.CurrCarObj = Object.Instantiate(asset) as GameObject;
             // Child 0 of the car root is the pivot that drag and auto-rotation turn, so parts
             // rotate with it.
@@ -417,6 +427,10 @@ public class PartsShopCarModeCtrl
         for (int i = 0; i < (this.currstMyCar.fittings.Length - 1); i++)
         {
             this.Setequipment(this.currstMyCar.fittings[i]);
+        }
+        if (isRefresh && (this.Character.CurGameObject != null) && (this.currstMyCar.fittings.Length > 0))
+        {
+            this.LoadHeaddress();
         }
     }
 
