@@ -962,7 +962,7 @@ public class PartsShopCtrl : UISingleton<PartsShopCtrl>, ISystemCtrl
         // The table entry's isnew flag decides whether an owned fitting is also added to the "new"
         // bucket of the owned list. Its own type bucket is always updated.
         FittingData _fittingData = SingletonTable<FittingDataManager>.Instance.GetItem(_stMyFitting.id);
-        if (_fittingData.isnew == 1)
+        if (_fittingData != null && _fittingData.isnew == 1)
         {
             if (stMyFittingDic.ContainsKey(PartsType.newtype))
             {
