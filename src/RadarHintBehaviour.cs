@@ -85,7 +85,7 @@ public class RadarHintBehaviour
 
         // The bounds are strict, so a car exactly on a screen edge counts as off screen and gets
         // an arrow.
-        if (_screenPos.x > 0 && _screenPos.x < Screen.width && _screenPos.y > 0 && _screenPos.y < Screen.height)
+        if (_screenPos.z > 0 && _screenPos.x > 0 && _screenPos.x < Screen.width && _screenPos.y > 0 && _screenPos.y < Screen.height)
         {
             if (RadarHintObj.activeInHierarchy == true)
             {
@@ -112,6 +112,12 @@ public class RadarHintBehaviour
             // the arrow at x = 1080 - 23.
             if (x1 > 90)
             {
+                if (_screenPos.x > 0 && _screenPos.x < Screen.width && _screenPos.y > 0 && _screenPos.y < Screen.height)
+                {
+                    v3 = UISceneViewBase.Insance.uiCamera.ScreenToWorldPoint(new Vector3(Screen.width - _screenPos.x, 0 + itemmove, _screenPos.z));
+                    _item.localEulerAngles = new Vector3(0, 0, 0);
+                    RadarHintObj.transform.position = new Vector3(v3.x, v3.y, 0);
+                }
                 // The side cases use strict bounds and the corner cases use <= and >=, so a point
                 // can satisfy both. The checks are not exclusive, and a later matching case
                 // overwrites an earlier one.
