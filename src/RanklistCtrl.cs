@@ -97,14 +97,17 @@ public class RanklistCtrl : UISingleton<RanklistCtrl>, ISystemCtrl
             UmengAnalytics.GetGem("排行榜奖励获得钻石", diamond.num);
         }
 
-        // The car entry is added only when lookup by car id finds nothing and lookup by item id is
-        // used instead; when the car-id lookup succeeds, no car line is shown.
+        // The car entry is added when lookup by car id finds it, or else lookup by item id finds
+        // it; when neither finds it, no car line is shown.
         if (msg.carId != 0)
         {
             ShopData carDatas = SingletonTable<ShopDataManager>.Instance.GetItemByCarID(msg.carId);
             if (carDatas == null)
             {
                 carDatas = SingletonTable<ShopDataManager>.Instance.GetItem(msg.carId);
+            }
+            if (carDatas != null)
+            {
                 attleAwardData car = new attleAwardData();
                 car.titlename = carDatas.name;
                 car.spritename = carDatas.ResName;
