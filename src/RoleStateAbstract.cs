@@ -5,7 +5,8 @@ public abstract class RoleStateAbstract
     public RoleFSMMgr CurrRoleFSMMgr { get; private set; }
 
     /// <summary>
-    /// Captured once in OnEnter and not refreshed by the base class, so subclasses read a snapshot.
+    /// Captured in OnEnter and not refreshed by the base class; a subclass that waits on the clip
+    /// refreshes it in its update.
     /// </summary>
     public AnimatorStateInfo CurrRoleAnimatorStateInfo { get; set; }
 

@@ -24,6 +24,7 @@ public class RoleStateForerake : RoleStateAbstract
     public override void OnUpdate()
     {
         base.OnUpdate();
+        CurrRoleAnimatorStateInfo = CurrRoleFSMMgr.m_CarEventLogic.m_Animator.GetCurrentAnimatorStateInfo(0);
         // normalizedTime above 1 means the clip has played through once; the state then returns to
         // Initial.
         if (CurrRoleAnimatorStateInfo.IsName(RoleAnimatorName.Forerake.ToString()))
