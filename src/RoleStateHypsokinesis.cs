@@ -23,8 +23,8 @@ public class RoleStateHypsokinesis : RoleStateAbstract
     {
         base.OnUpdate();
 
-        // This snapshot is taken in OnEnter, so the check only passes if the pose was already
-        // playing on entry.
+        // The snapshot is refreshed every frame so the check follows the clip currently playing.
+        CurrRoleAnimatorStateInfo = CurrRoleFSMMgr.m_CarEventLogic.m_Animator.GetCurrentAnimatorStateInfo(0);
         if (CurrRoleAnimatorStateInfo.IsName(RoleAnimatorName.Hypsokinesis.ToString()))
         {
             // A finished clip hands control back to the Initial state.
