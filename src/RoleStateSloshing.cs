@@ -23,8 +23,8 @@ public class RoleStateSloshing : RoleStateAbstract
     {
         base.OnUpdate();
 
-        // Like the tilt states, this compares the snapshot taken on entry rather than live
-        // animator state.
+        // The snapshot is refreshed each frame so the check follows the live animator state.
+        this.CurrRoleAnimatorStateInfo = CurrRoleFSMMgr.m_CarEventLogic.m_Animator.GetCurrentAnimatorStateInfo(0);
         if (this.CurrRoleAnimatorStateInfo.IsName(RoleAnimatorName.Sloshing.ToString()))
         {
             // Once the clip has run past its end the car is sent back to Initial.
