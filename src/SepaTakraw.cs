@@ -181,6 +181,7 @@ public class SepaTakrawEntity : MonoBehaviour
         if (Vector3.Distance(WallEndPoint, ballPos) < 1.6f)
         {
             NetRequest.Send_enter_caneball(0, ID);
+            relative = 0;
             bSend = false;
             return;
         }
