@@ -76,10 +76,10 @@ public class SkillUpgradequeue
     /// </summary>
     public void ClearSkillEqueue()
     {
+        SkillUpgradFinish = true;
         if (SkillEqueueDic == null) return;
         SkillEqueueDic.Clear();
         SkillEqueueDic = null;
-        SkillUpgradFinish = true;
     }
 
     /// <summary>
