@@ -56,10 +56,14 @@ public class TimeBombLogic
         TimeBoomEntity  timeEntity= carGameObject.AddComponent<TimeBoomEntity>();
         timeEntity.ID = param.iParam;
         // The entry may have been removed by an explosion before the load finished; the
-        // instantiated object then stays untracked.
+        // instantiated object is then destroyed at once.
         if (_items.ContainsKey(param.iParam))
         {
             _items[param.iParam]._boomEntity = carGameObject;
+        }
+        else
+        {
+            UnityEngine.Object.Destroy(carGameObject);
         }
     }
 
@@ -159,6 +163,7 @@ public class TimeBombLogic
         {
             if (_items[id]._boomEntity == null)
             {
+                _items.Remove(id);
                 return;
             }
             // The blast effect is placed before the object is destroyed, while its position can
