@@ -23,22 +23,24 @@ public class TornadoLogic
 
     private List<Vector3> _posPath;
     GameObject obj;
+    private bool _loading;
 
     string TornadoEffectName = "effect_longjuanfeng";
     public void Create(List<Vector3> _poss)
     {
-        // obj is set only in the load callback, so two Create calls before the load ends both
-        // load.
-        if (obj != null)
+        // obj is set only in the load callback, so a pending load is tracked separately.
+        if (obj != null || _loading)
         {
             return;
         }
         _posPath = _poss;
+        _loading = true;
         AssetInfoMgr.Instance.LoadAsset(EAssetType.EAssetType_Effect, TornadoEffectName, LoadCallBack, null);
     }
 
     public void LoadCallBack(UnityEngine.Object asset, ParamData param)
     {
+        _loading = false;
         obj = UnityEngine.Object.Instantiate(asset) as GameObject;
         // Starts at the first waypoint; the entity then removes it once it is reached.
         obj.transform.position = _posPath[0];
