@@ -263,10 +263,10 @@ public class TreasureBoxManager
         List<GameObject> respawnpointEffect = _TreasureBoxs.Values.ToList();
         for (int i = 0; i < respawnpointEffect.Count; i++)
         {
-            // Stops at the first destroyed entry; any later boxes are neither destroyed nor, since
-            // Clear still runs, tracked any more.
+            // Skips entries already destroyed; the remaining boxes are still destroyed and the
+            // pool is cleared.
             if (respawnpointEffect[i] == null)
-                return;
+                continue;
             respawnpointEffect[i].SetActive(false);
             Object.Destroy(respawnpointEffect[i]);
         }
