@@ -514,6 +514,11 @@ public class UICarExchangeView : UIWindowViewBase
             return;
         }
 
+        if (this._CarObj != null)
+        {
+            GameObject.Destroy(this._CarObj);
+        }
+
         this._CarObj = GameObject.Instantiate(asset) as GameObject;
         this._CarObj.transform.parent = this.CarModelRoot.transform;
         this._CarObj.transform.localPosition = Vector3.zero;

@@ -151,6 +151,10 @@ using UnityEngine;
         {
             return;
         }
+        if (_CarObj != null)
+        {
+            GameObject.Destroy(_CarObj);
+        }
         _CarObj = GameObject.Instantiate(asset) as GameObject;
         _CarObj.transform.parent = m_CarRoot.transform.GetChild(0);
         _CarObj.transform.localPosition = Vector3.zero;
