@@ -247,6 +247,7 @@ public class UICheckpointInfoView : UIWindowViewBase
         string[] zu = str.Split(';');
         for (int i = 0; i < zu.Length; i++)
         {
+            rewardList[i].SetActive(true);
             string[] items = zu[i].Split(',');
 
             // The inner loop repeats the same write once per field, since only items[0] to
@@ -302,6 +303,10 @@ public class UICheckpointInfoView : UIWindowViewBase
                 }
             }
 
+        }
+        for (int i = zu.Length; i < rewardList.Count; i++)
+        {
+            rewardList[i].SetActive(false);
         }
     }
 
