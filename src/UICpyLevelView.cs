@@ -604,12 +604,12 @@ public class UICpyLevelView : UIWindowViewBase
 	private float increment;
 	
 	/// <summary>
-	/// The fill target is the gain only, current minus last value. OnUpdate raises the bar until it
+	/// The fill target is the chapter's new star total. OnUpdate raises the bar until it
 	/// passes this target.
 	/// </summary>
 	public void PlayerEffect_Slider()
 	{
-		increment = _CurSliderValue - UISingleton<UICpyLevelCtrl>.Instance._LastStarSliderValue;
+		increment = _CurSliderValue;
 	}
 	
 	/// <summary>
