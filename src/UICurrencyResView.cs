@@ -35,6 +35,8 @@ public class UICurrencyResView : UIWindowViewBase
     public GameObject Btn_tipGem;
     public GameObject Btn_tipGold;
     public Animation _Animation;
+    private Coroutine _goldRoutine;
+    private Coroutine _diamondRoutine;
 
     protected override void OnStart()
     {
@@ -98,9 +100,13 @@ public class UICurrencyResView : UIWindowViewBase
         // The start value is parsed back from the label text, so the label must hold a plain
         // integer or Int32.Parse throws.
         var cur = Int32.Parse(Lb_Gold.text);
-        // Each call starts its own coroutine. A call made while one is still running leaves two
-        // counters writing the same label.
-        StartCoroutine(StartGoldAnimation(cur, GetAveragedifference(target, cur), target));
+        // Each call stops any count-up still running and starts its own coroutine, so only one
+        // counter writes the label.
+        if (_goldRoutine != null)
+        {
+            StopCoroutine(_goldRoutine);
+        }
+        _goldRoutine = StartCoroutine(StartGoldAnimation(cur, GetAveragedifference(target, cur), target));
     }
 
     /// <summary>
@@ -110,7 +116,11 @@ public class UICurrencyResView : UIWindowViewBase
     public void SetDiamondAnimation(int target)
     {
         var cur = Int32.Parse(Lb_Diamond.text);
-        StartCoroutine(StartDiamondAnimation(cur, GetAveragedifference(target, cur), target));
+        if (_diamondRoutine != null)
+        {
+            StopCoroutine(_diamondRoutine);
+        }
+        _diamondRoutine = StartCoroutine(StartDiamondAnimation(cur, GetAveragedifference(target, cur), target));
     }
 
     /// <summary>

@@ -20,6 +20,7 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(IEnumerator routine) => Engine.coroutines.RemoveAll(c => c.owner == this && c.routine == routine && c.Stop());
+        public void StopCoroutine(Coroutine routine) => Engine.coroutines.RemoveAll(c => c == routine && c.Stop());
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { mb = this, method = methodName, time = Time.time + time });
     }
