@@ -177,6 +177,10 @@ public class UILineupAdjustmentView : UIWindowViewBase
                 }
 
             }
+            else
+            {
+                UIEventListener.Get(itemCat).onClick = null;
+            }
 
             _lineupAdjustmentItem.Init(car, i + 1);
 
@@ -363,22 +367,25 @@ public class UILineupAdjustmentView : UIWindowViewBase
 
         lblLevel.text = string.Format("{0}", cars.level);
         // Each slider is the car's base value over the table maximum, for example 30 of 120 gives
-        // 0.25. The attribute row is used here even if the null check above failed.
-        float power = (float)(cars.baseHurt / _BumperCarAttribute.maxHurt);
-        iconpowerSlider.value = power;
-        lblpowervalue.text = string.Format("{0}", (int)(cars.baseHurt));
+        // 0.25. The sliders keep their previous values when no attribute row is found.
+        if (_BumperCarAttribute != null)
+        {
+            float power = (float)(cars.baseHurt / _BumperCarAttribute.maxHurt);
+            iconpowerSlider.value = power;
+            lblpowervalue.text = string.Format("{0}", (int)(cars.baseHurt));
 
-        float blood = (float)(cars.baseHP / _BumperCarAttribute.maxHP);
-        iconbloodSlider.value = blood;
-        lblbloodvalue.text = string.Format("{0}", (int)(cars.baseHP));
+            float blood = (float)(cars.baseHP / _BumperCarAttribute.maxHP);
+            iconbloodSlider.value = blood;
+            lblbloodvalue.text = string.Format("{0}", (int)(cars.baseHP));
 
-        float energy = (float)(cars.baseMP / _BumperCarAttribute.maxMP);
-        iconenergySlider.value = energy;
-        lblEnergyvalue.text = string.Format("{0}", (int)(cars.baseMP));
+            float energy = (float)(cars.baseMP / _BumperCarAttribute.maxMP);
+            iconenergySlider.value = energy;
+            lblEnergyvalue.text = string.Format("{0}", (int)(cars.baseMP));
 
-        float velocity = (float)(cars.baseSpeed / _BumperCarAttribute.maxVel);
-        iconvelocitySlider.value = velocity;
-        lblvelocityvalue.text = string.Format("{0}", (int)(cars.baseSpeed));
+            float velocity = (float)(cars.baseSpeed / _BumperCarAttribute.maxVel);
+            iconvelocitySlider.value = velocity;
+            lblvelocityvalue.text = string.Format("{0}", (int)(cars.baseSpeed));
+        }
 
         // The skill row is looked up by skill2Level, and the labels keep their previous text when
         // no row is found.
