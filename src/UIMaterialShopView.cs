@@ -245,7 +245,7 @@ public class UIMaterialShopView : UIWindowViewBase
         StartCoroutine(OnCountDown());
     }
     /// <summary>
-    /// Read by both OnCountDown and OnLuckCountDown. StartTime and SetButton each overwrite it.
+    /// Read by OnCountDown. StartTime overwrites it.
     /// </summary>
     DateTime TargetTime;
     private IEnumerator OnCountDown()
@@ -346,6 +346,7 @@ public class UIMaterialShopView : UIWindowViewBase
     [SerializeField]
     UILabel lb_Lucktime;
     IEnumerator m_LuckCountDown;
+    DateTime LuckTargetTime;
     public void SetButton(ZalviTix.s2c_syn_roulette_info _cSyn = null)
     {
         // No sync data means a free draw is available. The cost and timer are hidden, and any
@@ -391,7 +392,7 @@ public class UIMaterialShopView : UIWindowViewBase
             lb_free.gameObject.SetActive(false);
 
             // freeTime is seconds from now until the next free draw.
-            TargetTime = DateTime.Now.AddSeconds(_cSyn.freeTime);
+            LuckTargetTime = DateTime.Now.AddSeconds(_cSyn.freeTime);
 
             // The previous countdown is stopped first so only one coroutine writes lb_Lucktime.
             if (m_LuckCountDown != null)
@@ -407,7 +408,7 @@ public class UIMaterialShopView : UIWindowViewBase
     {
         for (;;)
         {
-            SetLucklb_time(GlobalFunc.TimeDateDiff(TargetTime, DateTime.Now));
+            SetLucklb_time(GlobalFunc.TimeDateDiff(LuckTargetTime, DateTime.Now));
             yield return new WaitForSeconds(1.0F);
         }
     }
