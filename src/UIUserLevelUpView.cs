@@ -93,7 +93,7 @@ public class UIUserLevelUpView : UIWindowViewBase
         }
         int materialId = _userLevelData.material;
         MaterialData _materialData = SingletonTable<MaterialDataManager>.Instance.GetItem(materialId);
-        if (null != _lblPropName)
+        if (null != _lblPropName && null != _materialData)
         {
             // The icon is set only when the name label exists.
             _lblPropName.text = _materialData.name;
