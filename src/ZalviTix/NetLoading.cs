@@ -63,7 +63,7 @@ namespace ZalviTix
             }
             else
             {
-                m_loadingtimer.RegHandle.Unregister(m_loadingtimer.AsyncWaitHandle);
+                m_loadingtimer.RegHandle.Unregister(null);
             }
         }
     }
