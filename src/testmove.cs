@@ -13,7 +13,7 @@ public class testmove : MonoBehaviour
 	void Update () 
 	{
 		// Scaling by deltaTime gives 10 units per second whatever the frame rate.
-		transform.Translate(transform.forward*Time.deltaTime*10);
+		transform.Translate(transform.forward*Time.deltaTime*10, Space.World);
 
 	}
 }
