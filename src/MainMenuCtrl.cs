@@ -435,6 +435,8 @@ public class MainMenuCtrl : UISingleton<MainMenuCtrl>, ISystemCtrl
 		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UIMainMenuView_daysigninbtn", MainMenuDaysigninbtn);
 
 		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UIMainMenuView_MaterialsMallbtn", MaterialsMall);
+		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UIMainMenuView_cmd_ok", send_gm_cmd);
+		DispatcherBase<UIDispatcher, object[], string>.Instance.RemoveEventListener("UIMainMenuView_partsshopbtn", MainMenuOnpartsshopbtn);
 
 
 	}
