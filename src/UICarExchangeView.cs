@@ -554,8 +554,8 @@ public class UICarExchangeView : UIWindowViewBase
         }
     }
     /// <summary>
-    /// The driver is parented under the car's "renwu" child. If _CarObj has been replaced or
-    /// destroyed since, or lacks that child, the driver goes to the wrong place or this throws.
+    /// The driver is parented under the car's "renwu" child; nothing is placed if _CarObj has been
+    /// destroyed since. If it has been replaced, or lacks that child, the driver goes to the wrong place.
     /// </summary>
     private void LoadCharacterAssetCallBack(UnityEngine.Object asset, ParamData param)
     {
@@ -565,6 +565,10 @@ public class UICarExchangeView : UIWindowViewBase
         }
 
         if (null == asset)
+        {
+            return;
+        }
+        if (this._CarObj == null)
         {
             return;
         }
