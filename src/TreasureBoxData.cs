@@ -210,8 +210,8 @@ public class TreasureBoxManager
                         _data.endtime = Time.realtimeSinceStartup + dealy * i;
                         _data.bactive = false;
                         _TreasureBoxDatas.Add(_data);
-                        // New boxes get y forced to 0; reused boxes keep the y sent by the server.
-                        _data._pos = new Vector3(items[i].pos_x, 0, items[i].pos_z);
+                        // New boxes, like reused ones, take the y sent by the server.
+                        _data._pos = new Vector3(items[i].pos_x, items[i].pos_y, items[i].pos_z);
                     }
                 }
             }
