@@ -170,6 +170,10 @@ public class PartsShopItem : MonoBehaviour
         m_stMyFitting = _stMyFitting;
         FittingData item = SingletonTable<FittingDataManager>.Instance.GetItem(_stMyFitting.id);
         m_fittingData = item;
+        if (item == null)
+        {
+            return;
+        }
         lb_itemname.text = item.name;
         sp_icon.spriteName = item.icon;
         // The try-on mark is restored from the controller's try-on list, so a row that gets
