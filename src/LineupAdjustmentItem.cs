@@ -168,7 +168,10 @@ public class LineupAdjustmentItem : MonoBehaviour {
             carId = cardata.carid;
             ///给iccon赋值
             BumperCarAttribute carclass = SingletonTable<BumperCarAttributeManager>.Instance.GetItem(cardata.carid);
-            iconcar.spriteName = carclass.UIItemIcon;
+            if (carclass != null)
+            {
+                iconcar.spriteName = carclass.UIItemIcon;
+            }
             lblLevel.text = string.Format("{0}",cardata.level);
 
             // Reads the player's latest slot ids to show this car's one-based slot number and
