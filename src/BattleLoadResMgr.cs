@@ -688,6 +688,11 @@ public class BattleLoadResMgr
         {
             AssetInfoMgr.Instance.LoadAsset(EAssetType.EAssetType_Role, itemdata.modename, LoadRoleAssetCallBack_Single, new ParamData(carObj, _carEventLogic));
         }
+        else
+        {
+            // No role row: the role and its headwear are skipped and the chain goes on.
+            LoadBallonAsset_Single(carObj, _carEventLogic);
+        }
     }
 
     /// <summary>
