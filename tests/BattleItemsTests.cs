@@ -5,7 +5,7 @@ using Xunit;
 using ZalviTix;
 
 // What lies on an entertainment battle's ground (in-process server): the map's gems and their gains, the battle level-up's
-// skill choice, question boxes and their buffs, the gems a dead car drops
+// skill choice (also after one left open), question boxes and their buffs, the gems a dead car drops, a near skill's target
 [Collection("MyNetWork")]
 public class BattleItemsTests : GameTest
 {
@@ -24,9 +24,12 @@ public class BattleItemsTests : GameTest
         });
     }
 
-    void EnterBattle()
+    static bool started;
+
+    static void EnterBattle()
     {
-        NewPlayer("Gatherer", () => Shown("lblplayername"));
+        if (!started) { started = true; NewPlayer("Gatherer", () => Shown("lblplayername")); }
+        Frames(() => Shown("entertainmentbtn"));
         Player.Command("wait 1", Console.Out);
         OneOnOne(OperationType.Joystick);   // my car stands until moved (touch mode cruises over gems)
         Frames(() => GemstoneManager.Instance().m_GemstoneLst.Count == 8);
@@ -81,5 +84,40 @@ public class BattleItemsTests : GameTest
         Frames(() => GemstoneManager.Instance().m_GemstoneLst.Count > gems);
         Assert.Contains("2", GemstoneManager.Instance().m_GemstoneLst.Values.Skip(gems).Select(g => g.name));
         Assert.Contains("3", GemstoneManager.Instance().m_GemstoneLst.Values.Skip(gems).Select(g => g.name));
+        NetRequest.Send_ExitBattle_Msg();
+    }
+
+    // a skill choice still open when a battle ends (the first ends with none queued) holds back no later battle's choice
+    [Fact]
+    public void ASkillChoiceLeftOpenAtABattlesEndDoesNotHoldBackTheNextOne()
+    {
+        EnterBattle();
+        for (int battle = 0; battle < 3; battle++)
+        {
+            if (battle > 0)
+            {
+                CarEventLogic me = Logic.CarOwner;
+                foreach (GameObject gem in new[] { Gems("3")[0], Gems("2")[0] }) DriveOnto(me, gem);
+                Frames(() => me.CarData.level == 2 && Shown("skillBattleList0"));
+                Assert.True(Shown("skillBattleList0"));
+            }
+            NetRequest.Send_ExitBattle_Msg();
+            if (battle < 2) EnterBattle();
+        }
+    }
+
+    // Ram (41: near, one target) cast beside the standing AI car hits that car, though the caster comes first in the car list
+    [Fact]
+    public void RamHitsTheCarBesideItNotItsCaster()
+    {
+        EnterBattle();
+        CarEventLogic me = Logic.CarOwner, ai = Logic.GetCars().Single(c => c != me);
+        Assert.Same(me, Logic.GetCars()[0]);
+        foreach (Transform t in new[] { me.CarData.entity.transform, me.m_CarBehaviour.m_VirtualCarMove.transform }) t.position = ai.CarData.entity.transform.position + new Vector3(2, 0, 0);
+        int hp = ai.GetCurrHP();
+        NetRequest.Send_Release_Skill_Msg(me.CarData.playerid, 41);
+        Frames(() => ai.GetCurrHP() < hp);
+        Assert.True(ai.GetCurrHP() < hp);
+        NetRequest.Send_ExitBattle_Msg();
     }
 }
