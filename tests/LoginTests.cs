@@ -157,6 +157,13 @@ public class LoginTests : IClassFixture<GameServerFixture>
             Assert.True(again.Accounts["comeback_pw"].Online);
             Assert.Equal("Back", Player.Find("lblplayername").GetComponent<UILabel>().text);
             Assert.Equal("1000", Player.Find("Lb_Gold").GetComponent<UILabel>().text);
+
+            // a later OK message (the car level-up's "not enough materials") is not the reconnect prompt: its OK logs in no more
+            GameServer.Connection conn = again.Accounts["comeback_pw"].Conn;
+            UISingleton<MessageCtrl>.Instance.Show(42, UIMessageType.OKBtn);
+            Click("OKbtn");
+            Engine.Run(3);
+            Assert.Same(conn, again.Accounts["comeback_pw"].Conn);
         }
         finally { first.Stop(); again?.Stop(); }
     }
