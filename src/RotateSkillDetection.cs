@@ -166,9 +166,8 @@ public class RotateSkillDetection : MonoBehaviour
             if (cars[i].GetCurrHP() <= 0)
                 continue;
 
-            // Skips the local client's car rather than m_playerId, so the two agree only when the
-            // skill belongs to the local player.
-            if (cars[i].CarData.playerid == CoreGame.Instance.ClientPlayerInstance.playerID)
+            // Skips the caster's own car.
+            if (cars[i].CarData.playerid == m_playerId)
                 continue;
 
             if (OnAchieveAttackRange(trans.position, cars[i].CarData.entity.transform, distance))
