@@ -66,7 +66,8 @@ public class RadarHintMgr
     }
 
     /// <summary>
-    /// Destroys the hint object and drops the behaviour registered for playerId.
+    /// Destroys the hint objects and drops the behaviours registered for playerId, walking
+    /// backwards so a second hint for the same id is not skipped.
     /// </summary>
     public void OnDestroyObjRadarHint(int playerId)
     {
@@ -74,7 +75,7 @@ public class RadarHintMgr
         {
             return;
         }
-        for (int i = 0; i < _HintBehaviours.Count; i++)
+        for (int i = _HintBehaviours.Count - 1; i >= 0; i--)
         {
             if (_HintBehaviours[i].playerID == playerId)
             {
