@@ -74,9 +74,15 @@ public class RoomFriendItem : BaseListItem
             _Fractionposition = SingletonTable<FractionpositionManager>.Instance.GetItem(_stFrindInfo.duan);
         }
         lblPlayerName.text = _stFrindInfo.name;              //设置玩家名称
-        lblDanGrading.text = _Fractionposition.position;    //设置段位
-        iconDanGrading.spriteName = _Fractionposition.resname;  //设置段位图片
-        HeadPortrait.spriteName = _HeadIconData.resource_name_middle; //设置头像
+        if (_Fractionposition != null)
+        {
+            lblDanGrading.text = _Fractionposition.position;    //设置段位
+            iconDanGrading.spriteName = _Fractionposition.resname;  //设置段位图片
+        }
+        if (_HeadIconData != null)
+        {
+            HeadPortrait.spriteName = _HeadIconData.resource_name_middle; //设置头像
+        }
 
 
         if (_stFrindInfo.onlineState == 3)
