@@ -70,6 +70,10 @@ public class GrounderBall
 
     private void LoadCallBack(UnityEngine.Object asset, ParamData param)
     {
+        if (GrounderBallObjs[param.iParam] != null)
+        {
+            return;
+        }
         // The collider sits on a plain parent so the effect child can spin without moving the hit
         // sphere.
         GameObject parentObj = new GameObject("GrounderBall_parent");
@@ -82,7 +86,7 @@ public class GrounderBall
         UpdateData(parentObj, param.v, param.iParam);
 
         // The slot is filled only after the load callback, so OnEnter before then loads that ball
-        // again.
+        // again; that second load finds the slot filled and is dropped.
         GrounderBallObjs[param.iParam] = parentObj;
     }
 

@@ -448,12 +448,16 @@ public class SepaTakrawItem
         }
         _ResourceName = _item.ResourceName;
         // Loading is asynchronous; a second message for the same ID before the callback runs
-        // starts a second load, and Dictionary.Add then throws on the duplicate key.
+        // starts a second load, whose callback finds the ID taken and is dropped.
         AssetInfoMgr.Instance.LoadAsset(EAssetType.EAssetType_Effect, _item.ResourceName, LoadCallBack, new ParamData(item.ballid,new Vector3(item.item.x,1,item.item.z)));
     }
 
     void LoadCallBack(UnityEngine.Object asset, ParamData param)
     {
+        if (_itemDics.ContainsKey(param.iParam))
+        {
+            return;
+        }
         GameObject _obj = UnityEngine.Object.Instantiate(asset) as GameObject;
         IDIndex++;
         _obj.name = "SepaTakraw_" + IDIndex;
