@@ -101,6 +101,15 @@ public class GuidanceLoadResMgr
         else
         {
             ClientLog.Instance.Log("Role FittingData is Null");
+            // The driver that cannot be placed is ticked off, so the finish and the guide action
+            // still come.
+            OnUpdatePerResLoadCallBall();
+            CheckLoaded();
+            if (action != null && resIndex == rescount)
+            {
+                action();
+                action = null;
+            }
         }
     }
 
