@@ -50,9 +50,11 @@ public class BattleEventsTests : GameTest
             Frames(() => Shown("_lblKillContent3") && Text("_lblKillContent3") == ai.CarData.username);
             Assert.Equal(me.CarData.username, Text("_lblKillContent1"));
 
-            // then the bubble, the cane ball, the time bomb, the rolling ball and the cyclone at their rows' places
-            Frames(() => World("effect_longjuanfeng(Clone)") != null);
+            // then the bubble (checked as it comes: a car driving through lifts it), the cane ball, the time bomb, the
+            // rolling ball and the cyclone at their rows' places
+            Frames(() => World("effect_bubble(Clone)") != null);
             Assert.Equal(new Vector3(25, 0, 25), World("effect_bubble(Clone)").transform.position);
+            Frames(() => World("effect_longjuanfeng(Clone)") != null);
             Assert.NotNull(World("SepaTakraw_1"));
             Assert.NotNull(World("dingshizhadan(Clone)"));
             Assert.Equal(25f, World("GrounderBall_parent").transform.position.z, 0);   // rolling along x from 5
