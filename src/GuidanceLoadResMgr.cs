@@ -103,13 +103,7 @@ public class GuidanceLoadResMgr
             ClientLog.Instance.Log("Role FittingData is Null");
             // The driver that cannot be placed is ticked off, so the finish and the guide action
             // still come.
-            OnUpdatePerResLoadCallBall();
-            CheckLoaded();
-            if (action != null && resIndex == rescount)
-            {
-                action();
-                action = null;
-            }
+            OnRoleLoaded();
         }
     }
 
@@ -132,6 +126,11 @@ public class GuidanceLoadResMgr
             param._CarEventLogic.SetRoleAnimator(ani);
         }
 
+        OnRoleLoaded();
+    }
+
+    private void OnRoleLoaded()
+    {
         OnUpdatePerResLoadCallBall();
         CheckLoaded();
         // The guide action fires once, after every car and driver has loaded, since rescount is
