@@ -102,17 +102,19 @@ public class NetworkTests
             rc4.decryption(body, body.Length);
             Assert.Equal("hello", GenericParser.GenericsDecode<c2s_rename>(body).name);
 
-            // server -> client: two packets of other lengths, the first split across two writes
+            // server -> client: two packets of other lengths, the first split across two writes, the second's head across the next two
             byte[] one = GenericBuilder.GenericsEncode(new s2c_syn_duan() { duan = 3, score = 250 });
             byte[] two = GenericBuilder.GenericsEncode(new s2c_announce() { type = 1, len = 11, info = "server news" });
             byte[] wire1 = Frame(rc4, 1002, (uint)PACKID.S2C_SYN_DUAN, one);
             byte[] wire2 = Frame(rc4, 1002, (uint)PACKID.S2C_ANNOUNCE, two);
             server.Send(wire1, 0, 10, SocketFlags.None);
             Thread.Sleep(50);
-            byte[] rest = new byte[wire1.Length - 10 + wire2.Length];
+            byte[] rest = new byte[wire1.Length - 10 + 3];
             Array.Copy(wire1, 10, rest, 0, wire1.Length - 10);
-            Array.Copy(wire2, 0, rest, wire1.Length - 10, wire2.Length);
+            Array.Copy(wire2, 0, rest, wire1.Length - 10, 3);
             server.Send(rest);
+            Thread.Sleep(50);
+            server.Send(wire2, 3, wire2.Length - 3, SocketFlags.None);
 
             DateTime until = DateTime.Now.AddSeconds(5);
             while (got.Count < 2 && DateTime.Now < until)

@@ -47,6 +47,7 @@ namespace ZalviTix
         // 自定义变量
         private RC4 m_rc4 = new RC4();		//rc4值
         private bool m_keyed;   // set with Key: from then on every packet body goes through m_rc4
+        private byte[] m_headPart;  // fewer than six bytes of a packet head, left at the end of a chunk
         public delegate void OnRecvCallback(uint protokind, uint id, uint err, uint len, byte[] obj);
         private OnRecvCallback mOnRecvProc;	//收到消息后的回调
 
@@ -304,6 +305,8 @@ namespace ZalviTix
 
                 //过滤数据包
                 BuffBuilder bb = new BuffBuilder(recvLen);
+                bb.PushBytes(m_headPart);  // a head cut short at the end of the last chunk goes first
+                m_headPart = null;
                 bb.PushRangeBuff(m_recvBuff, recvLen);
                 m_recvBuffs.Add(bb.GetBuff());
 
@@ -393,8 +396,9 @@ namespace ZalviTix
 
         private bool IsLastPackageBuff(byte[] buf)
         {
-            if (buf == null || buf.Length < 6)
+            if (buf == null || buf.Length < 6 && m_package.IsComplete)
             {
+                m_headPart = buf;
                 m_recvBuffs.RemoveAt(0);
                 return false;
             }
@@ -402,6 +406,7 @@ namespace ZalviTix
             {
                 m_package.Reset();
 
+                stPackageHead packhead = new stPackageHead();  // this thread's own: Send and UpdateRecv fill the field on the main thread
                 BuffParser parser = new BuffParser(buf);
                 packhead.wCheckSum = parser.PopUint16();
                 packhead.wMark = parser.PopUint16();
