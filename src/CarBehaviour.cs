@@ -1014,7 +1014,7 @@ public class CarBehaviour
     /// <summary>
     /// Respawn: snaps the real and virtual car to the spawn at ground height, clears sync history,
     /// and blocks drowning for 1 s. Movement stays frozen until the next SetPosition. bOutside is
-    /// not reset here.
+    /// set again, so the new life's first exit from the arena bounds is a death too.
     /// </summary>
     public void OnResurgence(float pos_x, float pos_y, float pos_z, float angle)
     {
@@ -1049,6 +1049,7 @@ public class CarBehaviour
             m_CarOperationMgr.SetCanOperation(true);
         }
         _DropWater = false;
+        bOutside = true;
 
     }
     /// <summary>
@@ -1111,7 +1112,7 @@ public class CarBehaviour
     private bool bOutside = false;
     /// <summary>
     /// Arena bounds are the min/max x and z of the wall objects, worked out once, the first time
-    /// walls exist. Leaving the box reports a death only once, because bOutside is cleared.
+    /// walls exist. Leaving the box reports a death once a life; the respawn sets bOutside again.
     /// </summary>
     private void OnDetectionOutside()
     {

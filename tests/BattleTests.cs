@@ -58,7 +58,7 @@ public class BattleTests : GameTest
         int gold = Acc.Gold;
         for (int death = 1; death <= 3; death++)
         {
-            if (death > 1) me.OnSendCarDie(ai.CarData.playerid);
+            if (death > 1) me.CarData.entity.transform.position = me.m_CarBehaviour.m_VirtualCarMove.transform.position = new Vector3(-100, 0, 25);   // out of the arena's bounds: a death in each life
             Frames(() => me.m_CarDeath && Shown("Btn_resurgenceno"));
             Assert.False(Shown("Btn_resurgence"));
             Do("wait 3");
