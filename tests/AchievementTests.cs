@@ -52,11 +52,13 @@ public class AchievementTests : GameTest
         Assert.True(Shown("_gridAchie/6/_objYiLingQu"));
         Assert.False(Shown("_objAchieRedDot"));
 
-        // a second claim gives nothing
+        // a second claim gives nothing, and says so; its message goes before the menu comes back
         NetRequest.Send_ReciveAchi_Msg(6);
         NetRequest.Send_UpdateAchievement();
-        Engine.Run(1);
+        Frames(() => Shown("lblMessageEmptybtn"));
+        Assert.Equal("This has already been claimed", Text("lblMessageEmptybtn"));
         Assert.Equal(gold + 1000, Acc.Gold);
+        Frames(() => !Shown("lblMessageEmptybtn"));
         Click("UIAchievementView(Clone)/btnBack");
         Frames(() => Shown("achievementbtn"));
     }
