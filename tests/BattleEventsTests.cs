@@ -36,24 +36,27 @@ public class BattleEventsTests : GameTest
             Menu();
             OneOnOne();
             CarEventLogic me = Logic.CarOwner, ai = Logic.GetCars().Single(c => c != me);
+            // the bubble's place is taken on the frame it comes, in whichever wait that is: a car driving through lifts it
+            GameObject bubble = null;
+            Vector3 comes = Vector3.zero;
+            Func<bool, bool> watch = done => { if (bubble == null && (bubble = World("effect_bubble(Clone)")) != null) comes = bubble.transform.position; return done; };
 
             // the first shower: the warning sign, then fireballs, one on each car where it was; the AI car (only traps
             // hurt it here: my car doesn't attack) is hit, trap damage from the server
-            Frames(() => Shown("_obj_SceneTrap_Meteorite"));
+            Frames(() => watch(Shown("_obj_SceneTrap_Meteorite")));
             Assert.True(Shown("_obj_SceneTrap_Meteorite"));
             int hp = ai.GetCurrHP();
-            Frames(() => ai.GetCurrHP() < hp);
+            Frames(() => watch(ai.GetCurrHP() < hp));
             Assert.Equal(0, (hp - ai.GetCurrHP()) % 20);
 
             // a knock-out: the killer's and the victim's names in the battle tip
             ai.OnSendCarDie(me.CarData.playerid);
-            Frames(() => Shown("_lblKillContent3") && Text("_lblKillContent3") == ai.CarData.username);
+            Frames(() => watch(Shown("_lblKillContent3") && Text("_lblKillContent3") == ai.CarData.username));
             Assert.Equal(me.CarData.username, Text("_lblKillContent1"));
 
-            // then the bubble (checked as it comes: a car driving through lifts it), the cane ball, the time bomb, the
-            // rolling ball and the cyclone at their rows' places
-            Frames(() => World("effect_bubble(Clone)") != null);
-            Assert.Equal(new Vector3(25, 0, 25), World("effect_bubble(Clone)").transform.position);
+            // then the bubble, the cane ball, the time bomb, the rolling ball and the cyclone at their rows' places
+            Frames(() => watch(bubble != null));
+            Assert.Equal(new Vector3(25, 0, 25), comes);
             Frames(() => World("effect_longjuanfeng(Clone)") != null);
             Assert.NotNull(World("SepaTakraw_1"));
             Assert.NotNull(World("dingshizhadan(Clone)"));
