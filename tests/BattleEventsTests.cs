@@ -37,9 +37,8 @@ public class BattleEventsTests : GameTest
             OneOnOne();
             CarEventLogic me = Logic.CarOwner, ai = Logic.GetCars().Single(c => c != me);
             // the bubble's place is taken on the frame it comes, in whichever wait that is: a car driving through lifts it
-            GameObject bubble = null;
-            Vector3 comes = Vector3.zero;
-            Func<bool, bool> watch = done => { if (bubble == null && (bubble = World("effect_bubble(Clone)")) != null) comes = bubble.transform.position; return done; };
+            Vector3? comes = null;
+            Func<bool, bool> watch = done => { if (comes == null && World("effect_bubble(Clone)") is GameObject bubble) comes = bubble.transform.position; return done; };
 
             // the first shower: the warning sign, then fireballs, one on each car where it was; the AI car (only traps
             // hurt it here: my car doesn't attack) is hit, trap damage from the server
@@ -55,7 +54,7 @@ public class BattleEventsTests : GameTest
             Assert.Equal(me.CarData.username, Text("_lblKillContent1"));
 
             // then the bubble, the cane ball, the time bomb, the rolling ball and the cyclone at their rows' places
-            Frames(() => watch(bubble != null));
+            Frames(() => watch(comes != null));
             Assert.Equal(new Vector3(25, 0, 25), comes);
             Frames(() => World("effect_longjuanfeng(Clone)") != null);
             Assert.NotNull(World("SepaTakraw_1"));
