@@ -157,6 +157,10 @@ public class MaterialShopTests : GameTest
             Engine.Run(0.5f);
             Frames(() => Me.diamond == 25 - row.needNum);
         }
+        // the second is refused and says so; its message goes before the next test
+        Frames(() => Shown("lblMessageEmptybtn") && Text("lblMessageEmptybtn") == "Not enough gold or diamonds");
+        Assert.Equal("Not enough gold or diamonds", Text("lblMessageEmptybtn"));
+        Frames(() => !Shown("lblMessageEmptybtn"));
         Assert.Equal(25 - row.needNum, Acc.Diamond);
         Assert.Equal(row.convertNum + row.giveNum, Acc.Gold);
         Assert.Equal(Acc.Gold, Me.gold);
